@@ -1,0 +1,64 @@
+using System.Diagnostics;
+using System.Windows;
+
+namespace NetSimControlLibrary
+{
+    /// <summary>
+    /// Interaction logic for MultipleDetection.xaml
+    /// </summary>
+    public partial class MultipleDetection : Window
+    {
+        /// <summary>
+        /// Read by the caller after the dialog closes to decide whether this instance should keep
+        /// running.
+        /// </summary>
+        public bool isContinue = false;
+        public string AppName { get; set; }
+        public MultipleDetection(string appName)
+        {
+            AppName = appName;
+            InitializeComponent();
+            AppNameTextBlock.Text = AppName;
+        }
+
+        /// <summary>
+        /// Kills every other process with the same process name, whatever its executable path. The
+        /// current process is matched by Id so it is never killed.
+        /// </summary>
+        private void Close_another_instance()
+        {
+            Process currentProcess = Process.GetCurrentProcess();
+            Process[] allProcess = Process.GetProcesses();
+            foreach (Process process in allProcess)
+            {
+                if (process.Id != currentProcess.Id && process.ProcessName == currentProcess.ProcessName)
+                {
+                    process.Kill();
+                }
+            }
+            isContinue = true;
+            this.Close();
+        }
+
+        private void ButtonCurrent_Click(object sender, RoutedEventArgs e)
+        {
+            isContinue = false;
+            Application.Current.Shutdown();
+        }
+
+        private void ButtonPrevious_Click(object sender, RoutedEventArgs e)
+        {
+            Close_another_instance();
+        }
+
+        /// <summary>
+        /// Ends the other copies first, then shuts down this one, so no copy is left running.
+        /// </summary>
+        private void ButtonClose_Click(object sender, RoutedEventArgs e)
+        {
+            isContinue = false;
+            Close_another_instance();
+            Application.Current.Shutdown();
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Shapes;
+using Microsoft.WindowsAPICodePack.Dialogs;
+using NetSimControlLibrary;
+using NetSimWorkSpaceLibrary;
+
+namespace HomeScreen.WorkspaceView
+{   
+    public partial class DefaultWorkspaceCreationWindow 
+    {
+        private readonly DefaltWorkspace defalt;
+        private readonly WorkspaceList workspaceList;
+        public DefaultWorkspaceCreationWindow()
+        {
+            // The list comes from run-time settings, and is read before the view model needs it
+            // for validation.
+            workspaceList = (WorkspaceList)RunTimeSettings.Get(NetSimConstant.WorkspaceList);
+            InitializeComponent();
+            defalt = new DefaltWorkspace
+            {
+                Workspace = workspaceList,
+                Path = UserSettings.Get("DefaultWorkspacePath"),
+                ErrorMsg = "Please enter workspace name."
+            };
+            DataContext = defalt;
+        }
+
+        private void CreateButton_Click(object sender, RoutedEventArgs e)
+        {
+            // The create call gets a path that ends with a separator, e.g. "C:\ws" becomes
+            // "C:\ws\".
+            if (!defalt.Path.EndsWith(System.IO.Path.DirectorySeparatorChar))
+            {
+                defalt.Path += System.IO.Path.DirectorySeparatorChar;
+            }
+           
+            workspaceList.CreateWorkspace(defalt.Path,defalt.Name, "Default Workspace","Default");
+            DialogResult = true;
+        }
+
+        private void BrowseButton_Click(object sender, RoutedEventArgs e)
+        {
+            CommonOpenFileDialog dialog = new CommonOpenFileDialog
+            {
+                DefaultDirectory = defalt.Path,
+                IsFolderPicker = true
+            };
+            CommonFileDialogResult result = dialog.ShowDialog();
+            if (result == CommonFileDialogResult.Ok)
+            {
+                defalt.Path = dialog.FileName;
+                // Runs after setting Path so this permission message replaces the one from Path
+                // validation and keeps Create disabled.
+                if (!Utility.HasWritePermission(defalt.Path))
+                {
+                    defalt.ErrorMsg = defalt.Path + ": You do not have permission to save in this directory.";
+                }
+            }
+        }
+
+        /// <summary>
+        /// Turns a close without Create into an explicit false, so the caller's loop reopens the
+        /// dialog.
+        /// </summary>
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            if (DialogResult == null || !(bool) DialogResult)
+            {
+                DialogResult = false;
+            }
+        }
+    }
+}
