@@ -21,7 +21,7 @@ namespace NetSimControlLibrary
 
         public static bool GetConstrain(DependencyObject obj)
         {
-            return true;
+            return (bool)obj.GetValue(ConstrainProperty);
         }
 
         public static void SetConstrain(DependencyObject obj, bool value)
@@ -83,11 +83,11 @@ namespace NetSimControlLibrary
             }
 
             //Just in case due to reported desired with increase above
-            if (nonConstrainedTotalWidth < widthForShortened)
+            if (nonConstrainedTotalWidth < availableSize.Width)
             {
                 // Children may report less than their share. Each in turn is offered its width
                 // plus all unused space, and the remainder is recomputed after each one.
-                double leftOverWidth = widthForShortened - nonConstrainedTotalWidth;
+                double leftOverWidth = availableSize.Width - nonConstrainedTotalWidth;
                 maxHeight = 0;
                 foreach (UIElement child in _constrainableChildren)
                 {
@@ -101,7 +101,7 @@ namespace NetSimControlLibrary
                     }
                     // Recomputed even when not constraining, so the loop always sees the current
                     // unused space.
-                    leftOverWidth = widthForShortened - nonConstrainedTotalWidth;
+                    leftOverWidth = availableSize.Width - nonConstrainedTotalWidth;
                 }
             }
 

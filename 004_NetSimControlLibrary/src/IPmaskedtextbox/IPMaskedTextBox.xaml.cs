@@ -376,6 +376,11 @@ namespace IPmaskedtextbox
     }
 
     /// <summary>
+    /// Handler of <see cref="IPMaskedTextBox.OnErrorMessageUpdated" />.
+    /// </summary>
+    public delegate void IPMaskTextBoxEventDelegate(IPMaskTextBoxEventArgs args);
+
+    /// <summary>
     /// Carries the text of ErrorMsg. An empty Message means the error was cleared.
     /// </summary>
     public class IPMaskTextBoxEventArgs : EventArgs
