@@ -72,6 +72,21 @@ namespace PivotTable
 
             return ws;
         }
-      
+
+        /// <summary>
+        /// Adds a pivot table of the average "Delay(us)" for each source and destination, filtered by packet type.
+        /// </summary>
+        /// <param name="book">The current active Excel workbook</param>
+        /// <param name="delaySheet">The sheet with the delay column</param>
+        /// <param name="pivotSheet">The sheet that gets the pivot table</param>
+        private static void AddDelayPivotTable(Excel.Workbook book, Excel.Worksheet delaySheet, Excel.Worksheet pivotSheet)
+        {
+            Excel.PivotTable table = ExcelOps.AddPivotTable(book, delaySheet, pivotSheet, delaySheet.UsedRange.Rows.Count, delaySheet.UsedRange.Columns.Count, "PivotTableDelay");
+
+            ExcelOps.PlacePivotField(table, "PACKET_TYPE", Excel.XlPivotFieldOrientation.xlPageField);
+            ExcelOps.PlacePivotField(table, "SOURCE_ID", Excel.XlPivotFieldOrientation.xlRowField);
+            ExcelOps.PlacePivotField(table, "DESTINATION_ID", Excel.XlPivotFieldOrientation.xlRowField);
+            ExcelOps.AddPivotDataField(table, "Delay(us)", "Average of Delay(us)", Excel.XlConsolidationFunction.xlAverage);
+        }
     }
 }

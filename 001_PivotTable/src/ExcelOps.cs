@@ -151,6 +151,62 @@ namespace PivotTable
 
 
         /// <summary>
+        /// Inserts a new column at the given letter, shifting that column and the ones right of it, and writes the header in row 1.
+        /// </summary>
+        /// <param name="sheet">The sheet to insert into</param>
+        /// <param name="columnLetter">The letter of the new column</param>
+        /// <param name="header">The header of the new column</param>
+        /// <returns>The new column; its Cells[2,1] is the column's second row.</returns>
+        public static Excel.Range InsertNewColumn(Excel.Worksheet sheet, string columnLetter, string header)
+        {
+            ((Excel.Range)sheet.Columns[columnLetter]).Insert(Excel.XlInsertShiftDirection.xlShiftToRight, Type.Missing);
+
+            // Fetched again after the insert: the range taken before it moved right with the old column.
+            Excel.Range column = (Excel.Range)sheet.Columns[columnLetter];
+
+            column.Cells[1, 1].Value2 = header;
+
+            return column;
+        }
+
+        /// <summary>
+        /// Creates an empty pivot table at A3 of the target sheet over the first rows and columns of the source sheet.
+        /// </summary>
+        /// <returns>The new pivot table</returns>
+        public static Excel.PivotTable AddPivotTable(Excel.Workbook book, Excel.Worksheet source, Excel.Worksheet target, int rows, int columns, string name)
+        {
+            string sourceData = "'" + source.Name + "'!R1C1:R" + rows + "C" + columns;
+
+            Excel.PivotCache cache = book.PivotCaches().Create(Excel.XlPivotTableSourceType.xlDatabase, sourceData, Excel.XlPivotTableVersionList.xlPivotTableVersion12);
+
+            return cache.CreatePivotTable(target.Cells[3, 1], name, Type.Missing, Excel.XlPivotTableVersionList.xlPivotTableVersion12);
+        }
+
+        /// <summary>
+        /// Places the named field of the pivot table as a row, column or filter field. A field the trace does not have is skipped.
+        /// </summary>
+        public static void PlacePivotField(Excel.PivotTable table, string name, Excel.XlPivotFieldOrientation orientation)
+        {
+            Excel.PivotField field = FindPivotField(table, name);
+
+            if (field != null)
+            {
+                field.Orientation = orientation;
+            }
+        }
+
+        /// <summary>
+        /// Adds the named field of the pivot table as a data field with the given function. A field the trace does not have is skipped.
+        /// </summary>
+        /// <returns>The data field, or null</returns>
+        public static Excel.PivotField AddPivotDataField(Excel.PivotTable table, string name, string caption, Excel.XlConsolidationFunction function)
+        {
+            Excel.PivotField field = FindPivotField(table, name);
+
+            return field == null ? null : table.AddDataField(field, caption, function);
+        }
+
+        /// <summary>
         /// Searches given pivot table for the given field name and returns it
         /// </summary>
         /// <param name="table"></param>

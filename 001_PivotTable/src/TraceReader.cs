@@ -25,7 +25,7 @@ namespace PivotTable
             // be present.
             if (Type.GetTypeFromProgID("Excel.Application") == null)
             {
-                Process.Start(args[0]);
+                Process.Start(new ProcessStartInfo { FileName = args[0], UseShellExecute = true });
                 return;
             }
 
@@ -44,7 +44,7 @@ namespace PivotTable
             if (Convert.ToDouble(ptApp.Version) < 12)
             {
                 ptApp.Quit();
-                Process.Start(args[0]);
+                Process.Start(new ProcessStartInfo { FileName = args[0], UseShellExecute = true });
                 return;
             }
 
@@ -143,6 +143,39 @@ namespace PivotTable
 
             ptApp.DisplayAlerts = true;
 
+        }
+
+        /// <summary>
+        /// Pivot table (custom): packets counted by source and destination, filtered by packet type.
+        /// </summary>
+        internal static void CreateEmptyPivotTable(Excel.Workbook book, Excel.Worksheet source, Excel.Worksheet target, int rows, int columns)
+        {
+            Excel.PivotTable table = ExcelOps.AddPivotTable(book, source, target, rows, columns, "PivotTableCustom");
+
+            ExcelOps.PlacePivotField(table, "PACKET_TYPE", Excel.XlPivotFieldOrientation.xlPageField);
+            ExcelOps.PlacePivotField(table, "SOURCE_ID", Excel.XlPivotFieldOrientation.xlRowField);
+            ExcelOps.PlacePivotField(table, "DESTINATION_ID", Excel.XlPivotFieldOrientation.xlColumnField);
+            ExcelOps.AddPivotDataField(table, "PACKET_ID", "Count of packets", Excel.XlConsolidationFunction.xlCount);
+        }
+
+        /// <summary>
+        /// Pivot table (TX-RX): for each transmitter and receiver, the share of packets in each PHY-layer status, which is the loss rate of the link.
+        /// </summary>
+        internal static void CreateTxPivotTable(Excel.Workbook book, Excel.Worksheet source, Excel.Worksheet target, int rows, int columns)
+        {
+            Excel.PivotTable table = ExcelOps.AddPivotTable(book, source, target, rows, columns, "PivotTableTxRx");
+
+            ExcelOps.PlacePivotField(table, "PACKET_TYPE", Excel.XlPivotFieldOrientation.xlPageField);
+            ExcelOps.PlacePivotField(table, "TRANSMITTER_ID", Excel.XlPivotFieldOrientation.xlRowField);
+            ExcelOps.PlacePivotField(table, "RECEIVER_ID", Excel.XlPivotFieldOrientation.xlRowField);
+            ExcelOps.PlacePivotField(table, "PACKET_STATUS", Excel.XlPivotFieldOrientation.xlColumnField);
+
+            Excel.PivotField rate = ExcelOps.AddPivotDataField(table, "PACKET_ID", "Share of packets", Excel.XlConsolidationFunction.xlCount);
+
+            if (rate != null)
+            {
+                rate.Calculation = Excel.XlPivotFieldCalculation.xlPercentOfRow;
+            }
         }
     }
 
