@@ -378,7 +378,7 @@ namespace Scenario_Generator
                 xmlDocument.Load(MainWindow.model.UEPropertyInputFile);
                 // SelectSingleNode returns only the first match. The sample's first UE is the one
                 // copied, and its other UEs are ignored.
-                XmlNode ue = xmlDocument.SelectSingleNode("/TETCOS_NETSIM/NETWORK_CONFIGURATION/DEVICE_CONFIGURATION/DEVICE[@TYPE='UE']");
+                XmlNode ue = xmlDocument.SelectSingleNode("/ZENRAFEN_NETSIM/NETWORK_CONFIGURATION/DEVICE_CONFIGURATION/DEVICE[@TYPE='UE']");
                 // Every attribute is removed and then added again, so the rewritten attributes end
                 // up after the ones left untouched.
                 nsWriter.remove_attribute(ue, "DEVICE_ID");
@@ -484,7 +484,7 @@ namespace Scenario_Generator
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(MainWindow.model.gNBPropertyInputFile);
 
-                XmlNode gnb = xmlDocument.SelectSingleNode("/TETCOS_NETSIM/NETWORK_CONFIGURATION/DEVICE_CONFIGURATION/DEVICE[@TYPE='GNB']");
+                XmlNode gnb = xmlDocument.SelectSingleNode("/ZENRAFEN_NETSIM/NETWORK_CONFIGURATION/DEVICE_CONFIGURATION/DEVICE[@TYPE='GNB']");
                 nsWriter.remove_attribute(gnb, "DEVICE_ID");
                 nsWriter.add_attribute(xmlDocument, gnb, "DEVICE_ID", Convert.ToString(device_attribute.DEVICE_ID));
                 nsWriter.remove_attribute(gnb, "DEVICE_NAME");

@@ -671,7 +671,7 @@ namespace Scenario_Generator
                     // only while this order of increments is kept.
                     gnb_n3[0] = addNet.next_ip_5g(0, ip_index_5g += 1);
                     device[device_index]._interface[intf_index].IP_ADDRESS = gnb_n3[0];
-                    device[1].application.gtpu_upf_gnb = gnb_n3[0];
+                    device[0].application.gtpu_upf_gnb = gnb_n3[0];
                     next_mac_addr = addNet.next_mac(device[device_index].device.DEVICE_ID, device[device_index]._interface[intf_index].ID);
                     device[device_index]._interface[intf_index].MAC_ADDRESS = next_mac_addr;
                     device[device_index]._interface[intf_index].SUBNET_MASK = addNet.subnet_mask();
@@ -685,7 +685,7 @@ namespace Scenario_Generator
                     device[device_index]._interface[intf_index].DEFAULT_GATEWAY = device[U3 + U1 + U2 + 1]._interface[gnb_count + 1].IP_ADDRESS;
                     ngap_gnbs[0] = addNet.next_ip_5g(0, ip_index_5g += 1);
                     device[device_index]._interface[intf_index].IP_ADDRESS = ngap_gnbs[0];
-                    device[U3 + U1 + U2].application.ngap_amf_gnb = ngap_gnbs[0];
+                    device[U3 + U1].application.ngap_amf_gnb = ngap_gnbs[0];
                     next_mac_addr = addNet.next_mac(device[device_index].device.DEVICE_ID, device[device_index]._interface[intf_index].ID);
                     device[device_index]._interface[intf_index].MAC_ADDRESS = next_mac_addr;
                     device[device_index]._interface[intf_index].SUBNET_MASK = addNet.subnet_mask();
@@ -858,7 +858,7 @@ namespace Scenario_Generator
                         else
                         {
                             string[] words = line.Split(',');
-                            device[device_index].device.DEVICE_NAME = words[0];
+                            RenameDevice(device, link, device_index, words[0]);
                             device[device_index].pos_3d.X_OR_LON = Convert.ToDouble(words[1]);
                             device[device_index].pos_3d.Y_OR_LAT = Convert.ToDouble(words[2]);
                             gNB_pos[device_index - gnb_start] = device[device_index].pos_3d;
@@ -943,7 +943,7 @@ namespace Scenario_Generator
                             // consecutive UE slots. This starts from whatever device_index the gNB
                             // placement left, which is ue_start for Random and Uniform.
                             string[] words = line.Split(',');
-                            device[device_index].device.DEVICE_NAME = words[0];
+                            RenameDevice(device, link, device_index, words[0]);
                             device[device_index].pos_3d.X_OR_LON = Convert.ToDouble(words[1]);
                             device[device_index].pos_3d.Y_OR_LAT = Convert.ToDouble(words[2]);
                             ue_pos[device_index - ue_start] = device[device_index].pos_3d;
@@ -1007,7 +1007,7 @@ namespace Scenario_Generator
                     // appends exactly four links (three wired, then the wireless one). Slot 1 goes
                     // to the claimed UE, and slot 0 already holds the gNB.
                     link[wireless_link + gnb * 4].link_device[1].DEVICE_ID = nearest_ue + ue_start + 1;
-                    link[wireless_link + gnb * 4].link_device[1].NAME = "UE_" + Convert.ToString(1 + nearest_ue + ue_start);
+                    link[wireless_link + gnb * 4].link_device[1].NAME = device[nearest_ue + ue_start].device.DEVICE_NAME;
                     link[wireless_link + gnb * 4].link_device[1].INTERFACE_ID = 1;
                     link[wireless_link + gnb * 4].DEVICE_COUNT = link[wireless_link + gnb * 4].DEVICE_COUNT + 1;
 
@@ -1046,7 +1046,7 @@ namespace Scenario_Generator
                     // entries allocated for each GNB_UE link. That covers the gNB, the UE it
                     // claimed, and at most every UE that no gNB claimed.
                     link[wireless_link + nearest_gnb * 4].link_device[link[wireless_link + nearest_gnb * 4].DEVICE_COUNT].DEVICE_ID = i + ue_start + 1;
-                    link[wireless_link + nearest_gnb * 4].link_device[link[wireless_link + nearest_gnb * 4].DEVICE_COUNT].NAME = "UE_" + Convert.ToString(i + ue_start + 1);
+                    link[wireless_link + nearest_gnb * 4].link_device[link[wireless_link + nearest_gnb * 4].DEVICE_COUNT].NAME = device[i + ue_start].device.DEVICE_NAME;
                     link[wireless_link + nearest_gnb * 4].link_device[link[wireless_link + nearest_gnb * 4].DEVICE_COUNT].INTERFACE_ID = 1;
                     link[wireless_link + nearest_gnb * 4].DEVICE_COUNT = link[wireless_link + nearest_gnb * 4].DEVICE_COUNT + 1;
                 }
@@ -1074,6 +1074,32 @@ namespace Scenario_Generator
         }
 
         #endregion
+
+        /// <summary>
+        /// Gives a device the name from a placement file. The links and CONNECTED_TO values already
+        /// written under its old name take the new one.
+        /// </summary>
+        private static void RenameDevice(DEVICE_CONTAINER[] device, LINK[] link, int index, string name)
+        {
+            string oldName = device[index].device.DEVICE_NAME;
+            device[index].device.DEVICE_NAME = name;
+            foreach (DEVICE_CONTAINER container in device)
+            {
+                for (int k = 0; container._interface != null && k < container._interface.Length; k++)
+                {
+                    if (container._interface[k].CONNECTED_TO == oldName)
+                        container._interface[k].CONNECTED_TO = name;
+                }
+            }
+            foreach (LINK l in link)
+            {
+                for (int k = 0; l.link_device != null && k < l.link_device.Length; k++)
+                {
+                    if (l.link_device[k].NAME == oldName)
+                        l.link_device[k].NAME = name;
+                }
+            }
+        }
 
         #region Place gNB
         private string _gNBPlacement = "";
@@ -1864,8 +1890,8 @@ namespace Scenario_Generator
         {
             XmlDocument xmldoc = new XmlDocument();
             xmldoc.Load(filename);
-            if (xmldoc.SelectSingleNode("/ZENRAFEN_NETSIM/GUI_INFORMATION/NETWORK_NAME['5G_NR_mmWave']") != null
-                && xmldoc.SelectSingleNode("/ZENRAFEN_NETSIM/EXPERIMENT_INFORMATION/SAORNSA['SA']") != null)
+            if (xmldoc.SelectSingleNode("/ZENRAFEN_NETSIM/GUI_INFORMATION/NETWORK_NAME[.='5G_NR_mmWave']") != null
+                && xmldoc.SelectSingleNode("/ZENRAFEN_NETSIM/EXPERIMENT_INFORMATION/SAORNSA[.='SA']") != null)
             {
                 if (xmldoc.SelectNodes("/ZENRAFEN_NETSIM/NETWORK_CONFIGURATION/DEVICE_CONFIGURATION/DEVICE[@TYPE='GNB']").Count == 1
                                 && xmldoc.SelectNodes("/ZENRAFEN_NETSIM/NETWORK_CONFIGURATION/DEVICE_CONFIGURATION/DEVICE[@TYPE='UE']").Count == 1)
