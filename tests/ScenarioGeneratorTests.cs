@@ -59,7 +59,7 @@ namespace Tests
         [Fact]
         public void WriterFillsShippedTemplatesIntoTheScenario()
         {
-            string location = Templates.Lay("scenario_generator");
+            string location = Templates.Lay("scenario_generator") + "\\scenario_generator";
             var writer = new Scenario_Generator.XmlWriter();
             XmlNode root = writer.open_document();
             writer.add_experimentInfo(root, "5G_Rapid_Generator", "pro", "13.3.8");

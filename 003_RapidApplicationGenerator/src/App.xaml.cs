@@ -34,6 +34,7 @@ namespace Rapid_Application_Generator
                 // Reads the configuration only after both args slots are filled, since the model
                 // works from them.
                 window1.ReadConfig();
+                window1.Show();
             }
             else
             {

@@ -330,12 +330,11 @@ namespace Rapid_Application_Generator
                 XmlWriter.remove_attribute(applicationConfiguration, "COUNT");
                 XmlWriter.add_attribute(xmlDoc, applicationConfiguration, "COUNT", Convert.ToString(Application_Count + count));
             }
-            // The template folder is taken from args[1] only if it contains an
-            // application_generator subfolder. Otherwise Application_Helper_Path keeps its
-            // previous value.
+            // The templates are read from the application_generator subfolder of args[1] when it
+            // exists. Otherwise Application_Helper_Path keeps its previous value.
             if (Directory.Exists(args[1] + "\\application_generator"))
             {
-                Application_Helper_Path = args[1];
+                Application_Helper_Path = args[1] + "\\application_generator";
             }
             var SourceNodes = ApplicationList.ToList();
             // Loops over count entries of ApplicationList. This relies on every added entry being
@@ -976,9 +975,9 @@ namespace Rapid_Application_Generator
 
                 if (NodeData[2].Split(" ")[0] == "DL")
                 {
-                    // The accepted range includes First_ServerId + ServerCount. With
-                    // First_ServerId 5 and ServerCount 3, IDs from 5 to 8 pass.
-                    if ((Int32.Parse(NodeData[0]) < First_ServerId || Int32.Parse(NodeData[0]) > (First_ServerId + ServerCount)) && Int32.Parse(NodeData[0]) != -1)
+                    // The accepted range excludes First_ServerId + ServerCount. With
+                    // First_ServerId 5 and ServerCount 3, IDs from 5 to 7 pass.
+                    if ((Int32.Parse(NodeData[0]) < First_ServerId || Int32.Parse(NodeData[0]) >= (First_ServerId + ServerCount)) && Int32.Parse(NodeData[0]) != -1)
                     {
                         errstr += "\nEntry row " + t + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any server id for DL application.";
                     }
@@ -986,7 +985,7 @@ namespace Rapid_Application_Generator
                 }
                 else
                 {
-                    if ((Int32.Parse(NodeData[0]) < First_UEId || Int32.Parse(NodeData[0]) > (First_UEId + UECount)) && Int32.Parse(NodeData[0]) != -1)
+                    if ((Int32.Parse(NodeData[0]) < First_UEId || Int32.Parse(NodeData[0]) >= (First_UEId + UECount)) && Int32.Parse(NodeData[0]) != -1)
                     {
                         errstr += "\nEntry row " + t + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any UE id for UL application.";
                     }
@@ -1003,7 +1002,7 @@ namespace Rapid_Application_Generator
 
                 if (NodeData[2].Split(" ")[0] == "DL")
                 {
-                    if (Int32.Parse(NodeData[1]) != -1 && (Int32.Parse(NodeData[1]) < First_UEId || Int32.Parse(NodeData[1]) > (First_UEId + UECount)))
+                    if (Int32.Parse(NodeData[1]) != -1 && (Int32.Parse(NodeData[1]) < First_UEId || Int32.Parse(NodeData[1]) >= (First_UEId + UECount)))
                     {
                         errstr += "\nEntry row " + t + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any UE id for DL application.";
                     }
@@ -1011,7 +1010,7 @@ namespace Rapid_Application_Generator
                 }
                 else
                 {
-                    if ((Int32.Parse(NodeData[1]) < First_ServerId || Int32.Parse(NodeData[1]) > (First_ServerId + ServerCount)) && Int32.Parse(NodeData[1]) != -1)
+                    if ((Int32.Parse(NodeData[1]) < First_ServerId || Int32.Parse(NodeData[1]) >= (First_ServerId + ServerCount)) && Int32.Parse(NodeData[1]) != -1)
                     {
                         errstr += "\nEntry row " + t + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any server id for UL application.";
                     }
