@@ -151,7 +151,7 @@ namespace HomeScreen
             string result = LicenseReader.GetLicense(".");
 
             // if failed in first time then read the server name and try to check out
-            if (LicenseReader.GetComponentLicenseStatus() == false)
+            if (LicenseReader.GetComponentLicenseStatus(1) == false)
             {
                 string licHost;
                 // The LicenseServer setting takes priority over LicenseHost. If neither exists,
@@ -282,7 +282,7 @@ namespace HomeScreen
             progress.ShowDialog();
 
             // if there's ok license start the program
-            if (LicenseReader.GetComponentLicenseStatus() == true)
+            if (LicenseReader.GetComponentLicenseStatus(1) == true)
             {
                 Start_main_window();
             }
@@ -295,7 +295,7 @@ namespace HomeScreen
                 licenseInput.ShowDialog();
 
                 // if gets license update dependency and then start the application
-                if (LicenseReader.GetComponentLicenseStatus() == true)
+                if (LicenseReader.GetComponentLicenseStatus(1) == true)
                 {
                     UpdateBasedOnNewLicense();
                     Start_main_window();

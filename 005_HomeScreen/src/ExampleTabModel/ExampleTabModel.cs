@@ -93,6 +93,89 @@ namespace HomeScreen.ExampleTabModel
         }
     }
 
+    /// <summary>
+    /// Tree node for one example experiment; selecting it makes it the model's SelectedLeaf.
+    /// </summary>
+    public class Leaf : INotifyPropertyChanged
+    {
+        private string _Name;
+        private bool _IsSelected;
+        private bool _IsExpanded;
+        private bool _isHelpFileExists;
+
+        public string Name
+        {
+            get { return _Name; }
+            set { _Name = value; OnPropertyChanged(nameof(Name)); }
+        }
+
+        public string FullName { get; set; }
+
+        public string Description { get; set; }
+
+        public string Keywords { get; set; }
+
+        public string ScenarioFileName { get; set; }
+
+        public string ResultFileName { get; set; }
+
+        public string HelpFilePath { get; set; }
+
+        public bool isHelpFileExists
+        {
+            get { return _isHelpFileExists; }
+            set { _isHelpFileExists = value; OnPropertyChanged(nameof(isHelpFileExists)); }
+        }
+
+        public SimulationExampleModel ParentModel { get; set; }
+
+        public ObservableCollection<Sample> Samples { get; set; }
+
+        public bool IsExpanded
+        {
+            get { return _IsExpanded; }
+            set { _IsExpanded = value; OnPropertyChanged(nameof(IsExpanded)); }
+        }
+
+        public bool IsSelected
+        {
+            get { return _IsSelected; }
+            set
+            {
+                _IsSelected = value;
+                if (value)
+                {
+                    ParentModel.SelectedLeaf = this;
+                }
+                OnPropertyChanged(nameof(IsSelected));
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        public Leaf()
+        {
+            Samples = new ObservableCollection<Sample>();
+        }
+    }
+
+    /// <summary>
+    /// A sample scenario of an example experiment.
+    /// </summary>
+    public class Sample
+    {
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public string SamplePath { get; set; }
+    }
+
     public class SimulationExampleModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;

@@ -4,6 +4,14 @@ using System.Runtime.CompilerServices;
 namespace HomeScreen.LicenseSettingsModel
 {
     /// <summary>
+    /// Component ids of the licence; component 1 is the base (wired) licence.
+    /// </summary>
+    public enum ComponentID
+    {
+        Wired = 1
+    }
+
+    /// <summary>
     /// One selectable component row; the Wired component is always checked initially and cannot be
     /// toggled off.
     /// </summary>

@@ -12,7 +12,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Windows.Controls;
 using System.Xml.Linq;
-using Icon = NetSimControlLibrary.Icon;
 
 namespace NetSimWorkSpaceLibrary
 {
@@ -796,7 +795,7 @@ namespace NetSimWorkSpaceLibrary
             // Old experiment info files are deleted and then regenerated under the new name, so
             // imported files do not carry the source workspace's name.
             DeleteExperimentInfo(path + name);
-            ExperimentModel.ExperimentInfoGenerator.Generate(path + name, name);
+            HomeScreen.ExperimentModel.ExperimentInfoGenerator.Generate(path + name, name);
             worker.ReportProgress(100, "Setting current workspace as " + name);
             SetCurrentWorkspace(name,worker);
 
