@@ -56,8 +56,9 @@ namespace NetSimControlLibrary
         /// </summary>
         private void ButtonClose_Click(object sender, RoutedEventArgs e)
         {
-            isContinue = false;
             Close_another_instance();
+            // Set after the close, which sets it to true for the "previous" choice.
+            isContinue = false;
             Application.Current.Shutdown();
         }
     }

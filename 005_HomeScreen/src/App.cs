@@ -50,6 +50,9 @@ namespace HomeScreen
             {
                 Current.MainWindow = new MainWindow();
             }
+            // Start-up dialogs come and go before this window; from here on, closing it ends the
+            // program.
+            Current.ShutdownMode = ShutdownMode.OnMainWindowClose;
             Current.MainWindow.Show();
         }
 
@@ -201,8 +204,8 @@ namespace HomeScreen
             // The cast assumes the handler is registered only for KeyDownEvent.
             KeyEventArgs key = (KeyEventArgs)e;
             // The handler is registered for every UIElement, so it also fires before the main
-            // window exists.
-            mainWindow = (MainWindow)Current.MainWindow;
+            // window exists, or while another window such as the licence dialog is the main one.
+            mainWindow = Current.MainWindow as MainWindow;
             if (mainWindow == null)
             {
                 return;

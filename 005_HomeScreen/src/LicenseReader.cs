@@ -83,7 +83,7 @@ namespace HomeScreen
                 // component flags and 6 the add-on flags.
                 string[] license = output.Split(new char[] { '>' });
 
-                if (license.Length < 5 || license[5] == "" || license[5][0] == '0')
+                if (license.Length < 7 || license[5] == "" || license[5][0] == '0')
                 {
                     return LicenseErrorMsg();
                 }

@@ -20,6 +20,12 @@ namespace HomeScreen
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            // The one workspace list every screen reads, made once the main window is up, since it
+            // may show dialogs owned by this window and switch its tabs.
+            if (RunTimeSettings.Get(NetSimConstant.WorkspaceList) == null && new NetSimWorkSpaceLibrary.WorkspaceList().Count() == 0)
+            {
+                WorkSpaceListView.CallDefaultWorkspaceCreation();
+            }
             Dispatcher.BeginInvoke(new Action(() => Activate()));
         }
 

@@ -50,7 +50,7 @@ namespace HomeScreen
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Keeps the existing list when the control is loaded again.
-            workspaceList = workspaceList ?? new WorkspaceList();
+            workspaceList = workspaceList ?? (WorkspaceList)RunTimeSettings.Get(NetSimConstant.WorkspaceList) ?? new WorkspaceList();
             // With no workspaces the default one is created before the grid binds to the list.
             if (workspaceList.Count() == 0)
             {

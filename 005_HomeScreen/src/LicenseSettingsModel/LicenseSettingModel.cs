@@ -151,6 +151,11 @@ namespace HomeScreen.LicenseSettingsModel
             string baseDir = UserSettings.Get(UserSettingsKey.BaseDirectoryKey);
 
             string workspacePath = (string)RunTimeSettings.Get("CurrentWorkspacePath");
+            // The stored path may lack the final separator.
+            if (workspacePath?.EndsWith(Path.DirectorySeparatorChar) == false)
+            {
+                workspacePath = workspacePath + Path.DirectorySeparatorChar;
+            }
 
             try
             {
