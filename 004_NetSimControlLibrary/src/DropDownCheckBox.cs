@@ -77,6 +77,8 @@ namespace NetSimControlLibrary
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
+            // The model takes the box's state first, so the selection built below is current.
+            this.dropDownCheckBoxModel.CheckBoxChecked(sender, e);
             if (this.SelectionChanged != null)
             {
                 List<DropDownCheckBoxInput> results = new List<DropDownCheckBoxInput>();

@@ -51,7 +51,7 @@ namespace NetSimControlLibrary
 
             return null;
         }
-        private void CheckBoxChecked(object sender, RoutedEventArgs e)
+        internal void CheckBoxChecked(object sender, RoutedEventArgs e)
         {
             CheckBox cb = sender as CheckBox;
 

@@ -30,6 +30,9 @@ namespace HomeScreen
             experimentList = objExperimentList;
             dataContext = new CleanExperimentDataContext();
             this.DataContext = dataContext;
+            // Set once before summing, so the log label reads "0 kB" when no experiment has a log
+            // folder.
+            dataContext.LogFileSizeStr = "0 kB";
             foreach (ExperimentInfo objExperiment in experiments)
             {
                 if (System.IO.Directory.Exists(objExperiment.ExperimentPath))
@@ -46,9 +49,6 @@ namespace HomeScreen
 
                     dataContext.PlotFileSize += NetSimControlLibrary.Utility.ComputeAllFileSize(objExperiment.ExperimentPath, "Plot*");
                     dataContext.PcapFileSize += NetSimControlLibrary.Utility.ComputeAllFileSize(objExperiment.ExperimentPath, "*.pcap");
-                    // Sets the log label before summing, so it still reads "0 kB" when no log
-                    // folder exists.
-                    dataContext.LogFileSizeStr = "0 kB";
                     // Log folders named "log" are found at any depth under the experiment.
                     var logDirs = System.IO.Directory.GetDirectories(objExperiment.ExperimentPath, "log", System.IO.SearchOption.AllDirectories);
                     foreach (var logDir in logDirs)

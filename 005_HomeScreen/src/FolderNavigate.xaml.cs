@@ -19,8 +19,7 @@ namespace HomeScreen
     {
       var btn = sender as System.Windows.Controls.Button;
 
-      // The button's Tag and Content are both bound to the folder path, so the path shown is the
-      // one loaded.
+      // The button's Tag holds the folder's path and its Content the folder's name.
       var folderPath = btn.Tag as string;
 
       var experimentList = (ExperimentList)RunTimeSettings.Get(NetSimConstant.ExperimentList);

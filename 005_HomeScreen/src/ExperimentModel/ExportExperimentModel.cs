@@ -57,6 +57,8 @@ namespace HomeScreen.ExperimentModel
                 IsFolder = true
             };
             Tree.Add(Root);
+            // Export stays disabled until a name and a folder are given.
+            ValidateBrowse();
         }
         private void AddExperiment(Branch branch, ExperimentInfo info)
         {

@@ -201,9 +201,8 @@ namespace NetSimWorkSpaceLibrary
                             info.IsFolder = false;
                             string xmlNetworkType =
                                 XDocument.Load(path + info.ExperimentName + "\\Configuration.netsim").Root.Element("GUI_INFORMATION").Element("NETWORK_NAME").Value;
-                            // UpdatePropertyInXml edits the index under CurrentExperimentPath, not
-                            // under the path being read here.
-                            UpdatePropertyInXml(info.ExperimentName, "NETWORK", xmlNetworkType);
+                            // The index of the folder being read is the one updated.
+                            UpdatePropertyInXml(info.ExperimentName, "NETWORK", xmlNetworkType, path);
                             if (File.Exists(path + info.ExperimentName + "\\ExperimentInfo.xml"))
                             {
                                 File.Delete(path + info.ExperimentName + "\\ExperimentInfo.xml");
@@ -263,14 +262,16 @@ namespace NetSimWorkSpaceLibrary
             catch (Exception) { }
             xml.Save(CurrentExperimentPath + NetSimConstant.ExperimentInfoFileName);
         }
-        public void UpdatePropertyInXml(string name, string tagName, string newValue)
+        public void UpdatePropertyInXml(string name, string tagName, string newValue, string path = null)
         {
-            XDocument xml = XDocument.Load(CurrentExperimentPath + NetSimConstant.ExperimentInfoFileName);
+            // The index edited is the one under path, by default the current folder's.
+            path = path ?? CurrentExperimentPath;
+            XDocument xml = XDocument.Load(path + NetSimConstant.ExperimentInfoFileName);
             // First() throws InvalidOperationException when no entry has this name.
             xml.Descendants("NETSIM_EXPERIMENTS").Elements("EXPERIMENT")
                  .Where(X => X.Element("NAME").Value == name)
                  .First().SetElementValue(tagName, newValue);
-            xml.Save(CurrentExperimentPath + NetSimConstant.ExperimentInfoFileName);
+            xml.Save(path + NetSimConstant.ExperimentInfoFileName);
         }
         public static void CreateExperimentInfo(string path, string workspaceName)
         {
