@@ -108,7 +108,7 @@ namespace Scenario_Generator
         {
             string text = File.ReadAllText(location + file);
             XmlDocumentFragment fragment = xmlDocument.CreateDocumentFragment();
-            fragment.InnerXml = values.Length == 0 ? text : string.Format(text, values);
+            fragment.InnerXml = (values.Length == 0 ? text : string.Format(text, values)).Trim();
             XmlNode element = fragment.SelectSingleNode("*");
             parent.AppendChild(fragment);
             return element;
