@@ -3,6 +3,7 @@
 // start from an items control's selected items and run through WPF's own DragDrop; the drop
 // target's handler decides the effect. Adorners are not drawn.
 using System;
+using System.Collections;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -80,6 +81,8 @@ namespace GongSolutions.Wpf.DragDrop
 
         private static Point? dragStart;
 
+        private static object dragData;
+
         public static bool GetIsDragSource(UIElement target) => (bool)target.GetValue(IsDragSourceProperty);
 
         public static void SetIsDragSource(UIElement target, bool value) => target.SetValue(IsDragSourceProperty, value);
@@ -120,7 +123,13 @@ namespace GongSolutions.Wpf.DragDrop
         private static void DragSource_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // A press on an item starts a possible drag; one elsewhere (a scroll bar, a header) not.
-            dragStart = ItemsControlExtensions.GetItemContainer(e.OriginalSource as DependencyObject, (UIElement)sender) == null ? null : e.GetPosition((IInputElement)sender);
+            // The data is taken now, before the control narrows its selection to the pressed item:
+            // the selection when the item is part of it, else the item alone.
+            FrameworkElement container = ItemsControlExtensions.GetItemContainer(e.OriginalSource as DependencyObject, (UIElement)sender);
+            dragStart = container == null ? null : e.GetPosition((IInputElement)sender);
+            object selection = ItemsControlExtensions.GetSelection((UIElement)sender);
+            dragData = container == null ? null
+                : selection is IList list && list.Contains(container.DataContext) || selection == container.DataContext ? selection : container.DataContext;
         }
 
         private static void DragSource_MouseMove(object sender, MouseEventArgs e)
@@ -138,10 +147,9 @@ namespace GongSolutions.Wpf.DragDrop
             }
 
             dragStart = null;
-            object data = ItemsControlExtensions.GetSelection(source);
-            if (data != null)
+            if (dragData != null)
             {
-                System.Windows.DragDrop.DoDragDrop(source, new DataObject(Format, data), DragDropEffects.Move | DragDropEffects.Copy);
+                System.Windows.DragDrop.DoDragDrop(source, new DataObject(Format, dragData), DragDropEffects.Move | DragDropEffects.Copy);
             }
         }
 
