@@ -22,9 +22,13 @@ namespace HomeScreen
         {
             // The one workspace list every screen reads, made once the main window is up, since it
             // may show dialogs owned by this window and switch its tabs.
-            if (RunTimeSettings.Get(NetSimConstant.WorkspaceList) == null && new NetSimWorkSpaceLibrary.WorkspaceList().Count() == 0)
+            if (RunTimeSettings.Get(NetSimConstant.WorkspaceList) == null)
             {
-                WorkSpaceListView.CallDefaultWorkspaceCreation();
+                var workspaces = new NetSimWorkSpaceLibrary.WorkspaceList();
+                if (workspaces.Count() == 0)
+                {
+                    WorkSpaceListView.CallDefaultWorkspaceCreation();
+                }
             }
             Dispatcher.BeginInvoke(new Action(() => Activate()));
         }

@@ -156,7 +156,7 @@ namespace GongSolutions.Wpf.DragDrop
         private static DropInfo Ask(object sender, DragEventArgs e)
         {
             var target = (UIElement)sender;
-            IDropTarget handler = GetDropHandler(target) ?? (target as FrameworkElement)?.DataContext as IDropTarget;
+            IDropTarget handler = Handler(target);
             if (handler == null || !e.Data.GetDataPresent(Format))
             {
                 return null;
@@ -188,12 +188,17 @@ namespace GongSolutions.Wpf.DragDrop
 
         private static void DropTarget_Drop(object sender, DragEventArgs e)
         {
-            var target = (UIElement)sender;
             DropInfo info = Ask(sender, e);
             if (info != null)
             {
-                (GetDropHandler(target) ?? (IDropTarget)((FrameworkElement)target).DataContext).Drop(info);
+                Handler((UIElement)sender).Drop(info);
             }
+        }
+
+        /// <summary>The target's DropHandler, else its DataContext when that is a drop target.</summary>
+        private static IDropTarget Handler(UIElement target)
+        {
+            return GetDropHandler(target) ?? (target as FrameworkElement)?.DataContext as IDropTarget;
         }
     }
 }
