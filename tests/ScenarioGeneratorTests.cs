@@ -41,6 +41,15 @@ namespace Tests
                 model.CheckInputFile(Write("gNB Name,X Coordinate,Y Coordinate\ng1,10,20\ng2,5000,y\n"), "gNB"));
         }
 
+        [Fact]
+        public void GridChangeRecomputesUniformCounts()
+        {
+            var model = new NetworkTopologyModel { gNBPlacement = "Uniform", UEPlacement = "Uniform" };
+            model.GridSize = 2000;
+            Assert.Equal(49, model.gNBNumber);
+            Assert.Equal(196, model.UENumber);
+        }
+
         private const string Sample = "<ZENRAFEN_NETSIM><EXPERIMENT_INFORMATION><SAORNSA>{0}</SAORNSA></EXPERIMENT_INFORMATION>"
             + "<GUI_INFORMATION><NETWORK_NAME>{1}</NETWORK_NAME></GUI_INFORMATION><NETWORK_CONFIGURATION><DEVICE_CONFIGURATION>"
             + "<DEVICE TYPE=\"GNB\"/>{2}</DEVICE_CONFIGURATION></NETWORK_CONFIGURATION></ZENRAFEN_NETSIM>";

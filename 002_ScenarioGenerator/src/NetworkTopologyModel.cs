@@ -1076,27 +1076,29 @@ namespace Scenario_Generator
         #endregion
 
         /// <summary>
-        /// Gives a device the name from a placement file. The links and CONNECTED_TO values already
-        /// written under its old name take the new one.
+        /// Gives a device the name from a placement file. The link ends that hold its DEVICE_ID, and
+        /// the CONNECTED_TO of the interfaces at the other ends of those links, take the new name.
         /// </summary>
         private static void RenameDevice(DEVICE_CONTAINER[] device, LINK[] link, int index, string name)
         {
-            string oldName = device[index].device.DEVICE_NAME;
+            int id = device[index].device.DEVICE_ID;
             device[index].device.DEVICE_NAME = name;
-            foreach (DEVICE_CONTAINER container in device)
-            {
-                for (int k = 0; container._interface != null && k < container._interface.Length; k++)
-                {
-                    if (container._interface[k].CONNECTED_TO == oldName)
-                        container._interface[k].CONNECTED_TO = name;
-                }
-            }
             foreach (LINK l in link)
             {
                 for (int k = 0; l.link_device != null && k < l.link_device.Length; k++)
                 {
-                    if (l.link_device[k].NAME == oldName)
-                        l.link_device[k].NAME = name;
+                    if (l.link_device[k].DEVICE_ID != id)
+                        continue;
+                    l.link_device[k].NAME = name;
+                    for (int j = 0; j < l.DEVICE_COUNT; j++)
+                    {
+                        INTERFACE[] other = device[l.link_device[j].DEVICE_ID - 1]._interface;
+                        for (int m = 0; j != k && other != null && m < other.Length; m++)
+                        {
+                            if (other[m].ID == l.link_device[j].INTERFACE_ID)
+                                other[m].CONNECTED_TO = name;
+                        }
+                    }
                 }
             }
         }
@@ -1758,12 +1760,12 @@ namespace Scenario_Generator
         {
             if (size >= 100 && size <= 1000000)
             {
-                // A new grid size can make a stored inter-distance invalid, so the Uniform
-                // distances are re-checked here.
+                // A new grid size can make a stored inter-distance invalid and changes the Uniform
+                // counts, so the Uniform distances are set again through their setters.
                 if (gNBPlacement == "Uniform")
-                    IntergNBDistanceErr = CheckIntergNBDistance(IntergNBDistance);
+                    IntergNBDistance = IntergNBDistance;
                 if (UEPlacement == "Uniform")
-                    InterUEDistanceErr = CheckInterUEDistance(InterUEDistance);
+                    InterUEDistance = InterUEDistance;
                 return "";
             }
             return "Grid Length should be between 100m-1,000,000m";

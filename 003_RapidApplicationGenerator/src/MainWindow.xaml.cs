@@ -107,7 +107,6 @@ namespace Rapid_Application_Generator
             {
                 model.ApplicationTypeSelectedTab = 3;
             }
-            model.ApplicationType = ((ComboBoxItem)comboBox.SelectedItem).Content.ToString();
             // Switching type clears the entered values so fields from the old type are not carried
             // over.
             model.Reset("APPLICATION_CHANGED");
@@ -170,7 +169,6 @@ namespace Rapid_Application_Generator
             VoicePacketSizeTBCustom.Visibility = Visibility.Collapsed;
             VoicePacketSizeTB.Visibility = Visibility.Visible;
             VoiceIATTB.Visibility = Visibility.Visible;
-            model.Codec = ((ComboBoxItem)comboBox.SelectedItem).Content.ToString();
 
             // The first SelectionChanged comes from SelectedIndex="0" while the window is loading.
             // It is skipped so the model's starting values stay as they are. Every later change
