@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("RunTimeSettings")]
     public class RunTimeSettingsTests
     {
         [Fact]

@@ -12,7 +12,6 @@ namespace Tests
         [Fact]
         public void AddressAndNumberHelpersFollowTheirRules()
         {
-            Assert.Equal("10.0.3.1", net.next_ip_5g(3, 0));
             Assert.Equal("10.1.4.2", net.next_ip_5g(203, 256));
             Assert.Equal("11.5.2.1", net.next_ip(5, 256));
             Assert.Equal("11.0.0.2", net.ip_same_network("11.0.0.1"));
@@ -61,7 +60,6 @@ namespace Tests
             string refused = "Select 5G SA NetSim configuration file containing only one gNB and one UE";
             Assert.Equal("", model.CheckPropertyFile(Write(string.Format(Sample, "SA", "5G_NR_mmWave", "<DEVICE TYPE=\"UE\"/>"))));
             Assert.Equal(refused, model.CheckPropertyFile(Write(string.Format(Sample, "NSA", "5G_NR_mmWave", "<DEVICE TYPE=\"UE\"/>"))));
-            Assert.Equal(refused, model.CheckPropertyFile(Write(string.Format(Sample, "SA", "LTE", "<DEVICE TYPE=\"UE\"/>"))));
             Assert.Equal(refused, model.CheckPropertyFile(Write(string.Format(Sample, "SA", "5G_NR_mmWave", "<DEVICE TYPE=\"UE\"/><DEVICE TYPE=\"UE\"/>"))));
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Excel (not served here; Excel is a host program): a plain
 // in-memory workbook with only the members that part 001 calls. Workbooks.Open loads a CSV with its
-// header in row 1; sheets hold cells with values or formulas; list objects and pivot
+// header in row 1; sheets hold cells with values, a formula kept as its text; list objects and pivot
 // caches/tables/fields keep the layout the code sets but draw nothing. It is registered with no COM
 // ProgID, so TraceReader.Main never reaches it; tests start behind that lookup.
 using System;
@@ -14,19 +14,19 @@ namespace Microsoft.Office.Interop.Excel
 {
     public enum XlListObjectSourceType { xlSrcRange = 1 }
 
-    public enum XlYesNoGuess { xlGuess = 0, xlYes = 1, xlNo = 2 }
+    public enum XlYesNoGuess { xlYes = 1 }
 
-    public enum XlInsertShiftDirection { xlShiftToRight = -4161, xlShiftDown = -4121 }
+    public enum XlInsertShiftDirection { xlShiftToRight = -4161 }
 
     public enum XlPivotTableSourceType { xlDatabase = 1 }
 
     public enum XlPivotTableVersionList { xlPivotTableVersion12 = 3 }
 
-    public enum XlPivotFieldOrientation { xlHidden = 0, xlRowField = 1, xlColumnField = 2, xlPageField = 3, xlDataField = 4 }
+    public enum XlPivotFieldOrientation { xlRowField = 1, xlColumnField = 2, xlPageField = 3, xlDataField = 4 }
 
-    public enum XlConsolidationFunction { xlAverage = -4106, xlCount = -4112, xlSum = -4157 }
+    public enum XlConsolidationFunction { xlAverage = -4106, xlCount = -4112 }
 
-    public enum XlPivotFieldCalculation { xlNoAdditionalCalculation = -4143, xlPercentOfRow = 6 }
+    public enum XlPivotFieldCalculation { xlPercentOfRow = 6 }
 
     public class Application
     {
@@ -102,23 +102,14 @@ namespace Microsoft.Office.Interop.Excel
 
         internal List<Worksheet> List { get; } = new List<Worksheet>();
 
-        public int Count => List.Count;
-
         /// <summary>A sheet by its 1-based index or its name.</summary>
         public Worksheet this[object index] => index is string name ? List.First(s => s.Name == name) : List[Convert.ToInt32(index) - 1];
 
-        /// <summary>Adds new empty sheets after <paramref name="After" />, else before <paramref name="Before" />, else first.</summary>
+        /// <summary>Adds a new empty sheet right after <paramref name="After" />.</summary>
         public Worksheet Add(object Before, object After, object Count, object Type)
         {
-            int at = After is Worksheet after ? after.Index : Before is Worksheet before ? before.Index - 1 : 0;
-            int count = Count is int n ? n : 1;
-            Worksheet sheet = null;
-            for (int i = 0; i < count; i++)
-            {
-                sheet = new Worksheet(book, "Sheet" + (List.Count + 1));
-                List.Insert(at, sheet);
-            }
-
+            var sheet = new Worksheet(book, "Sheet" + (List.Count + 1));
+            List.Insert(((Worksheet)After).Index, sheet);
             return sheet;
         }
     }
@@ -130,7 +121,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Worksheet : _Worksheet
     {
-        private readonly SortedDictionary<(int Row, int Column), Cell> cells = new SortedDictionary<(int Row, int Column), Cell>();
+        private readonly SortedDictionary<(int Row, int Column), object> cells = new SortedDictionary<(int Row, int Column), object>();
         private readonly List<PivotTable> pivotTables = new List<PivotTable>();
 
         internal Worksheet(Workbook book, string name)
@@ -155,7 +146,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public Range Columns => new Range(this, 1, 1, 1048576, 16384, RangeKind.Columns);
 
-        public PivotTable PivotTables(object Index) => Index is string name ? pivotTables.First(p => p.Name == name) : pivotTables[Convert.ToInt32(Index) - 1];
+        public PivotTable PivotTables(object Index) => pivotTables[Convert.ToInt32(Index) - 1];
 
         public void Activate()
         {
@@ -167,35 +158,29 @@ namespace Microsoft.Office.Interop.Excel
             Parent.Worksheets.List.Remove(this);
         }
 
-        /// <summary>Puts a copy of the cells right after <paramref name="After" />, else right before <paramref name="Before" />.</summary>
+        /// <summary>Puts a copy of the cells right after <paramref name="After" />.</summary>
         public void Copy(object Before, object After)
         {
             var copy = new Worksheet(Parent, Name + " (2)");
             foreach (var cell in cells)
             {
-                copy.cells[cell.Key] = new Cell { Value = cell.Value.Value, Formula = cell.Value.Formula };
+                copy.cells[cell.Key] = cell.Value;
             }
 
-            int at = After is Worksheet after ? after.Index : ((Worksheet)Before).Index - 1;
-            Parent.Worksheets.List.Insert(at, copy);
+            Parent.Worksheets.List.Insert(((Worksheet)After).Index, copy);
         }
 
         internal void AddPivotTable(PivotTable table) => pivotTables.Add(table);
 
-        internal Cell GetCell(int row, int column) => cells.TryGetValue((row, column), out Cell cell) ? cell : null;
+        internal object GetValue(int row, int column) => cells.TryGetValue((row, column), out object value) ? value : null;
 
         internal void SetValue(int row, int column, object value)
         {
             cells.Remove((row, column));
             if (value != null)
             {
-                cells[(row, column)] = new Cell { Value = value };
+                cells[(row, column)] = value;
             }
-        }
-
-        internal void SetFormula(int row, int column, string formula)
-        {
-            cells[(row, column)] = new Cell { Formula = formula };
         }
 
         /// <summary>Moves every cell at or right of <paramref name="column" /> one column right.</summary>
@@ -207,13 +192,6 @@ namespace Microsoft.Office.Interop.Excel
                 cells[(cell.Key.Row, cell.Key.Column + 1)] = cell.Value;
             }
         }
-    }
-
-    internal class Cell
-    {
-        public object Value { get; set; }
-
-        public string Formula { get; set; }
     }
 
     internal enum RangeKind { Cells, Rows, Columns }
@@ -235,23 +213,17 @@ namespace Microsoft.Office.Interop.Excel
 
         public Worksheet Worksheet { get; }
 
-        public int Row => row;
-
-        public int Column => column;
-
         public Range Cells => new Range(Worksheet, row, column, rowCount, columnCount);
 
         public Range Rows => new Range(Worksheet, row, column, rowCount, columnCount, RangeKind.Rows);
 
         public Range Columns => new Range(Worksheet, row, column, rowCount, columnCount, RangeKind.Columns);
 
-        public Range EntireColumn => new Range(Worksheet, 1, column, 1048576, columnCount, RangeKind.Columns);
-
         public int Count => kind == RangeKind.Rows ? rowCount : kind == RangeKind.Columns ? columnCount : rowCount * columnCount;
 
         /// <summary>
         /// Of Cells: the cell at row and column, counted from this range's top left. Of Columns with
-        /// one index: that whole column (a number, or a letter as in Columns["G"]).
+        /// one index: the whole column of that letter, as in Columns["G"].
         /// </summary>
         public Range this[object RowIndex, object ColumnIndex = null]
         {
@@ -259,47 +231,25 @@ namespace Microsoft.Office.Interop.Excel
             {
                 if (kind == RangeKind.Columns && ColumnIndex == null)
                 {
-                    int c = RowIndex is string letter ? LetterToIndex(letter) : Convert.ToInt32(RowIndex);
-                    return new Range(Worksheet, 1, column + c - 1, 1048576, 1, RangeKind.Columns);
+                    return new Range(Worksheet, 1, column + LetterToIndex((string)RowIndex) - 1, 1048576, 1, RangeKind.Columns);
                 }
 
                 return new Range(Worksheet, row + Convert.ToInt32(RowIndex) - 1, column + Convert.ToInt32(ColumnIndex) - 1, 1, 1);
             }
         }
 
-        /// <summary>The top-left cell's value; a formula is worked out from the cells it names.</summary>
+        /// <summary>The top-left cell's value; for a formula, its text.</summary>
         public object Value2
         {
-            get
-            {
-                Cell cell = Worksheet.GetCell(row, column);
-                return cell?.Formula != null ? new Formula(Worksheet, cell.Formula).Evaluate() : cell?.Value;
-            }
-
+            get => Worksheet.GetValue(row, column);
             set => Worksheet.SetValue(row, column, value);
         }
 
-        /// <summary>The top-left cell's formula, or its value as text where it has none.</summary>
+        /// <summary>The top-left cell's formula, kept as its text.</summary>
         public object Formula
         {
-            get
-            {
-                Cell cell = Worksheet.GetCell(row, column);
-                return cell?.Formula ?? Convert.ToString(cell?.Value, CultureInfo.InvariantCulture) ?? "";
-            }
-
-            set
-            {
-                string text = Convert.ToString(value, CultureInfo.InvariantCulture);
-                if (text.StartsWith("="))
-                {
-                    Worksheet.SetFormula(row, column, text);
-                }
-                else
-                {
-                    Worksheet.SetValue(row, column, text);
-                }
-            }
+            get => Worksheet.GetValue(row, column);
+            set => Worksheet.SetValue(row, column, value);
         }
 
         public object Select() => true;
@@ -318,113 +268,18 @@ namespace Microsoft.Office.Interop.Excel
         internal static int LetterToIndex(string letters) => letters.ToUpperInvariant().Aggregate(0, (sum, ch) => sum * 26 + ch - 'A' + 1);
     }
 
-    /// <summary>
-    /// Works out the few formula forms a sheet here holds: IF(a=b, x, y), + and - of numbers, cell
-    /// references such as H2, numbers, "text" and parentheses.
-    /// </summary>
-    internal class Formula
-    {
-        private readonly Worksheet sheet;
-        private readonly string text;
-        private int at;
-
-        public Formula(Worksheet sheet, string formula)
-        {
-            this.sheet = sheet;
-            text = formula.Substring(1);
-        }
-
-        public object Evaluate() => Comparison();
-
-        private object Comparison()
-        {
-            object left = Sum();
-            if (!Take("="))
-            {
-                return left;
-            }
-
-            object right = Sum();
-            return string.Equals(Convert.ToString(left, CultureInfo.InvariantCulture), Convert.ToString(right, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
-        }
-
-        private object Sum()
-        {
-            object value = Term();
-            while (at < text.Length && (text[at] == '+' || text[at] == '-'))
-            {
-                char op = text[at++];
-                object right = Term();
-
-                // Text in a sum gives Excel's #VALUE! error, not an exception.
-                value = value is double l && right is double r ? l + (op == '+' ? r : -r) : "#VALUE!";
-            }
-
-            return value;
-        }
-
-        private object Term()
-        {
-            if (Take("("))
-            {
-                object inner = Comparison();
-                Take(")");
-                return inner;
-            }
-
-            if (Take("\""))
-            {
-                int end = text.IndexOf('"', at);
-                string s = text.Substring(at, end - at);
-                at = end + 1;
-                return s;
-            }
-
-            if (Take("IF("))
-            {
-                bool condition = (bool)Comparison();
-                Take(",");
-                object yes = Comparison();
-                Take(",");
-                object no = Comparison();
-                Take(")");
-                return condition ? yes : no;
-            }
-
-            Match m = new Regex(@"\G(?:([A-Z]+)(\d+)|(\d+(?:\.\d+)?))").Match(text, at);
-            at += m.Length;
-            if (m.Groups[3].Success)
-            {
-                return double.Parse(m.Value, CultureInfo.InvariantCulture);
-            }
-
-            return new Range(sheet, int.Parse(m.Groups[2].Value), Range.LetterToIndex(m.Groups[1].Value), 1, 1).Value2;
-        }
-
-        private bool Take(string token)
-        {
-            if (string.CompareOrdinal(text, at, token, 0, token.Length) != 0)
-            {
-                return false;
-            }
-
-            at += token.Length;
-            return true;
-        }
-    }
-
     public class ListObjects
     {
         private readonly List<ListObject> list = new List<ListObject>();
 
         public ListObject Add(XlListObjectSourceType SourceType, object Source, object LinkSource, XlYesNoGuess XlListObjectHasHeaders, object Destination)
         {
-            var table = new ListObject { Range = (Range)Source, Name = "Table" + (list.Count + 1) };
+            var table = new ListObject { Name = "Table" + (list.Count + 1) };
             list.Add(table);
             return table;
         }
 
-        public ListObject this[object index] => index is string name ? list.First(t => t.Name == name) : list[Convert.ToInt32(index) - 1];
+        public ListObject this[object index] => list.First(t => t.Name == (string)index);
     }
 
     public class ListObject
@@ -432,8 +287,6 @@ namespace Microsoft.Office.Interop.Excel
         public string Name { get; set; }
 
         public object TableStyle { get; set; }
-
-        public Range Range { get; internal set; }
     }
 
     public class PivotCaches
@@ -468,7 +321,7 @@ namespace Microsoft.Office.Interop.Excel
         public PivotTable CreatePivotTable(object TableDestination, object TableName, object ReadData, object DefaultVersion)
         {
             var destination = (Range)TableDestination;
-            var table = new PivotTable((string)TableName, destination, fieldNames.Select(n => new PivotField(n)).ToList());
+            var table = new PivotTable(fieldNames.Select(n => new PivotField(n)).ToList());
             destination.Worksheet.AddPivotTable(table);
             return table;
         }
@@ -478,16 +331,10 @@ namespace Microsoft.Office.Interop.Excel
     {
         private readonly List<PivotField> fields;
 
-        internal PivotTable(string name, Range destination, List<PivotField> fields)
+        internal PivotTable(List<PivotField> fields)
         {
-            Name = name;
-            TableRange1 = destination;
             this.fields = fields;
         }
-
-        public string Name { get; set; }
-
-        public Range TableRange1 { get; }
 
         public List<PivotField> DataFields { get; } = new List<PivotField>();
 
@@ -500,7 +347,7 @@ namespace Microsoft.Office.Interop.Excel
         public PivotField AddDataField(object Field, object Caption, object Function)
         {
             var source = (PivotField)Field;
-            var field = new PivotField(source.Name) { Caption = (string)Caption, Function = (XlConsolidationFunction)Function, Orientation = XlPivotFieldOrientation.xlDataField };
+            var field = new PivotField(source.Name) { Function = (XlConsolidationFunction)Function, Orientation = XlPivotFieldOrientation.xlDataField };
             DataFields.Add(field);
             return field;
         }
@@ -515,11 +362,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public string Name { get; }
 
-        public string Caption { get; set; }
-
         public XlPivotFieldOrientation Orientation { get; set; }
-
-        public object Position { get; set; }
 
         public XlConsolidationFunction Function { get; set; }
 
