@@ -58,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ExportPathsAndSizeTextsAsTheScreensUseThem()
+        public void PathsSizesAndWriteCheckAsTheScreensUseThem()
         {
             string ws = Path.Combine(Path.GetTempPath(), "ws");
             Assert.Equal(Path.Combine("Exp", "log", "a.txt"), Utility.GetRelativePath(Path.Combine(ws, "Exp", "log", "a.txt"), ws));
@@ -72,6 +72,7 @@ namespace Tests
             File.WriteAllBytes(Path.Combine(exp, "run", "a.pcap"), new byte[7]);
             Assert.Equal(50, Utility.ComputeAllFileSize(exp, "Plot*"));
             Assert.Equal(0, Utility.ComputeAllFileSize(Path.Combine(exp, "none"), "*"));
+            Assert.True(Utility.HasWritePermission(Path.Combine(exp, "Workspaces", "First")));
         }
     }
 }

@@ -128,12 +128,18 @@ namespace NetSimControlLibrary
         }
 
         /// <summary>
-        /// Tells whether a file can be created in the folder.
+        /// Tells whether a file can be created in the folder. A folder not made yet is judged by the
+        /// nearest parent that exists, because creating it makes the whole path.
         /// </summary>
         public static bool HasWritePermission(string folder)
         {
             try
             {
+                while (folder != null && !Directory.Exists(folder))
+                {
+                    folder = Path.GetDirectoryName(folder);
+                }
+
                 string probe = Path.Combine(folder, Path.GetRandomFileName());
                 File.WriteAllText(probe, "");
                 File.Delete(probe);

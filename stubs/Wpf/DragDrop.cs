@@ -207,22 +207,13 @@ namespace GongSolutions.Wpf.DragDrop.Utilities
 {
     public static class ItemsControlExtensions
     {
-        /// <summary>The nearest item container of <paramref name="owner" /> above the element.</summary>
+        /// <summary>
+        /// The item container of <paramref name="owner" /> itself that holds the element; null for an
+        /// element outside its items, such as a column header, which belongs to another items control.
+        /// </summary>
         public static FrameworkElement GetItemContainer(DependencyObject element, UIElement owner)
         {
-            while (element != null && element != owner)
-            {
-                if (element is FrameworkElement fe && ItemsControl.ItemsControlFromItemContainer(element) != null)
-                {
-                    return fe;
-                }
-
-                element = element is System.Windows.Media.Visual || element is System.Windows.Media.Media3D.Visual3D
-                    ? System.Windows.Media.VisualTreeHelper.GetParent(element)
-                    : LogicalTreeHelper.GetParent(element);
-            }
-
-            return null;
+            return element != null && owner is ItemsControl items ? ItemsControl.ContainerFromElement(items, element) as FrameworkElement : null;
         }
 
         /// <summary>What a drag from the control carries: its selected items, or its one selected item.</summary>
