@@ -19,6 +19,8 @@ namespace Tests
             Assert.Equal("AF1D00001a1f", net.next_mac(26, 31));
             Assert.Equal("1324", net.next_ime1_number("1243"));
             Assert.Equal("4321", net.next_mobile_number("4321"));
+            Assert.Equal("1212", net.next_ime1_number("1122"));
+            Assert.Equal("1323", net.next_mobile_number("1233"));
             Assert.Equal("255.255.0.0", net.subnet_mask());
         }
 

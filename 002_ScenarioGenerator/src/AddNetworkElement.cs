@@ -77,7 +77,7 @@ namespace Scenario_Generator
         /// <summary>
         /// Rearranges the characters into the next larger ordering of the same characters (the next
         /// permutation), so the result has exactly the same digits. Example: "1243" gives "1324".
-        /// If no position has s[i] &lt;= s[i + 1], the string is already the largest ordering and
+        /// If no position has s[i] &lt; s[i + 1], the string is already the largest ordering and
         /// is returned unchanged. An empty or one-character string is also returned unchanged.
         /// </summary>
         public string next_ime1_number(string ime1_number)
@@ -88,12 +88,11 @@ namespace Scenario_Generator
             char temp;
             StringBuilder s = new StringBuilder(ime1_number);
 
-            // k ends as the last index whose character is not greater than the next one. The
-            // comparison is <= rather than <, so equal neighbours also count as a pivot. "1122"
-            // therefore picks k = 2 (the pair '2','2') and not k = 1.
+            // k ends as the last index whose character is smaller than the next one, so a larger
+            // character always follows it. "1122" therefore picks k = 1 and gives "1212".
             for (i = 0; i < n - 1; i++)
             {
-                if ((s[i] <= s[i + 1]))
+                if ((s[i] < s[i + 1]))
                 {
                     k = i;
                 }
@@ -133,7 +132,7 @@ namespace Scenario_Generator
         /// <summary>
         /// Same rearrangement as next_ime1_number, applied to a mobile number string. The result
         /// keeps the length and the multiset of digits. It is returned unchanged when k stays -1,
-        /// which happens for an empty or one-character string or when no position has s[i] &lt;=
+        /// which happens for an empty or one-character string or when no position has s[i] &lt;
         /// s[i + 1].
         /// </summary>
         public string next_mobile_number(string mobile_number)
@@ -147,7 +146,7 @@ namespace Scenario_Generator
 
             for (i = 0; i < n - 1; i++)
             {
-                if ((s[i] <= s[i + 1]))
+                if ((s[i] < s[i + 1]))
                 {
                     k = i;
                 }

@@ -422,13 +422,12 @@ namespace Scenario_Generator
         {
             // Shared by every numeric TextBox, including the ones bound to the gNB and UE counts.
             TextBox txtBox = sender as TextBox;
-            // Any non-digit anywhere in the text removes only the last character. Setting Text
-            // fires this handler again, so it repeats until the text is all digits or empty.
+            // Every non-digit is removed and the digits around it are kept. Setting Text fires
+            // this handler again, and the all-digit text then passes.
             if (Regex.IsMatch(txtBox.Text, "[^0-9]"))
             {
-                // For example, typing "12a" becomes "12". Pasting "1a2" removes "2" and then "a",
-                // leaving "1".
-                txtBox.Text = txtBox.Text.Remove(txtBox.Text.Length - 1);
+                // For example, typing "12a" becomes "12", and pasting "1a2" becomes "12".
+                txtBox.Text = Regex.Replace(txtBox.Text, "[^0-9]", "");
             }
             if (txtBox.Text.Length == 0)
             {

@@ -1364,6 +1364,7 @@ namespace Scenario_Generator
             {
                 _gNBRandomSeed = value;
                 gNBRandomSeedErr = CheckgNBSeed(value);
+                UERandomSeedErr = CheckUESeed(UERandomSeed);
                 OnPropertyChanged("gNBRandomSeed");
 
             }
@@ -1512,6 +1513,7 @@ namespace Scenario_Generator
             {
                 _UERandomSeed = value;
                 UERandomSeedErr = CheckUESeed(value);
+                gNBRandomSeedErr = CheckgNBSeed(gNBRandomSeed);
                 OnPropertyChanged("UERandomSeed");
             }
         }
