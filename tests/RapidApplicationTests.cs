@@ -69,13 +69,18 @@ namespace Tests
         public void CsvExtendsAnExistingSection()
         {
             XmlDocument doc = AddFromCsv(Start("<APPLICATION_CONFIGURATION COUNT=\"2\"><APPLICATION ID=\"1\"/><APPLICATION ID=\"2\"/></APPLICATION_CONFIGURATION>"),
-                "9,12,DL Constant Rate,UDP,512,1000\n");
+                "9,12,DL constant rate,UDP,512,1000\n8,,10,dl bursty,TCP,CONSTANT,100,,EXPONENTIAL,300\n");
 
             XmlNode section = doc.SelectSingleNode("/ZENRAFEN_NETSIM/NETWORK_CONFIGURATION/APPLICATION_CONFIGURATION");
-            Assert.Equal("3", section.Attributes["COUNT"].Value);
+            Assert.Equal("4", section.Attributes["COUNT"].Value);
             XmlNode added = section.SelectSingleNode("APPLICATION[@ID='3']");
             Assert.Equal("App3_CBR", added.Attributes["NAME"].Value);
             Assert.Equal("512", added.SelectSingleNode("PACKET_SIZE/@VALUE").Value);
+            // Types in other letter case, and doubled commas, are taken like any other row.
+            XmlNode bursty = section.SelectSingleNode("APPLICATION[@ID='4']");
+            Assert.Equal("App4_Bursty", bursty.Attributes["NAME"].Value);
+            Assert.Equal("8", bursty.Attributes["SOURCE_ID"].Value);
+            Assert.Equal("100", bursty.SelectSingleNode("PACKET_SIZE/@VALUE").Value);
         }
 
         [Fact]

@@ -129,11 +129,10 @@ namespace Rapid_Application_Generator
         private void TextBox_TextChanged(object sender, EventArgs e)
         {
             var textBox = sender as TextBox;
-            // Any non-digit in the text causes the last character to be dropped. This assumes the
-            // bad character was typed at the end.
+            // Every non-digit in the text is dropped and the digits around it are kept.
             if (Regex.IsMatch(textBox.Text, "[^0-9]"))
             {
-                textBox.Text = textBox.Text.Remove(textBox.Text.Length - 1);
+                textBox.Text = Regex.Replace(textBox.Text, "[^0-9]", "");
             }
             // An empty box is shown as "0", which keeps the bound count numeric.
             if (textBox.Text.Length == 0)
@@ -251,11 +250,11 @@ namespace Rapid_Application_Generator
                 string content = "-1,-1,DL Constant Rate,UDP,1460,20000\n-1,-1,UL Video,UDP,INDEPENDENT_GAUSSIAN,10,10000,0.52,0.23\n-1,-1,DL Voice,UDP,Custom,1460,10000\n-1,-1,DL Bursty,UDP,CONSTANT,1460,EXPONENTIAL,20000";
                 try
                 {
-                    // Write errors are ignored, so a failed save gives the user no message.
                     File.WriteAllText(path + "\\SampleApplication.csv", content, Encoding.UTF8);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(Application.Current.MainWindow, "Unable to save the sample file. " + ex.Message, "NetSim-Message", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -331,8 +330,9 @@ namespace Rapid_Application_Generator
                         }
                         File.WriteAllText(path + @"\application-" + file_number.ToString() + ".csv", content, Encoding.UTF8);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(Application.Current.MainWindow, "Unable to export the applications. " + ex.Message, "NetSim-Message", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
             }

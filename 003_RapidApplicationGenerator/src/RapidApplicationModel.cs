@@ -74,12 +74,13 @@ namespace Rapid_Application_Generator
                 foreach (string line in File.ReadLines(ApplicationInputFile))
                 {
                     RapidApplication temp_App = new RapidApplication();
-                    string[] NodeData = line.Split(',');
+                    // Empty fields are dropped as CheckInputFile drops them, so the columns line up.
+                    string[] NodeData = line.Split(',').Where(x => x != "").ToArray();
                     // Random endpoints are written back into NodeData as strings, so the
                     // Int32.Parse calls below handle chosen and random IDs the same way.
                     if (Convert.ToDouble(NodeData[0]) == -1)
                     {
-                        if (NodeData[2].Split(" ")[0] == "DL")
+                        if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
                         {
                             // A source of -1 means "pick one at random". A DL flow starts at a
                             // server, so the source is drawn from the server ID range. Random.Next
@@ -98,7 +99,7 @@ namespace Rapid_Application_Generator
                     // at the first matching DEVICE element found in the document.
                     if (Convert.ToDouble(NodeData[1]) == -1)
                     {
-                        if (NodeData[2].Split(" ")[0] == "DL")
+                        if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
                         {
                             // A destination of -1 is filled the opposite way to the source: a DL
                             // flow ends at a UE, and any other flow ends at a server.
@@ -110,11 +111,10 @@ namespace Rapid_Application_Generator
                         }
                     }
 
-                    // The constant-rate match is exact and case-sensitive, while the other types
-                    // are matched in upper case. A row whose type matches none of the four leaves
-                    // temp_App as an empty RapidApplication, but it is still added to
-                    // ApplicationList and still takes an ID.
-                    if (NodeData[2] == "DL Constant Rate" || NodeData[2] == "UL Constant Rate")
+                    // Every type is matched in upper case, as CheckInputFile matches it. A row whose
+                    // type matches none of the four leaves temp_App as an empty RapidApplication,
+                    // but it is still added to ApplicationList and still takes an ID.
+                    if (NodeData[2].ToUpper() == "DL CONSTANT RATE" || NodeData[2].ToUpper() == "UL CONSTANT RATE")
                     {
 
                         temp_App = new RapidApplication
@@ -343,26 +343,26 @@ namespace Rapid_Application_Generator
             {
                 // Each type has its own template, which receives the arguments in a fixed order.
                 // Reordering these arguments changes the fields they fill in the written XML.
-                if (SourceNodes[i].Application_Type == "DL Constant Rate" || SourceNodes[i].Application_Type == "UL Constant Rate")
+                if (SourceNodes[i].Application_Type.ToUpper() == "DL CONSTANT RATE" || SourceNodes[i].Application_Type.ToUpper() == "UL CONSTANT RATE")
                 {
                     SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_CBR";
                     XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\CBRApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Packet_Size), Convert.ToString(SourceNodes[i].Interarrival_time));
                 }
-                else if (SourceNodes[i].Application_Type == "DL Video" || SourceNodes[i].Application_Type == "UL Video")
+                else if (SourceNodes[i].Application_Type.ToUpper() == "DL VIDEO" || SourceNodes[i].Application_Type.ToUpper() == "UL VIDEO")
                 {
                     SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_Video";
                     XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\VideoApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Model_Type), Convert.ToString(SourceNodes[i].Frame_per_sec), Convert.ToString(SourceNodes[i].Pixel_per_frame), Convert.ToString(SourceNodes[i].Mu), Convert.ToString(SourceNodes[i].Sigma));
 
                 }
-                else if (SourceNodes[i].Application_Type == "DL Voice" || SourceNodes[i].Application_Type == "UL Voice")
+                else if (SourceNodes[i].Application_Type.ToUpper() == "DL VOICE" || SourceNodes[i].Application_Type.ToUpper() == "UL VOICE")
                 {
                     SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_Voice";
                     XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\VoiceApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Codec), Convert.ToString(SourceNodes[i].Packet_Size), Convert.ToString(SourceNodes[i].Interarrival_time));
 
                 }
-                else if (SourceNodes[i].Application_Type == "DL Bursty" || SourceNodes[i].Application_Type == "UL Bursty")
+                else if (SourceNodes[i].Application_Type.ToUpper() == "DL BURSTY" || SourceNodes[i].Application_Type.ToUpper() == "UL BURSTY")
                 {
-                    SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_CBR";
+                    SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_Bursty";
                     XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\BurstyApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Packet_Size_Distribution), Convert.ToString(SourceNodes[i].Packet_Size), Convert.ToString(SourceNodes[i].Interarrival_time_Distribution), Convert.ToString(SourceNodes[i].Interarrival_time));
                 }
             }
@@ -801,10 +801,13 @@ namespace Rapid_Application_Generator
                         // Empty fields are dropped, so doubled or trailing commas do not change
                         // the column count. They do shift the columns that follow, though.
                         NodeData = NodeData.Where(x => x != "").ToArray();
-                        // A row with fewer than three non-empty fields throws an
-                        // IndexOutOfRangeException here. The catch below reports this with the
-                        // same file-in-use message.
-                        if (NodeData[2].ToUpper() == "DL CONSTANT RATE" || NodeData[2].ToUpper() == "UL CONSTANT RATE")
+                        // A blank row or one with fewer than three non-empty fields is reported as
+                        // a row error, so the catch below is left to file read errors.
+                        if (NodeData.Length < 3)
+                        {
+                            errorString += "\nEntry row " + t + " is invalid, row should start with the columns [source id, destination id, application type] followed by the columns of its application type as input.";
+                        }
+                        else if (NodeData[2].ToUpper() == "DL CONSTANT RATE" || NodeData[2].ToUpper() == "UL CONSTANT RATE")
                         {
                             if (NodeData.Length == 6)
                             {
@@ -866,7 +869,7 @@ namespace Rapid_Application_Generator
                         }
                         else if (NodeData[2].ToUpper() == "DL VOICE" || NodeData[2].ToUpper() == "UL VOICE")
                         {
-                            if (NodeData.Length == 7 || NodeData.Length == 5)
+                            if (NodeData.Length == 7)
                             {
                                 errorString += CheckCommonFields(NodeData, t);
                                 // The codec is matched as case-sensitive text against this list.
@@ -973,7 +976,7 @@ namespace Rapid_Application_Generator
             if (Int32.TryParse(NodeData[0], out _))
             {
 
-                if (NodeData[2].Split(" ")[0] == "DL")
+                if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
                 {
                     // The accepted range excludes First_ServerId + ServerCount. With
                     // First_ServerId 5 and ServerCount 3, IDs from 5 to 7 pass.
@@ -1000,7 +1003,7 @@ namespace Rapid_Application_Generator
             if (Int32.TryParse(NodeData[1], out _))
             {
 
-                if (NodeData[2].Split(" ")[0] == "DL")
+                if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
                 {
                     if (Int32.Parse(NodeData[1]) != -1 && (Int32.Parse(NodeData[1]) < First_UEId || Int32.Parse(NodeData[1]) >= (First_UEId + UECount)))
                     {
