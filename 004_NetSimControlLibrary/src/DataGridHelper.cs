@@ -71,8 +71,8 @@ namespace NetSimControlLibrary
                     presenter = GetVisualChild<DataGridCellsPresenter>(row);
                 }
 
-                // May still be null if that cell container has not been generated.
-                return (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
+                // Null if the presenter or that cell container has not been generated.
+                return (DataGridCell)presenter?.ItemContainerGenerator.ContainerFromIndex(column);
             }
 
             return null;

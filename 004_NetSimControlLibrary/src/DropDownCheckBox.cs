@@ -28,8 +28,9 @@ namespace NetSimControlLibrary
             set
             {
                 this._BoxInputs = value;
-                // Items are appended to the model's existing CheckBoxes and nothing is removed
-                // first. A null list throws inside UpdateModel.
+                // The new list replaces the items shown before. A null list throws inside
+                // UpdateModel.
+                this.dropDownCheckBoxModel.CheckBoxes.Clear();
                 this.dropDownCheckBoxModel.UpdateModel(this.BoxInputs);
             }
         }

@@ -77,8 +77,8 @@ namespace NetSimControlLibrary
                 MessageBox.Show("File Not found. "+pdfFilePageNo[0]  , "NetSim-Help error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
-            // Exact comparison, so "guide.PDF" is rejected.
-            if (Path.GetExtension(pdfFilePageNo[0]) != ".pdf")
+            // The extension is compared in any letter case, so "guide.PDF" is accepted.
+            if (!Path.GetExtension(pdfFilePageNo[0]).Equals(".pdf", StringComparison.OrdinalIgnoreCase))
             {
                 MessageBox.Show("Passed file is not a Pdf file. "+Environment.NewLine+ pdfFilePageNo[0], "NetSim-Help error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
@@ -91,7 +91,8 @@ namespace NetSimControlLibrary
             //browser is preferred
             if (executablePdfReader.Contains("edge", StringComparison.CurrentCultureIgnoreCase) || executablePdfReader.Contains("chrome", StringComparison.CurrentCultureIgnoreCase))
             {
-                UriBuilder uriBuilder = new UriBuilder(pdfFilePageNo[0]);
+                // The full path makes a file URI; a relative one would be read as a host name.
+                UriBuilder uriBuilder = new UriBuilder(Path.GetFullPath(pdfFilePageNo[0]));
                 if (pdfFilePageNo.Length == 2)
                 {
                     uriBuilder.Fragment = pdfFilePageNo[1];

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Windows;
 
@@ -23,7 +24,8 @@ namespace NetSimControlLibrary
 
         /// <summary>
         /// Kills every other process with the same process name, whatever its executable path. The
-        /// current process is matched by Id so it is never killed.
+        /// current process is matched by Id so it is never killed. A copy that has already ended or
+        /// may not be ended is passed over.
         /// </summary>
         private void Close_another_instance()
         {
@@ -33,9 +35,17 @@ namespace NetSimControlLibrary
             {
                 if (process.Id != currentProcess.Id && process.ProcessName == currentProcess.ProcessName)
                 {
-                    process.Kill();
+                    try
+                    {
+                        process.Kill();
+                    }
+                    catch (Exception ex) when (ex is InvalidOperationException || ex is System.ComponentModel.Win32Exception)
+                    {
+                    }
                 }
+                process.Dispose();
             }
+            currentProcess.Dispose();
             isContinue = true;
             this.Close();
         }

@@ -97,7 +97,7 @@ namespace NetSimControlLibrary
             StreamWriter strWrit = new StreamWriter(UserSettings.Get("IOPath") + "Runtimesettings.txt", false);
             foreach (KeyValuePair<string, object> kvp in RunTimeVars)
             {
-                strWrit.WriteLine(kvp.Key + "=" + kvp.Value.ToString());
+                strWrit.WriteLine(kvp.Key + "=" + kvp.Value?.ToString());
             }
             strWrit.Close();
         }

@@ -21,9 +21,9 @@ namespace NetSimControlLibrary
             {
                 string[] settingFile = File.ReadAllLines(baseDirectory);
 
-                foreach (string line in settingFile)
+                // Lines are trimmed first, so blank lines and indented comments are skipped.
+                foreach (string line in settingFile.Select(l => l.Trim()))
                 {
-                    line.Trim();
                     if (line.Length == 0 || line[0] == '#')
                         continue;
 
@@ -60,9 +60,8 @@ namespace NetSimControlLibrary
             {
                 string[] settingFile = File.ReadAllLines(settingsFilePath);
 
-                foreach (string line in settingFile)
+                foreach (string line in settingFile.Select(l => l.Trim()))
                 {
-                    line.Trim();
                     if (line.Length == 0 || line[0] == '#')
                         continue;
 

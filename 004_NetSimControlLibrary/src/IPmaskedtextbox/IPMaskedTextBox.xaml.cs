@@ -180,8 +180,8 @@ namespace IPmaskedtextbox
         private void handleTextInput(TextBox currentBox, TextBox rightNeighborBox, System.Windows.Input.TextCompositionEventArgs keyEvent)
         {          
 
-            // check if integer was passed and ignore it if not
-            if (!Char.IsDigit(System.Convert.ToChar(keyEvent.Text)))
+            // check if a single integer was passed and ignore the input if not
+            if (keyEvent.Text.Length != 1 || !Char.IsDigit(keyEvent.Text[0]))
             {
                 keyEvent.Handled = true;
                 System.Media.SystemSounds.Beep.Play();
