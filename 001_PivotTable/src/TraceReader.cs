@@ -21,9 +21,8 @@ namespace PivotTable
         static void Main(string[] args)
         {
             // If no Excel ProgID is registered, the trace file is opened through its shell
-            // association instead. This happens before the argument-count check, so args[0] must
-            // be present.
-            if (Type.GetTypeFromProgID("Excel.Application") == null)
+            // association instead. Without any argument the usage message below is shown.
+            if (Type.GetTypeFromProgID("Excel.Application") == null && args.Length > 0)
             {
                 Process.Start(new ProcessStartInfo { FileName = args[0], UseShellExecute = true });
                 return;
