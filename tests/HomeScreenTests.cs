@@ -17,9 +17,7 @@ namespace Tests
             Directory.CreateDirectory(folder);
             string config = "<ZENRAFEN_NETSIM><EXPERIMENT_INFORMATION><DATE>" + date + "</DATE></EXPERIMENT_INFORMATION>"
                 + "<GUI_INFORMATION><NETWORK_NAME>" + network + "</NETWORK_NAME></GUI_INFORMATION></ZENRAFEN_NETSIM>";
-            // The code asks for both spellings; on Windows they are one file.
             File.WriteAllText(Path.Combine(folder, "Configuration.netsim"), config);
-            File.WriteAllText(Path.Combine(folder, "Configuration.NetSim"), config);
         }
 
         [Fact]
@@ -28,6 +26,7 @@ namespace Tests
             string ws = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Experiment(Path.Combine(ws, "First"), "01-Jan-2026 10:00:00", "5G_NR_mmWave");
             Experiment(Path.Combine(ws, "Group", "Inner"), "02-Jan-2026 11:00:00", "LTE");
+            Experiment(Path.Combine(ws, "binary_search"), "03-Jan-2026 12:00:00", "LTE");
             Directory.CreateDirectory(Path.Combine(ws, "bin_x64"));
             Directory.CreateDirectory(Path.Combine(ws, "src"));
 
@@ -35,7 +34,7 @@ namespace Tests
 
             XElement index = XDocument.Load(Path.Combine(ws, "ExperimentInfo.xml")).Root;
             Assert.Equal("Mine", index.Attribute("NAME").Value);
-            Assert.Equal(new[] { "First", "Group" }, index.Elements("EXPERIMENT").Select(e => e.Element("NAME").Value).OrderBy(n => n));
+            Assert.Equal(new[] { "binary_search", "First", "Group" }, index.Elements("EXPERIMENT").Select(e => e.Element("NAME").Value).OrderBy(n => n));
             XElement first = index.Elements("EXPERIMENT").Single(e => e.Element("NAME").Value == "First");
             Assert.Equal("5G_NR_mmWave", first.Element("NETWORK").Value);
             Assert.Equal("01-Jan-2026 10:00:00", first.Element("DATE").Value);
@@ -45,8 +44,7 @@ namespace Tests
 
             Directory.Delete(Path.Combine(ws, "First"), true);
             ExperimentInfoGenerator.Generate(ws, "Mine");
-            Assert.Equal("Group", XDocument.Load(Path.Combine(ws, "ExperimentInfo.xml")).Root.Element("EXPERIMENT").Element("NAME").Value);
-            Assert.Single(XDocument.Load(Path.Combine(ws, "ExperimentInfo.xml")).Root.Elements("EXPERIMENT"));
+            Assert.Equal(new[] { "binary_search", "Group" }, XDocument.Load(Path.Combine(ws, "ExperimentInfo.xml")).Root.Elements("EXPERIMENT").Select(e => e.Element("NAME").Value).OrderBy(n => n));
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace HomeScreen
                 {
                     
                     BitmapImage b = new BitmapImage();
-                    var stream = File.OpenRead(CurrentPicturePath);
+                    using var stream = File.OpenRead(CurrentPicturePath);
                     b.BeginInit();
                     // OnLoad reads the whole image during EndInit, which is why the stream can be
                     // closed right after without losing the picture.

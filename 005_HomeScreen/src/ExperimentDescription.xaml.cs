@@ -59,7 +59,7 @@ namespace HomeScreen
                 {
                     // create new bitmap free for release from base shared memory.
                     var bitmap = new BitmapImage();
-                    var stream = File.OpenRead(info.ImageSource);
+                    using var stream = File.OpenRead(info.ImageSource);
                     bitmap.BeginInit();
                     // OnLoad copies the pixels during EndInit, so the file is not left open or
                     // locked once the stream is closed.
@@ -157,8 +157,11 @@ namespace HomeScreen
                     // binding's own update trigger.
                     bindingExpression.UpdateSource();
                 }
-                experimentInfo.IsSelected = false;
-                experimentInfo.IsSelected = true;
+                if (experimentInfo != null)
+                {
+                    experimentInfo.IsSelected = false;
+                    experimentInfo.IsSelected = true;
+                }
             }
            
         }

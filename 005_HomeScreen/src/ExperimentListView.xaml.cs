@@ -105,26 +105,35 @@ namespace HomeScreen
             // configuration.
             if(info.NetworkType.Equals("5G_NR_mmWave") || info.NetworkType.Equals("LTE"))
             {
-                String version = readConfigurationFile(info.ExperimentPath);
-                // Compares only the major and minor parts of the stored version number; a
-                // difference in the third part alone triggers no conversion.
-                if(UserSettings.Get(UserSettingsKey.MajorVersionKey) != version.Split(".")[0] || UserSettings.Get(UserSettingsKey.MinorVersionKey) != version.Split(".")[1])
+                // A configuration whose version can't be read or backed up is reported like a
+                // failed conversion, and the window is still shown again below.
+                try
                 {
-                    // Overriding the old config file with new changes
-                    String configFileName = info.ExperimentPath + "Configuration_v" + version.Split(".")[0] + "." + version.Split(".")[1] + ".netsim.old";
-                    if (System.IO.File.Exists(configFileName))
+                    String version = readConfigurationFile(info.ExperimentPath);
+                    // Compares only the major and minor parts of the stored version number; a
+                    // difference in the third part alone triggers no conversion.
+                    if(UserSettings.Get(UserSettingsKey.MajorVersionKey) != version.Split(".")[0] || UserSettings.Get(UserSettingsKey.MinorVersionKey) != version.Split(".")[1])
                     {
-                        System.IO.File.Delete(configFileName);
+                        // Overriding the old config file with new changes
+                        String configFileName = info.ExperimentPath + "Configuration_v" + version.Split(".")[0] + "." + version.Split(".")[1] + ".netsim.old";
+                        if (System.IO.File.Exists(configFileName))
+                        {
+                            System.IO.File.Delete(configFileName);
+                        }
+                        // The backup must be made before the converter rewrites Configuration.netsim.
+                        System.IO.File.Copy(info.ExperimentPath + "Configuration.netsim", configFileName);
+                        String currentVersion = UserSettings.Get(UserSettingsKey.MajorVersionKey) + "." + UserSettings.Get(UserSettingsKey.MinorVersionKey) + "." + UserSettings.Get(UserSettingsKey.BuildNumberKey);
+                        String log = JavaInterface.SimulationCall.CallConfigFileConverter(info.ExperimentPath, UserSettings.Get(UserSettingsKey.VersionTypeKey).ToUpper(), currentVersion, false);
+                        // A failed conversion is reported, but the simulation window still opens.
+                        if(log != "Success")
+                        {
+                            System.Windows.MessageBox.Show(Application.Current.MainWindow, log, "NetSim-Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                        }
                     }
-                    // The backup must be made before the converter rewrites Configuration.netsim.
-                    System.IO.File.Copy(info.ExperimentPath + "Configuration.netsim", configFileName);
-                    String currentVersion = UserSettings.Get(UserSettingsKey.MajorVersionKey) + "." + UserSettings.Get(UserSettingsKey.MinorVersionKey) + "." + UserSettings.Get(UserSettingsKey.BuildNumberKey);
-                    String log = JavaInterface.SimulationCall.CallConfigFileConverter(info.ExperimentPath, UserSettings.Get(UserSettingsKey.VersionTypeKey).ToUpper(), currentVersion, false);
-                    // A failed conversion is reported, but the simulation window still opens.
-                    if(log != "Success")
-                    {
-                        System.Windows.MessageBox.Show(Application.Current.MainWindow, log, "NetSim-Error", MessageBoxButton.OK, MessageBoxImage.Error);
-                    }
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.MessageBox.Show(Application.Current.MainWindow, ex.Message, "NetSim-Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
             // This call blocks while the main window stays hidden; the window is shown again only

@@ -245,9 +245,9 @@ namespace HomeScreen
     private void ScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e)
     {
       var scrollViewer = sender as ScrollViewer;
-      // Keeps the view pinned to the right edge while it is already there, so the newest
-      // breadcrumb stays visible as content grows.
-      if (scrollViewer.HorizontalOffset == scrollViewer.ScrollableWidth)
+      // Keeps the view pinned to the right edge while it was there before the content grew, so
+      // the newest breadcrumb stays visible.
+      if (scrollViewer.HorizontalOffset >= scrollViewer.ScrollableWidth - e.ExtentWidthChange)
       {
         scrollViewer.ScrollToRightEnd();
       }

@@ -442,6 +442,11 @@ namespace HomeScreen
                 IsSrcImport = true;
                 IsSrcImportVisible = Visibility.Visible;
             }
+            else
+            {
+                IsSrcImport = false;
+                IsSrcImportVisible = Visibility.Collapsed;
+            }
             // The archive may offer source, but it is only imported into a new workspace.
             if (IsNewWorkspace == false)
             {
@@ -486,6 +491,7 @@ namespace HomeScreen
                 {
                     // there is no config file inside the dropped folder 
                     ErrorMessage = "Selected folder has no NetSim experiment files.";
+                    IsImportEnable = false;
                     SelectedTab = 0;
                     return;
                 }
@@ -518,7 +524,6 @@ namespace HomeScreen
         // Cleanup all input string
         private void CleanUp()
         {
-            ErrorMessage = "Browse for NetSim experiment file. Either *.netsimexp or *.netsim";
             IsSrcImport = false;
             IsSrcImportVisible = Visibility.Collapsed;
             IsImportEnable = false;
@@ -528,6 +533,8 @@ namespace HomeScreen
             NewWorkspaceName = "";
             Description = "";
             ExportedWorkspaceName = "";
+            // Set last, as clearing the workspace name above validates it and sets its own message.
+            ErrorMessage = "Browse for NetSim experiment file. Either *.netsimexp or *.netsim";
         }
         private void ReadInformationFromExpFile()
         {

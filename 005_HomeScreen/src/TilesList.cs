@@ -74,7 +74,8 @@ namespace HomeScreen
             if (!element.Element("AddIn").Value.Contains(versionType, System.StringComparison.CurrentCultureIgnoreCase))
                 return;
 
-            XElement e = element.Descendants("Description").Count() == 0 ? null : element.Descendants("Description").First();
+            // The tile's own Description, not one of a nested tile.
+            XElement e = element.Elements("Description").Count() == 0 ? null : element.Elements("Description").First();
             data.ShortDescription = e != null ? e.Value : "Description";
 
             // The list is chosen from the XML IsEnabled value before the licence check, so an

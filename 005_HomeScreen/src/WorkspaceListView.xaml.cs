@@ -76,7 +76,8 @@ namespace HomeScreen
         private void DataGrid_SetAs_Current(object sender, RoutedEventArgs e)
         {
             // Takes the single selected row; with single selection mode there is at most one.
-            WorkspaceInfo info = (WorkspaceInfo)WorkspaceDataGrid.SelectedItems[0];
+            // Kept in the field, so the toggles below redraw the current workspace.
+            info = (WorkspaceInfo)WorkspaceDataGrid.SelectedItems[0];
             workspaceList.SetCurrentWorkspace(info.WorkspaceName, null);
         }
 

@@ -72,7 +72,7 @@ namespace HomeScreen.ExperimentModel
         /// </summary>
         public static string GetDateFromFile(string path)
         {
-            if (File.Exists(path + "Configuration.NetSim"))
+            if (File.Exists(path + "Configuration.netsim"))
             {
                 var doc = XDocument.Load(path + "Configuration.netsim");
                 return doc.Root.Element("EXPERIMENT_INFORMATION").Element("DATE").Value;
@@ -89,7 +89,7 @@ namespace HomeScreen.ExperimentModel
         /// </summary>
         public static string GetNetworkTypeFromFile(string path)
         {
-            if (File.Exists(path + "Configuration.NetSim"))
+            if (File.Exists(path + "Configuration.netsim"))
             {
                 var doc = XDocument.Load(path + "Configuration.netsim");
                 return doc.Root.Element("GUI_INFORMATION").Element("NETWORK_NAME").Value;
@@ -139,7 +139,8 @@ namespace HomeScreen.ExperimentModel
         }
 
         /// <summary>
-        /// Folder names starting with src, bin or Icon, in any case, are skipped.
+        /// The workspace's own folders src, bin, bin_x64, bin_x86 and Icons, in any case, are
+        /// skipped; experiments whose names begin with those letters are not.
         /// </summary>
         public static void Generate(string workspacePath, string workspaceName)
         {
@@ -161,9 +162,7 @@ namespace HomeScreen.ExperimentModel
                 .Select(c => (c.directory, c.name)))
 
             {
-                if ((!name.StartsWith("src", StringComparison.CurrentCultureIgnoreCase)) &&
-                    (!name.StartsWith("bin", StringComparison.CurrentCultureIgnoreCase)) &&
-                    (!name.StartsWith("Icon", StringComparison.CurrentCultureIgnoreCase)))
+                if (!new[] { "src", "bin", "bin_x64", "bin_x86", "Icons" }.Contains(name, StringComparer.CurrentCultureIgnoreCase))
                 {
                     string dir = directory + Path.DirectorySeparatorChar;
 

@@ -76,8 +76,9 @@ namespace HomeScreen.ExperimentModel
         {
             ExpPanelModel = this;
             CurrentWorkspaceList = (WorkspaceList)NetSimControlLibrary.RunTimeSettings.Get(NetSimControlLibrary.NetSimConstant.WorkspaceList);
-            // With no workspace list every other member is left unset, NavigationList included, so
-            // a later SetCurrentFolder would fail on a null list.
+            // The breadcrumb list is made first, so a later SetCurrentFolder has a list to fill
+            // even when there is no workspace list and every other member is left unset.
+            NavigationList = new ObservableCollection<NavigateInfo>();
             if (CurrentWorkspaceList == null)
                 return;
             Workspaces = CurrentWorkspaceList.WorkspaceInfos;
@@ -90,7 +91,6 @@ namespace HomeScreen.ExperimentModel
                 CurrentWorkspaceSize = NetSimControlLibrary.Utility.GetFileSizeInString(NetSimControlLibrary.Utility.ComputeAllFileSize(path, "*"));
             }
 
-            NavigationList = new ObservableCollection<NavigateInfo>();
             // Case-insensitive compare: "ACAD" or "Acad" also count as the academic edition, and a
             // missing setting counts as not academic.
             IsNotAcad = String.Compare((string)NetSimControlLibrary.UserSettings.Get(NetSimControlLibrary.UserSettingsKey.VersionTypeKey), "acad", true) != 0;

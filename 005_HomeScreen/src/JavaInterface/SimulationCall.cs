@@ -77,7 +77,7 @@ namespace HomeScreen.JavaInterface
                 // it at launch.
                 Write_Simulation_file(javaNwType, configFilePath);
 
-                Process p = new Process();
+                using Process p = new Process();
                 string pathJava = string.Format("NetSimSimulation.exe");
                 p.StartInfo.FileName = pathJava;
                 p.StartInfo.ArgumentList.Add(UserSettings.Get("VersionType").ToUpper());
@@ -86,11 +86,14 @@ namespace HomeScreen.JavaInterface
                 p.StartInfo.ArgumentList.Add(UserSettings.Get("AppDataPath"));
                 p.StartInfo.RedirectStandardOutput = true;
                 p.StartInfo.WorkingDirectory = UserSettings.Get("BaseDirectory");
-                // Output redirection requires UseShellExecute false.
+                // Output redirection requires UseShellExecute false. The runas verb needs the shell,
+                // so an elevated start writes no output to the log.
                 p.StartInfo.UseShellExecute = false;
                 if (isAdmin)
                 {
                     p.StartInfo.Verb = "runas";
+                    p.StartInfo.UseShellExecute = true;
+                    p.StartInfo.RedirectStandardOutput = false;
                 }
                 p.Start();
 
@@ -98,7 +101,7 @@ namespace HomeScreen.JavaInterface
                 // this call blocks until the tool closes its output.
                 using (TextWriter Twrite = new StreamWriter(UserSettings.Get(UserSettingsKey.IOPathKey) + "JavaFileLog.txt"))
                 {
-                    while (!p.StandardOutput.EndOfStream)
+                    while (p.StartInfo.RedirectStandardOutput && !p.StandardOutput.EndOfStream)
                     {
                         string line = p.StandardOutput.ReadLine();
                         Twrite.WriteLine(line);
@@ -123,7 +126,7 @@ namespace HomeScreen.JavaInterface
         {
             try
             {
-                Process p = new Process();
+                using Process p = new Process();
                 string pathJava = string.Format("Config_File_Converter.exe");
                 p.StartInfo.FileName = pathJava;
                 p.StartInfo.ArgumentList.Add(outputPath);
@@ -135,12 +138,14 @@ namespace HomeScreen.JavaInterface
                 if (isAdmin)
                 {
                     p.StartInfo.Verb = "runas";
+                    p.StartInfo.UseShellExecute = true;
+                    p.StartInfo.RedirectStandardOutput = false;
                 }
                 p.Start();
 
                 using (TextWriter Twrite = new StreamWriter(UserSettings.Get(UserSettingsKey.IOPathKey) + "JavaFileLog.txt"))
                 {
-                    while (!p.StandardOutput.EndOfStream)
+                    while (p.StartInfo.RedirectStandardOutput && !p.StandardOutput.EndOfStream)
                     {
                         string line = p.StandardOutput.ReadLine();
                         Twrite.WriteLine(line);

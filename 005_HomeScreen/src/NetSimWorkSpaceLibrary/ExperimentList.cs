@@ -118,7 +118,7 @@ namespace NetSimWorkSpaceLibrary
                 WorkerSupportsCancellation = true
             };
             CalculateSizeWorker.DoWork += CalculateSizeWorker_DoWork;
-            CalculateSizeWorker.RunWorkerAsync();
+            CalculateSizeWorker.RunWorkerAsync(Keys.SelectMany(key => ExperimentInfos[key]).ToList());
             if (WorkspacePath != currentExperimentPath)
             {
                 // The key is the current path with the workspace prefix stripped. For example,
@@ -153,14 +153,12 @@ namespace NetSimWorkSpaceLibrary
         }
         private void CalculateSizeWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // This runs off the UI thread and reads Keys and ExperimentInfos while the UI thread
-            // may change them.
-            foreach (string key in Keys)
+            // This runs off the UI thread, so it walks the items listed from Keys and
+            // ExperimentInfos on the UI thread when the worker started, which that thread may
+            // change meanwhile.
+            foreach (ExperimentInfo info in (List<ExperimentInfo>)e.Argument)
             {
-                foreach (ExperimentInfo info in ExperimentInfos[key])
-                {
-                    UpdateDirSize(info);
-                }
+                UpdateDirSize(info);
             }
         }
         private void ReadExperimentInfo(string path, ObservableCollection<ExperimentInfo> infos, string workspaceName)
@@ -201,8 +199,10 @@ namespace NetSimWorkSpaceLibrary
                             info.IsFolder = false;
                             string xmlNetworkType =
                                 XDocument.Load(path + info.ExperimentName + "\\Configuration.netsim").Root.Element("GUI_INFORMATION").Element("NETWORK_NAME").Value;
-                            // The index of the folder being read is the one updated.
+                            // The index of the folder being read is the one updated, and the entry
+                            // takes the network type, so it is not walked as a folder.
                             UpdatePropertyInXml(info.ExperimentName, "NETWORK", xmlNetworkType, path);
+                            info.NetworkType = xmlNetworkType;
                             if (File.Exists(path + info.ExperimentName + "\\ExperimentInfo.xml"))
                             {
                                 File.Delete(path + info.ExperimentName + "\\ExperimentInfo.xml");
@@ -375,7 +375,7 @@ namespace NetSimWorkSpaceLibrary
             UpdateDirSize(folderInfo);
             return folderInfo;
         }
-        private void RenameFolder(string oldName, string newName)
+        private bool RenameFolder(string oldName, string newName)
         {
             string oldPath = CurrentExperimentPath + oldName;
             string newPath = CurrentExperimentPath + newName;
@@ -388,9 +388,10 @@ namespace NetSimWorkSpaceLibrary
                 catch (Exception e)
                 {
                     MessageBox.Show(e.Message, "Netsim-Experiment rename error", MessageBoxButton.OK, MessageBoxImage.Error);
-                    return;
+                    return false;
                 }
             }
+            return true;
         }
         public bool ValidateNewExpName(string newName, ExperimentInfo currentInfo)
         {
@@ -431,10 +432,16 @@ namespace NetSimWorkSpaceLibrary
                 ErrorMsg = info.ExperimentName + " already exists";
                 return;
             }
-            // Validation passed: the index entry is renamed first, then the directory.
+            // Validation passed: the index entry is renamed first, then the directory. When the
+            // directory can't be renamed, the index entry and the name are put back.
             ErrorMsg = "";
             UpdatePropertyInXml(info.OldExperimentName, "NAME", info.ExperimentName);
-            RenameFolder(info.OldExperimentName, info.ExperimentName);
+            if (!RenameFolder(info.OldExperimentName, info.ExperimentName))
+            {
+                UpdatePropertyInXml(info.ExperimentName, "NAME", info.OldExperimentName);
+                info.ExperimentName = info.OldExperimentName;
+                return;
+            }
             if (info.IsFolder)
             {
                 // Keys are relative to the current folder, e.g. CurrentKey "A" and name "X" give
@@ -451,6 +458,26 @@ namespace NetSimWorkSpaceLibrary
                 // The existing child collection is moved to the new key and not reloaded.
                 ExperimentInfos.Add(newKey, ExpInfo);
                 ExperimentInfos.Remove(oldKey);
+                // Folders below it were keyed under the old name; their keys, and the keys and
+                // paths of every entry below it, follow the new name.
+                string oldPath = CurrentExperimentPath + info.OldExperimentName + Path.DirectorySeparatorChar;
+                string newPath = CurrentExperimentPath + info.ExperimentName + Path.DirectorySeparatorChar;
+                foreach (string key in Keys.Where(k => k.StartsWith(oldKey + Path.DirectorySeparatorChar)).ToList())
+                {
+                    string movedKey = newKey + key.Substring(oldKey.Length);
+                    Keys[Keys.IndexOf(key)] = movedKey;
+                    ExperimentInfos.Add(movedKey, ExperimentInfos[key]);
+                    ExperimentInfos.Remove(key);
+                }
+                foreach (string key in Keys.Where(k => k == newKey || k.StartsWith(newKey + Path.DirectorySeparatorChar)))
+                {
+                    foreach (ExperimentInfo child in ExperimentInfos[key])
+                    {
+                        child.ExperimentPath = newPath + child.ExperimentPath.Substring(oldPath.Length);
+                        child.ImageSource = child.IsFolder ? child.ImageSource : child.ExperimentPath + NetSimConstant.ScenarioFileName;
+                        child.Key = child.Key == null ? null : newKey + child.Key.Substring(oldKey.Length);
+                    }
+                }
             }
             // A trailing separator is stripped first so that GetParent returns the containing
             // folder. For example, "C:\W\A\Old\" becomes "C:\W\A\Old", whose parent is "C:\W\A",
@@ -570,9 +597,9 @@ namespace NetSimWorkSpaceLibrary
         public void DragOver(IDropInfo dropInfo)
         {
             ExperimentInfo sourceItem = null;
-            // ToList never returns null, and list[0] expects at least one dragged ExperimentInfo.
+            // Data holding no ExperimentInfo gives an empty list and no source item.
             List<ExperimentInfo> list = ExtractData(dropInfo.Data).OfType<ExperimentInfo>().ToList();
-            if (list != null)
+            if (list.Count != 0)
             {
                 sourceItem = list[0];
             }
@@ -664,6 +691,8 @@ namespace NetSimWorkSpaceLibrary
                     CurrentExperimentInfos.Remove(info1);
                     int index = CurrentExperimentInfos.IndexOf(info);
                     CurrentExperimentInfos.Insert(index + 1, info1);
+                    FullCurrentExperimentInfos.Remove(info1);
+                    FullCurrentExperimentInfos.Insert(FullCurrentExperimentInfos.IndexOf(info) + 1, info1);
                     info = info1;
                 }
                 else //top
@@ -672,6 +701,8 @@ namespace NetSimWorkSpaceLibrary
                     CurrentExperimentInfos.Remove(info1);
                     int index = CurrentExperimentInfos.IndexOf(info);
                     CurrentExperimentInfos.Insert(index, info1);
+                    FullCurrentExperimentInfos.Remove(info1);
+                    FullCurrentExperimentInfos.Insert(FullCurrentExperimentInfos.IndexOf(info), info1);
                 }
             }
         }
@@ -866,10 +897,12 @@ namespace NetSimWorkSpaceLibrary
                     if (CurrentKey != ".")
                     {
                         ExperimentInfos.Remove(CurrentKey + Path.DirectorySeparatorChar + info.ExperimentName);
+                        Keys.Remove(CurrentKey + Path.DirectorySeparatorChar + info.ExperimentName);
                     }
                     else
                     {
                         ExperimentInfos.Remove(info.ExperimentName);
+                        Keys.Remove(info.ExperimentName);
                     }
                 }
                 DeleteExperimentFromXml(info.ExperimentName);
@@ -934,7 +967,7 @@ namespace NetSimWorkSpaceLibrary
             // A fresh worker is used each time, so repeated calls can overlap.
             BackgroundWorker worker = new BackgroundWorker();
             worker.DoWork += CalculateSizeWorker_DoWork;
-            worker.RunWorkerAsync();
+            worker.RunWorkerAsync(Keys.SelectMany(key => ExperimentInfos[key]).ToList());
         }
         public string ValidateNewExperimentName(string name)
         {
@@ -1039,9 +1072,10 @@ namespace NetSimWorkSpaceLibrary
                         foreach (ZipArchiveEntry entry in zipArchive.Entries)
                         {
                             // A plain experiment import leaves the workspace src, bin and export
-                            // information untouched.
-                            if (entry.FullName.StartsWith("src") ||
-                                    entry.FullName.StartsWith("bin") ||
+                            // information untouched; experiments whose names begin with those
+                            // letters are imported.
+                            if (entry.FullName.StartsWith("src/") ||
+                                    entry.FullName.StartsWith("bin/") || entry.FullName.StartsWith("bin_x64/") || entry.FullName.StartsWith("bin_x86/") ||
                                     entry.FullName == "ExportInformation.txt")
                             {
                                 continue;
@@ -1057,6 +1091,11 @@ namespace NetSimWorkSpaceLibrary
                             if (!Directory.GetParent(path).Exists)
                             {
                                 Directory.GetParent(path).Create();
+                            }
+                            // A directory entry needs only its folder, made above.
+                            if (entry.Name == "")
+                            {
+                                continue;
                             }
                             entry.ExtractToFile(path, true);
                         }

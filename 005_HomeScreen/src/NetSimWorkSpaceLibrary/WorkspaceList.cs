@@ -155,9 +155,9 @@ namespace NetSimWorkSpaceLibrary
             info.DateLastUsed = Utility.CurrentTime;
             WorkspaceXmlObj.UpdateLastUsedTime(info.WorkspaceName, info.DateLastUsed);
 
-            // Binaries are copied only when neither "bin" nor "bin_x64" exists. A workspace that
-            // still has either folder is left as it is.
-            if (!Directory.Exists(info.WorkspacePath + "\\bin") && !Directory.Exists(info.WorkspacePath + "\\bin_x64"))
+            // Binaries are copied only when none of "bin", "bin_x64" and "bin_x86" exists. A
+            // workspace that still has one of these folders is left as it is.
+            if (!Directory.Exists(info.WorkspacePath + "\\bin") && !Directory.Exists(info.WorkspacePath + "\\bin_x64") && !Directory.Exists(info.WorkspacePath + "\\bin_x86"))
             {
                 worker.ReportProgress(30, "Bin and source directories are missing. Copying from NetSim install path");
                 CreateWorkspaceFolderAndCopyFile(info.WorkspacePath + "\\", UserSettings.Get("BaseDirectory"), null);
@@ -666,8 +666,9 @@ namespace NetSimWorkSpaceLibrary
                 MyParentList = this
             };
             // The collection is bound to the UI, so it is changed on the dispatcher thread while
-            // this method runs on the worker thread.
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => WorkspaceInfos.Add(info)));
+            // this method runs on the worker thread. Invoke waits for the add, so the lookup in
+            // SetCurrentWorkspace below finds the new workspace.
+            Application.Current.Dispatcher.Invoke(new Action(() => WorkspaceInfos.Add(info)));
             UpdateDirSize(info);
             worker.ReportProgress(100, "Setting current workspace as " +  name);
             SetCurrentWorkspace(name,worker);
@@ -788,7 +789,7 @@ namespace NetSimWorkSpaceLibrary
                 DateCreated = Utility.CurrentTime,
                 MyParentList = this
             };
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => WorkspaceInfos.Add(info)));
+            Application.Current.Dispatcher.Invoke(new Action(() => WorkspaceInfos.Add(info)));
             UpdateDirSize(info);
             System.Threading.Thread.Sleep(3000); // halt the progress for a while
             worker.ReportProgress(90, "Updating experiment information.");
