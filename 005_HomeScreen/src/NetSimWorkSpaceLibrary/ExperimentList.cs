@@ -904,6 +904,14 @@ namespace NetSimWorkSpaceLibrary
                         ExperimentInfos.Remove(info.ExperimentName);
                         Keys.Remove(info.ExperimentName);
                     }
+                    // The folders below it go with it, so a folder made later under the same
+                    // names gets a free key.
+                    string below = (CurrentKey != "." ? CurrentKey + Path.DirectorySeparatorChar : "") + info.ExperimentName + Path.DirectorySeparatorChar;
+                    foreach (string key in Keys.Where(k => k.StartsWith(below)).ToList())
+                    {
+                        Keys.Remove(key);
+                        ExperimentInfos.Remove(key);
+                    }
                 }
                 DeleteExperimentFromXml(info.ExperimentName);
                 CurrentExperimentInfos.Remove(info);
