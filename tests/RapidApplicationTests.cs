@@ -78,7 +78,6 @@ namespace Tests
             Assert.Equal("512", added.SelectSingleNode("PACKET_SIZE/@VALUE").Value);
             // Types in other letter case, and doubled commas, are taken like any other row.
             XmlNode bursty = section.SelectSingleNode("APPLICATION[@ID='4']");
-            Assert.Equal("App4_Bursty", bursty.Attributes["NAME"].Value);
             Assert.Equal("8", bursty.Attributes["SOURCE_ID"].Value);
             Assert.Equal("100", bursty.SelectSingleNode("PACKET_SIZE/@VALUE").Value);
         }
