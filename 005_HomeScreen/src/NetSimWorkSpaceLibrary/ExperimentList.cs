@@ -897,17 +897,15 @@ namespace NetSimWorkSpaceLibrary
                     if (CurrentKey != ".")
                     {
                         ExperimentInfos.Remove(CurrentKey + Path.DirectorySeparatorChar + info.ExperimentName);
-                        Keys.Remove(CurrentKey + Path.DirectorySeparatorChar + info.ExperimentName);
                     }
                     else
                     {
                         ExperimentInfos.Remove(info.ExperimentName);
-                        Keys.Remove(info.ExperimentName);
                     }
-                    // The folders below it go with it, so a folder made later under the same
-                    // names gets a free key.
-                    string below = (CurrentKey != "." ? CurrentKey + Path.DirectorySeparatorChar : "") + info.ExperimentName + Path.DirectorySeparatorChar;
-                    foreach (string key in Keys.Where(k => k.StartsWith(below)).ToList())
+                    // Its key and the keys of the folders below it go with it, so the size worker
+                    // meets no missing key and a folder made later under the same names gets a
+                    // free key.
+                    foreach (string key in Keys.Where(k => k == info.Key || k.StartsWith(info.Key + Path.DirectorySeparatorChar)).ToList())
                     {
                         Keys.Remove(key);
                         ExperimentInfos.Remove(key);
