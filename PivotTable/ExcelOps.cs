@@ -72,10 +72,10 @@ namespace PivotTable
                 // Letters run 1 to 26 with no zero digit, so 1 is taken off before the modulo: 26
                 // maps to "Z" rather than rolling over to "A0".
                 mod = (div - 1) % 26;
-                colLetter = (char)(65 + mod) + colLetter;
+                colLetter = (char)('A' + mod) + colLetter;
                 // Subtracting mod before dividing removes this digit, e.g. 28 gives mod 1 ("B"),
                 // then div (28-1)/26 = 1 gives "A", so the result is "AB".
-                div = (int)((div - mod) / 26);
+                div = (div - mod) / 26;
             }
             return colLetter;
         }
@@ -218,7 +218,7 @@ namespace PivotTable
             {
                 // PivotFields throws instead of returning null for an unknown name, so the
                 // exception is turned into a null return here.
-                return table.PivotFields((object)name);
+                return table.PivotFields(name);
             }
             catch (Exception e)
             {
