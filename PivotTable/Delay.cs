@@ -34,16 +34,16 @@ namespace PivotTable
         /// <summary>
         /// This function adds a new column "Delay(us)" , with formula "=PHY_LAYER_END_TIME(US), APP_LAYER_ARRIVAL_TIME(US). 
         /// </summary>
-        /// <param name="Workbook">                The current active Excel workbook </param>
+        /// <param name="book">The current active Excel workbook </param>
         /// <param name="sheet">The sheet where the trace file was opened</param>
         /// <returns></returns>
-        private static Excel.Worksheet AddDelayColumn(Excel.Workbook Workbook, Excel.Worksheet sheet)
+        private static Excel.Worksheet AddDelayColumn(Excel.Workbook book, Excel.Worksheet sheet)
         {
             Console.WriteLine("Copying " + sheet.Name + " to new sheet.");
 
             // The trace sheet is copied rather than edited, so the sheet that was opened keeps its
             // original columns.
-            Excel.Worksheet ws = ExcelOps.copySheet(Workbook, sheet, sheet.Name + "_Delay");
+            Excel.Worksheet ws = ExcelOps.copySheet(book, sheet, sheet.Name + "_Delay");
 
             ws.Activate();
 

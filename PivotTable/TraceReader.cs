@@ -92,7 +92,7 @@ namespace PivotTable
             try
             {
                 // The dimensions come from the trace sheet after it became a table.
-                CreateEmptyPivotTable(ptBook, ptSheet, ws, ptSheet.UsedRange.Rows.Count, ptSheet.UsedRange.Columns.Count);
+                CreateCustomPivotTable(ptBook, ptSheet, ws, ptSheet.UsedRange.Rows.Count, ptSheet.UsedRange.Columns.Count);
             }
             catch (Exception e)
             {
@@ -147,7 +147,7 @@ namespace PivotTable
         /// <summary>
         /// Pivot table (custom): packets counted by source and destination, filtered by packet type.
         /// </summary>
-        internal static void CreateEmptyPivotTable(Excel.Workbook book, Excel.Worksheet source, Excel.Worksheet target, int rows, int columns)
+        internal static void CreateCustomPivotTable(Excel.Workbook book, Excel.Worksheet source, Excel.Worksheet target, int rows, int columns)
         {
             Excel.PivotTable table = ExcelOps.AddPivotTable(book, source, target, rows, columns, "PivotTableCustom");
 

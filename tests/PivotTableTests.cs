@@ -25,7 +25,7 @@ namespace Tests
             ExcelOps.FormatAsTable(trace.UsedRange, "Table1", "TableStyleLight2");
             Excel.Worksheet ws = book.Worksheets.Add(Type.Missing, trace, Type.Missing, Type.Missing);
             ws.Name = "Pivot Table(Custom)";
-            TraceReader.CreateEmptyPivotTable(book, trace, ws, trace.UsedRange.Rows.Count, trace.UsedRange.Columns.Count);
+            TraceReader.CreateCustomPivotTable(book, trace, ws, trace.UsedRange.Rows.Count, trace.UsedRange.Columns.Count);
             Excel.Worksheet ws2 = book.Worksheets.Add(Type.Missing, trace, Type.Missing, Type.Missing);
             ws2.Name = "Pivot Table(TX-RX)";
             TraceReader.CreateTxPivotTable(book, trace, ws2, trace.UsedRange.Rows.Count, trace.UsedRange.Columns.Count);
