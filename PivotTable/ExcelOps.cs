@@ -81,7 +81,7 @@ namespace PivotTable
         }
 
         /// <summary>
-        /// Searches Excel sheet for the given column name and retrns its letter
+        /// Searches Excel sheet for the given column name and returns its letter
         /// </summary>
         /// <param name="name"></param>
         /// <returns>String that represents the equivalent Excel Column letter.</returns>
@@ -90,17 +90,17 @@ namespace PivotTable
 
             // The search only runs across the used width, so a header lying beyond UsedRange is
             // never found.
-            int ctr = sheet.UsedRange.Columns.Count;
+            int columnCount = sheet.UsedRange.Columns.Count;
 
-            for (int i = 1; i <= ctr; i++)
+            for (int i = 1; i <= columnCount; i++)
             {
                 if (sheet.Cells[1, i].Value2 != null)//First row assumed as header
                 {
                     // The cast throws if a header cell holds a non-string value such as a number.
-                    string r = (string)sheet.Cells[1, i].Value2;
+                    string header = (string)sheet.Cells[1, i].Value2;
 
-                    // The match is ordinal and case-sensitive, and the first matching header wins.
-                    if (String.Compare(r, name) == 0)
+                    // The match is case-sensitive, and the first matching header wins.
+                    if (String.Compare(header, name) == 0)
                     {
                         return ColumnIndexToColumnLetter(i);
                     }
@@ -140,13 +140,13 @@ namespace PivotTable
 
 
         /// <summary>
-        /// This function gets the next Excel column letter for the given name. Insert macros will then have a valid range to latch on.
+        /// This function gets the next Excel column letter for the given letter. Insert macros will then have a valid range to latch on.
         /// </summary>
-        /// <param name="name">The colomn name</param>
+        /// <param name="columnLetter">The column letter</param>
         /// <returns>The next Excel column letter</returns>
-        public static string getNextColumnLetter(Excel.Worksheet sheet, string colname)
+        public static string getNextColumnLetter(Excel.Worksheet sheet, string columnLetter)
         {
-            return ColumnIndexToColumnLetter(ColumnLetterToColumnIndex(colname) + 1);
+            return ColumnIndexToColumnLetter(ColumnLetterToColumnIndex(columnLetter) + 1);
         }
 
 
