@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System.Windows;
-using static Scenario_Generator.FileNodeCreator;
 
 namespace Scenario_Generator
 {

@@ -1,12 +1,7 @@
 namespace Scenario_Generator
 {
-    /// <summary>
-    /// Holds the records a scenario is built from before it is written. They are value types:
-    /// NetworkTopologyModel fills arrays of them in place, and copying one copies its fields.
-    /// </summary>
-    public static class FileNodeCreator
-    {
-    }
+    // The records a scenario is built from before it is written. They are value types:
+    // NetworkTopologyModel fills arrays of them in place, and copying one copies its fields.
 
     public struct POS_3D
     {
