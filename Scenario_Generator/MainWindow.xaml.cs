@@ -64,7 +64,7 @@ namespace Scenario_Generator
             dialog.Multiselect = false;
             dialog.Title = "Please select file...";
 
-            if (button.Name.ToString() == "gNBFilePButton")
+            if (button.Name == "gNBFilePButton")
             {
                 dialog.Filters.Add(new CommonFileDialogFilter(".csv File", "csv"));
 
@@ -73,13 +73,13 @@ namespace Scenario_Generator
                 {
                     // An empty string means the file passed the check. Any other text is the
                     // message shown to the user.
-                    string errorMsg = model.CheckInputFile(dialog.FileName.ToString(), "gNB");
+                    string errorMsg = model.CheckInputFile(dialog.FileName, "gNB");
                     if (errorMsg == "")
                     {
-                        model.gNBPlacementInputFile = dialog.FileName.ToString();
+                        model.gNBPlacementInputFile = dialog.FileName;
                         // Counts every line but the first as one gNB. For example, a file with a
                         // header and 5 rows gives 5, and blank lines are counted too.
-                        model.gNBNumber = (File.ReadAllLines(model.gNBPlacementInputFile).Length) - 1;
+                        model.gNBNumber = File.ReadAllLines(model.gNBPlacementInputFile).Length - 1;
                         model.gNBPlacementInputFileErr = "";
                     }
                     else
@@ -92,7 +92,7 @@ namespace Scenario_Generator
                     }
                 }
             }
-            else if (button.Name.ToString() == "gNBRefFileButton")
+            else if (button.Name == "gNBRefFileButton")
             {
                 dialog.Filters.Add(new CommonFileDialogFilter(".netsim File", "netsim"));
 
@@ -102,10 +102,10 @@ namespace Scenario_Generator
                     string errorMsg;
                     // The check result goes straight into the bound error label, so a valid file
                     // clears any earlier error.
-                    model.gNBPropertyInputFileErr = errorMsg = model.CheckPropertyFile(dialog.FileName.ToString());
+                    model.gNBPropertyInputFileErr = errorMsg = model.CheckPropertyFile(dialog.FileName);
                     if (errorMsg == "")
                     {
-                        model.gNBPropertyInputFile = dialog.FileName.ToString();
+                        model.gNBPropertyInputFile = dialog.FileName;
                     }
                     else
                     {
@@ -114,19 +114,19 @@ namespace Scenario_Generator
                     }
                 }
             }
-            else if (button.Name.ToString() == "UEFilePButton")
+            else if (button.Name == "UEFilePButton")
             {
                 dialog.Filters.Add(new CommonFileDialogFilter(".csv File", "csv"));
 
                 //Checking and validating the selected UE Input file 
                 if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
                 {
-                    string errorMsg = model.CheckInputFile(dialog.FileName.ToString(), "UE");
+                    string errorMsg = model.CheckInputFile(dialog.FileName, "UE");
                     if (errorMsg == "")
                     {
-                        model.UEPlacementInputFile = dialog.FileName.ToString();
+                        model.UEPlacementInputFile = dialog.FileName;
                         // Same count rule as for gNBs: every line after the header is one UE.
-                        model.UENumber = (File.ReadAllLines(model.UEPlacementInputFile).Length) - 1;
+                        model.UENumber = File.ReadAllLines(model.UEPlacementInputFile).Length - 1;
                         model.UEPlacementInputFileErr = "";
                     }
                     else
@@ -137,7 +137,7 @@ namespace Scenario_Generator
                     }
                 }
             }
-            else if (button.Name.ToString() == "UERefFileButton")
+            else if (button.Name == "UERefFileButton")
             {
                 dialog.Filters.Add(new CommonFileDialogFilter(".netsim File", "netsim"));
 
@@ -145,10 +145,10 @@ namespace Scenario_Generator
                 if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
                 {
                     string errorMsg;
-                    model.UEPropertyInputFileErr = errorMsg = model.CheckPropertyFile(dialog.FileName.ToString());
+                    model.UEPropertyInputFileErr = errorMsg = model.CheckPropertyFile(dialog.FileName);
                     if (errorMsg == "")
                     {
-                        model.UEPropertyInputFile = dialog.FileName.ToString();
+                        model.UEPropertyInputFile = dialog.FileName;
                     }
                     else
                     {
@@ -265,7 +265,7 @@ namespace Scenario_Generator
             ComboBox combo = (ComboBox)sender;
             // SelectedIndex is -1 when nothing is selected. No branch then matches and the current
             // image is kept.
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 // Each index maps to a fixed image file name that is written into the
@@ -290,7 +290,7 @@ namespace Scenario_Generator
         private void UE_ImageSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = (ComboBox)sender;
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 model.UEImage = "UserEquipment.png";
@@ -313,7 +313,7 @@ namespace Scenario_Generator
         private void WiredNode_ImageSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = (ComboBox)sender;
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 model.NodeImage = "WiredNode.png";
@@ -336,7 +336,7 @@ namespace Scenario_Generator
         private void Router_ImageSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = (ComboBox)sender;
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 model.RouterImage = "InternalRouter.png";
@@ -355,7 +355,7 @@ namespace Scenario_Generator
         private void Switch_ImageSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = (ComboBox)sender;
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 model.SwitchImage = "L2Switch.png";
@@ -374,7 +374,7 @@ namespace Scenario_Generator
         private void AMF_ImageSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = (ComboBox)sender;
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 model.AmfImage = "AMF.png";
@@ -389,7 +389,7 @@ namespace Scenario_Generator
         private void SMF_ImageSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = (ComboBox)sender;
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 model.SmfImage = "SMF.png";
@@ -404,7 +404,7 @@ namespace Scenario_Generator
         private void UPF_ImageSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = (ComboBox)sender;
-            double selection = combo.SelectedIndex;
+            int selection = combo.SelectedIndex;
             if (selection == 0)
             {
                 model.UpfImage = "UPF.png";
