@@ -37,26 +37,24 @@ namespace Scenario_Generator
             // 40000 ids. Because of the % 200, the second and third octets never exceed 199.
             _2ndint = _2ndint + (((id / 200) % 200));
             _1stint = _1stint + (((id / 200 / 200) % 200));
-            string ip = Convert.ToString(_1stint) + "." + Convert.ToString(_2ndint) + "." + Convert.ToString(_3rdint) + "." + Convert.ToString(_4thint);
-            return ip;
+            return Convert.ToString(_1stint) + "." + Convert.ToString(_2ndint) + "." + Convert.ToString(_3rdint) + "." + Convert.ToString(_4thint);
         }
         public string ip_same_network(string add)
         {
-            var btIp = add.Split('.');
-            var bintIp = new int[btIp.Length];
-            for (int i = 0; i < btIp.Length; i++)
+            var parts = add.Split('.');
+            var octets = new int[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
                 // Convert.ToInt32 throws FormatException on a non-numeric part and
                 // OverflowException on a value outside int, so the input must be a plain dotted
                 // number string.
-                bintIp[i] = Convert.ToInt32(btIp[i]);
+                octets[i] = Convert.ToInt32(parts[i]);
             }
-            var _3rdint = bintIp[btIp.Length-1]+1;
-            var _2ndint = bintIp[2];
-            var _1stint = bintIp[1];
-            var _0thint = bintIp[0];
-            string ip = Convert.ToString(_0thint) + "." + Convert.ToString(_1stint) + "." + Convert.ToString(_2ndint) + "." + Convert.ToString(_3rdint);
-            return ip;
+            var _3rdint = octets[parts.Length-1]+1;
+            var _2ndint = octets[2];
+            var _1stint = octets[1];
+            var _0thint = octets[0];
+            return Convert.ToString(_0thint) + "." + Convert.ToString(_1stint) + "." + Convert.ToString(_2ndint) + "." + Convert.ToString(_3rdint);
         }
 
         public string next_ip(int id, int _4th)
@@ -69,8 +67,7 @@ namespace Scenario_Generator
             _2ndint = _2ndint + (id % 200);
             // The first octet adds (id / 40000) % 200 to 11. Below 40000 ids it is always 11.
             _1stint = _1stint + (((id / 200 / 200) % 200));
-            string ip = Convert.ToString(_1stint) + "." + Convert.ToString(_2ndint) + "." + Convert.ToString(_3rdint) + "." + Convert.ToString(_4thint);
-            return ip;
+            return Convert.ToString(_1stint) + "." + Convert.ToString(_2ndint) + "." + Convert.ToString(_3rdint) + "." + Convert.ToString(_4thint);
         }
 
         /// <summary>
@@ -206,8 +203,7 @@ namespace Scenario_Generator
         /// </summary>
         public string subnet_mask()
         {
-            string mask = "255.255.0.0";
-            return mask;
+            return "255.255.0.0";
         }
 
         /// <summary>
@@ -304,7 +300,7 @@ namespace Scenario_Generator
             //Transport Layer
             nsWriter.add_element_from_file(device, config_helper_location, "\\Router\\Transport_Layer.txt");
             //Transport Layer Ends
-            // Netowrk Layer
+            // Network Layer
             nsWriter.add_element_from_file(device, config_helper_location, "\\Router\\Network_Layer.txt");
             // Network Layer Ends
         }
@@ -350,11 +346,11 @@ namespace Scenario_Generator
 
             //Application Layer Ends
             //Transport Layer
-                       nsWriter.add_element_from_file(device, config_helper_location, "\\WiredNode\\Transport_Layer.txt");
+            nsWriter.add_element_from_file(device, config_helper_location, "\\WiredNode\\Transport_Layer.txt");
 
             //Transport Layer Ends
-            // Netowrk Layer
-                    nsWriter.add_element_from_file(device, config_helper_location, "\\WiredNode\\Network_Layer.txt");
+            // Network Layer
+            nsWriter.add_element_from_file(device, config_helper_location, "\\WiredNode\\Network_Layer.txt");
 
             // Network Layer Ends
         }
@@ -552,8 +548,7 @@ namespace Scenario_Generator
                 {
                     if (interface_variables[k].INTERFACE_TYPE.Equals("5G_N3"))
                     {
-                        XmlNode n3 =
-                                    nsWriter.add_element_from_file_with_format(
+                        nsWriter.add_element_from_file_with_format(
                                         device,
                                         config_helper_location,
                                         "\\GNB\\5G_N3\\Interface.txt",
@@ -581,8 +576,7 @@ namespace Scenario_Generator
                     }
                     else if (interface_variables[k].INTERFACE_TYPE.Equals("5G_XN"))
                     {
-                        XmlNode xn =
-                                    nsWriter.add_element_from_file_with_format(
+                        nsWriter.add_element_from_file_with_format(
                                         device,
                                         config_helper_location,
                                         "\\GNB\\5G_XN\\Interface.txt",
@@ -596,8 +590,7 @@ namespace Scenario_Generator
                     }
                     else if (interface_variables[k].INTERFACE_TYPE.Equals("5G_RAN"))
                     {
-                        XmlNode ran =
-                                    nsWriter.add_element_from_file_with_format(
+                        nsWriter.add_element_from_file_with_format(
                                         device,
                                         config_helper_location,
                                         "\\GNB\\5G_RAN\\Interface.txt",
@@ -699,10 +692,10 @@ namespace Scenario_Generator
                                 );
             //Application Layer Ends
             //Transport Layer
-                        nsWriter.add_element_from_file(device, config_helper_location, "\\UPF\\Tranport_layer.txt");
+            nsWriter.add_element_from_file(device, config_helper_location, "\\UPF\\Tranport_layer.txt");
             //Transport Layer Ends
-            // Netowrk Layer
-                        nsWriter.add_element_from_file(device, config_helper_location, "\\UPF\\Network_layer.txt");
+            // Network Layer
+            nsWriter.add_element_from_file(device, config_helper_location, "\\UPF\\Network_layer.txt");
             // Network Layer Ends
         }
 
@@ -771,12 +764,12 @@ namespace Scenario_Generator
 
             //Application Layer Ends
             //Transport Layer
-                nsWriter.add_element_from_file(device, config_helper_location, "\\SMF\\Transport_Layer.txt");
+            nsWriter.add_element_from_file(device, config_helper_location, "\\SMF\\Transport_Layer.txt");
 
 
             //Transport Layer Ends
-            // Netowrk Layer
-                        nsWriter.add_element_from_file(device, config_helper_location, "\\SMF\\Network_layer.txt");
+            // Network Layer
+            nsWriter.add_element_from_file(device, config_helper_location, "\\SMF\\Network_layer.txt");
 
             // Network Layer Ends
         }
@@ -845,10 +838,10 @@ namespace Scenario_Generator
 
             //Application Layer Ends
             //Transport Layer
-                        nsWriter.add_element_from_file(device, config_helper_location, "\\AMF\\Transport_Layer.txt");
+            nsWriter.add_element_from_file(device, config_helper_location, "\\AMF\\Transport_Layer.txt");
             //Transport Layer Ends
-            // Netowrk Layer
-                        nsWriter.add_element_from_file(device, config_helper_location, "\\AMF\\Network_layer.txt");
+            // Network Layer
+            nsWriter.add_element_from_file(device, config_helper_location, "\\AMF\\Network_layer.txt");
             // Network Layer Ends
         }
 
@@ -901,10 +894,9 @@ namespace Scenario_Generator
         {
 
             XmlNode deviceConfiguration = nsWriter.add_element(parent, "DEVICE_CONFIGURATION");
-            int deviceCount = device_count;
-            nsWriter.add_attribute(deviceConfiguration, "DEVICE_COUNT", Convert.ToString(deviceCount));
+            nsWriter.add_attribute(deviceConfiguration, "DEVICE_COUNT", Convert.ToString(device_count));
 
-            for (int i = 0; i < deviceCount; i++)
+            for (int i = 0; i < device_count; i++)
             {
                 // DEVICE_TYPE is matched case-sensitively against these exact strings. "LTE_gNB"
                 // and "LTE_NR_UE" must be spelled exactly like this by whatever fills the
@@ -956,9 +948,8 @@ namespace Scenario_Generator
 
             //Connection
             XmlNode connection = nsWriter.add_element(parent, "CONNECTION");
-            int linkCount = link_count;
             XmlNode linkType;
-            for (int i = 0; i < linkCount; i++)
+            for (int i = 0; i < link_count; i++)
             {
                 // link_type must be one of these exact strings. Any other value writes nothing for
                 // that link.
