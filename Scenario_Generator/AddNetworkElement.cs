@@ -948,14 +948,14 @@ namespace Scenario_Generator
 
             //Connection
             XmlNode connection = nsWriter.add_element(parent, "CONNECTION");
-            XmlNode linkType;
+            XmlNode linkElement;
             for (int i = 0; i < link_count; i++)
             {
                 // link_type must be one of these exact strings. Any other value writes nothing for
                 // that link.
                 if (link[i].link_type.Equals("GNB_UE"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                     connection,
                     config_helper_location,
                     "\\Link\\GNB_UE\\Link.txt",
@@ -971,7 +971,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -981,7 +981,7 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\GNB_UE\\Medium_Property.txt"
                     );
@@ -989,7 +989,7 @@ namespace Scenario_Generator
                 }
                 else if (link[i].link_type.Equals("Wired_Router"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                             connection,
                             config_helper_location,
                             "\\Link\\Wired_Router\\Link.txt",
@@ -1003,7 +1003,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1013,7 +1013,7 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                        linkType,
+                        linkElement,
                         config_helper_location,
                         "\\Link\\Wired_Router\\Medium_Property.txt"
                         );
@@ -1022,7 +1022,7 @@ namespace Scenario_Generator
                 // branch from the two chains runs.
                 if (link[i].link_type.Equals("SMF_AMF"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\SMF_AMF\\Link.txt",
@@ -1036,7 +1036,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1046,19 +1046,19 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\SMF_AMF\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
                 }
                 else if (link[i].link_type.Equals("UPF_SMF"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\UPF_SMF\\Link.txt",
@@ -1072,7 +1072,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1082,19 +1082,19 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\UPF_SMF\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
                 }
                 else if (link[i].link_type.Equals("UPF_Switch"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\UPF_Switch\\Link.txt",
@@ -1108,7 +1108,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1118,19 +1118,19 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\UPF_Switch\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
                 }
                 else if (link[i].link_type.Equals("AMF_Swicth"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\AMF_Swicth\\Link.txt",
@@ -1144,7 +1144,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1154,19 +1154,19 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\AMF_Swicth\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
                 }
                 else if (link[i].link_type.Equals("gNB_Switch1"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\gNB_Switch1\\Link.txt",
@@ -1180,7 +1180,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1190,19 +1190,19 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\gNB_Switch1\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
                 }
                 else if (link[i].link_type.Equals("gNB_Switch2"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\gNB_Switch2\\Link.txt",
@@ -1216,7 +1216,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1226,19 +1226,19 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\gNB_Switch2\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
                 }
                 else if (link[i].link_type.Equals("gNB_Switch3"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\gNB_Switch3\\Link.txt",
@@ -1252,7 +1252,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1262,19 +1262,19 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\gNB_Switch3\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
                 }
                 else if (link[i].link_type.Equals("UPF_Router"))
                 {
-                    linkType = nsWriter.add_element_from_file_with_format(
+                    linkElement = nsWriter.add_element_from_file_with_format(
                         connection,
                         config_helper_location,
                         "\\Link\\UPF_Router\\Link.txt",
@@ -1288,7 +1288,7 @@ namespace Scenario_Generator
                     for (int j = 0; j < link[i].DEVICE_COUNT; j++)
                     {
                         nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Device.txt",
                             Convert.ToString(link[i].link_device[j].DEVICE_ID),
@@ -1298,12 +1298,12 @@ namespace Scenario_Generator
 
                     }
                     nsWriter.add_element_from_file_with_format(
-                    linkType,
+                    linkElement,
                     config_helper_location,
                     "\\Link\\UPF_Router\\Medium_Property.txt"
                     );
                     nsWriter.add_element_from_file_with_format(
-                            linkType,
+                            linkElement,
                             config_helper_location,
                             "\\Link\\Link_Failure.txt"
                     );
