@@ -28,9 +28,9 @@ namespace Scenario_Generator
 
         public void CreateConfig()
         {
-            int N1, N2, N3, N4, N5;
+            int switch_number, wired_node_number, router_number, gnb_number, ue_number;
             string NS_HOME = "";
-            string fPath, path, netsim_type, simulator_version;
+            string fPath, experiment_name, netsim_type, simulator_version;
 
             //Get arguments for netsim type and simulator version
             if (args[2] != null)
@@ -73,11 +73,11 @@ namespace Scenario_Generator
             fPath = args[0];
             NS_HOME = args[1];
 
-            N3 = 1; //router
-            N2 = (int)ServerNumber; //wired nodes
-            N4 = (int)gNBNumber;
-            N5 = (int)UENumber;
-            path = "5G_Rapid_Generator";
+            router_number = 1; //router
+            wired_node_number = (int)ServerNumber; //wired nodes
+            gnb_number = (int)gNBNumber;
+            ue_number = (int)UENumber;
+            experiment_name = "5G_Rapid_Generator";
 
             //set netsim path
             if (Directory.Exists(NS_HOME + "\\scenario_generator")) //customer
@@ -95,10 +95,10 @@ namespace Scenario_Generator
             float Sim_Time = 10;
 
             //Default configuration
-            int U1 = 1; //SMF
-            int U2 = 1; //AMF
-            int U3 = 1; //UPF
-            N1 = 3; //L2 switches
+            int smf_number = 1; //SMF
+            int amf_number = 1; //AMF
+            int upf_number = 1; //UPF
+            switch_number = 3; //L2 switches
             int direct_count = 0, router_required = 0;
             string[] upf_gnb = new string[1];
             string[] pfcp_n11 = new string[1];
@@ -113,14 +113,14 @@ namespace Scenario_Generator
             string next_mob_num = "1123456789", next_ime_num = "112233445566789";
             int device_index;
             int ip_index = 0, ip_index_5g = 0, linkID = 0;
-            int intCount_upf = 24;
-            POS_3D[] gNB_pos = new POS_3D[N4];
-            POS_3D[] ue_pos = new POS_3D[N5];
+            int router_intf_count = 24;
+            POS_3D[] gNB_pos = new POS_3D[gnb_number];
+            POS_3D[] ue_pos = new POS_3D[ue_number];
             int total_device_count = 0, total_link_count = 0;
 
             nsWriter = new XmlWriter();
             addNet = new AddNetworkElement();
-            XmlNode xmldoc = nsWriter.open_document();
+            XmlNode root = nsWriter.open_document();
 
             // The GUI canvas is 10% larger than the grid, and the core column sits in that extra
             // margin to the right. For grid 1000: gui_grid 1100, margin 100, center_x 1050,
@@ -136,9 +136,9 @@ namespace Scenario_Generator
             int smf_intf_count = 2;
             int upf_intf_count = n6_intf_count + 2;
             int amf_intf_count = 2;
-            int switch_upf_intf_count = 1 + N4;
-            int switch_amf_intf_count = 1 + N4;
-            int switch_gnb_intf_count = N4;
+            int switch_upf_intf_count = 1 + gnb_number;
+            int switch_amf_intf_count = 1 + gnb_number;
+            int switch_gnb_intf_count = gnb_number;
 
             string gnb_placement = gNBPlacement;
             string ue_placement = UEPlacement;
@@ -159,11 +159,11 @@ namespace Scenario_Generator
             // Device array order, which the fixed names and IDs below depend on: UPF, SMF, AMF, 3
             // switches, router, wired nodes, gNBs, then UEs. A device's ID is always its index +
             // 1. With the defaults this gives UPF_1, SMF_2, AMF_3, L2_Switch_4..6 and Router_7.
-            total_device_count = N3 + N2 + N4 + N5 + U1 + U2 + U3 + N1;
+            total_device_count = router_number + wired_node_number + gnb_number + ue_number + smf_number + amf_number + upf_number + switch_number;
             // The link array gets 4 links per gNB (three switch links and one wireless link), one
             // per wired node and the core links, plus 100 spare slots. Links are filled by linkID,
             // and only the first linkID entries are passed to add_network.
-            total_link_count = N3 + N2 + N4 * 4 + U1 + U2 + U3 + N1 + 100;
+            total_link_count = router_number + wired_node_number + gnb_number * 4 + smf_number + amf_number + upf_number + switch_number + 100;
 
             // The device limit is checked before anything is built. Over the limit, only a message
             // is shown and no file is written.
@@ -181,18 +181,18 @@ namespace Scenario_Generator
                 #region Positions
                 device[0].pos_3d.X_OR_LON = center_x;
                 device[0].pos_3d.Y_OR_LAT = y_step * 6;
-                device[U3].pos_3d.X_OR_LON = center_x - x_shift;
-                device[U3].pos_3d.Y_OR_LAT = y_step * 5;
+                device[upf_number].pos_3d.X_OR_LON = center_x - x_shift;
+                device[upf_number].pos_3d.Y_OR_LAT = y_step * 5;
 
-                device[U3 + U1].pos_3d.X_OR_LON = center_x - x_shift;
-                device[U3 + U1].pos_3d.Y_OR_LAT = y_step * 4;
-                device[U3 + U1 + U2].pos_3d.X_OR_LON = center_x + x_shift;
-                device[U3 + U1 + U2].pos_3d.Y_OR_LAT = y_step * 3;
+                device[upf_number + smf_number].pos_3d.X_OR_LON = center_x - x_shift;
+                device[upf_number + smf_number].pos_3d.Y_OR_LAT = y_step * 4;
+                device[upf_number + smf_number + amf_number].pos_3d.X_OR_LON = center_x + x_shift;
+                device[upf_number + smf_number + amf_number].pos_3d.Y_OR_LAT = y_step * 3;
 
-                device[U3 + U1 + U2 + 1].pos_3d.X_OR_LON = center_x - x_shift;
-                device[U3 + U1 + U2 + 1].pos_3d.Y_OR_LAT = y_step * 2;
-                device[U3 + U1 + U2 + 2].pos_3d.X_OR_LON = center_x + x_shift;
-                device[U3 + U1 + U2 + 2].pos_3d.Y_OR_LAT = y_step;
+                device[upf_number + smf_number + amf_number + 1].pos_3d.X_OR_LON = center_x - x_shift;
+                device[upf_number + smf_number + amf_number + 1].pos_3d.Y_OR_LAT = y_step * 2;
+                device[upf_number + smf_number + amf_number + 2].pos_3d.X_OR_LON = center_x + x_shift;
+                device[upf_number + smf_number + amf_number + 2].pos_3d.Y_OR_LAT = y_step;
                 #endregion
 
                 device_index = 0;
@@ -209,8 +209,9 @@ namespace Scenario_Generator
                 device[device_index]._interface[intf_index].ID = intf_index + 1;
                 device[device_index]._interface[intf_index].INTERFACE_TYPE = "5G_N4";
                 // Peer names such as "SMF_2", "L2_Switch_4" and "Router_7" are fixed strings. They
-                // match the generated names only while U1, U2, U3 and N1 keep their default
-                // counts, so changing any count means updating these strings too.
+                // match the generated names only while smf_number, amf_number, upf_number and
+                // switch_number keep their default counts, so changing any count means updating
+                // these strings too.
                 device[device_index]._interface[intf_index].CONNECTED_TO = "SMF_2";
                 device[device_index]._interface[intf_index].DEFAULT_GATEWAY = "";
                 pfcp_n11[0] = addNet.next_ip_5g(0, ip_index_5g + 3);
@@ -227,16 +228,16 @@ namespace Scenario_Generator
                 device[device_index]._interface[intf_index].DEFAULT_GATEWAY = "";
                 upf_gnb[0] = addNet.next_ip_5g(0, ip_index_5g + 4);
                 device[device_index]._interface[intf_index].IP_ADDRESS = upf_gnb[0];
-                device[U3 + U1 + U2].application.gtpu_upf_gnb = upf_gnb[0];
+                device[upf_number + smf_number + amf_number].application.gtpu_upf_gnb = upf_gnb[0];
                 next_mac_addr = addNet.next_mac(device[device_index].device.DEVICE_ID, device[device_index]._interface[intf_index].ID);
                 device[device_index]._interface[intf_index].MAC_ADDRESS = next_mac_addr;
                 device[device_index]._interface[intf_index].SUBNET_MASK = addNet.subnet_mask();
                 intf_index++;
 
-                // There is always exactly one router (N3 = 1), so router_required is set and the
+                // There is always exactly one router (router_number = 1), so router_required is set and the
                 // N6 loop below always runs. direct_count stays 0, which leaves the
                 // default-gateway branch inside it unused.
-                if (N3 != 0)
+                if (router_number != 0)
                 {
                     router_required = 1;
                 }
@@ -251,7 +252,7 @@ namespace Scenario_Generator
                         // addresses from the same pair.
                         gnb_upf[0] = addNet.next_ip(ip_index += 1, 1);
                         device[device_index]._interface[intf_index].IP_ADDRESS = gnb_upf[0];
-                        device[U2 + U1 + U3 + N1].application.gtpu_gnb_upf = gnb_upf[0];
+                        device[amf_number + smf_number + upf_number + switch_number].application.gtpu_gnb_upf = gnb_upf[0];
                         device[device_index]._interface[intf_index].ID = intf_index + 1;
                         device[device_index]._interface[intf_index].INTERFACE_TYPE = "5G_N6";
                         device[device_index]._interface[intf_index].CONNECTED_TO = "Router_7";
@@ -350,7 +351,7 @@ namespace Scenario_Generator
                 ip_index_5g = ip_index_5g + 6;
 
                 #region L2 Switches
-                for (; device_index < U3 + U1 + U2 + N1; device_index++)
+                for (; device_index < upf_number + smf_number + amf_number + switch_number; device_index++)
                 {
                     device[device_index].device.DEVICE_ID = device_index + 1;
                     device[device_index].device.DEVICE_NAME = "L2_Switch_" + Convert.ToString(device_index + 1);
@@ -425,7 +426,7 @@ namespace Scenario_Generator
                 link[linkID].LINK_COLOR = wired_color;
                 link[linkID].link_device[0].INTERFACE_ID = 1;
                 link[linkID].link_device[0].NAME = "SMF_" + Convert.ToString(link[linkID].link_device[0].DEVICE_ID);
-                link[linkID].link_device[1].DEVICE_ID = U3 + U1 + U2;
+                link[linkID].link_device[1].DEVICE_ID = upf_number + smf_number + amf_number;
                 link[linkID].link_device[1].INTERFACE_ID = 1;
                 link[linkID].link_device[1].NAME = "AMF_" + Convert.ToString(link[linkID].link_device[1].DEVICE_ID);
 
@@ -457,7 +458,7 @@ namespace Scenario_Generator
                 link[linkID].link_device[0].DEVICE_ID = 1;
                 link[linkID].link_device[0].INTERFACE_ID = 2;
                 link[linkID].link_device[0].NAME = "UPF_" + Convert.ToString(link[linkID].link_device[0].DEVICE_ID);
-                link[linkID].link_device[1].DEVICE_ID = U3 + U1 + U2 + 1;
+                link[linkID].link_device[1].DEVICE_ID = upf_number + smf_number + amf_number + 1;
                 link[linkID].link_device[1].INTERFACE_ID = 1;
                 link[linkID].link_device[1].NAME = "L2_Switch_" + Convert.ToString(link[linkID].link_device[1].DEVICE_ID);
 
@@ -469,10 +470,10 @@ namespace Scenario_Generator
                 link[linkID].LINK_WIDTH = wired_width;
                 link[linkID].LINK_COLOR = wired_color;
                 link[linkID].LINK_NAME = Convert.ToString(linkID + 1);
-                link[linkID].link_device[0].DEVICE_ID = U3 + U1 + U2;
+                link[linkID].link_device[0].DEVICE_ID = upf_number + smf_number + amf_number;
                 link[linkID].link_device[0].INTERFACE_ID = 2;
                 link[linkID].link_device[0].NAME = "AMF_" + Convert.ToString(link[linkID].link_device[0].DEVICE_ID);
-                link[linkID].link_device[1].DEVICE_ID = U3 + U1 + U2 + 2;
+                link[linkID].link_device[1].DEVICE_ID = upf_number + smf_number + amf_number + 2;
                 link[linkID].link_device[1].INTERFACE_ID = 1;
                 link[linkID].link_device[1].NAME = "L2_Switch_" + Convert.ToString(link[linkID].link_device[1].DEVICE_ID);
                 linkID++;
@@ -488,12 +489,12 @@ namespace Scenario_Generator
                 // The router array is preallocated at 24 interfaces: one serial link to the UPF
                 // plus one Ethernet port per wired node. CheckServerNumber caps servers at 20, so
                 // at most 21 are used.
-                device[device_index]._interface = new INTERFACE[intCount_upf];
+                device[device_index]._interface = new INTERFACE[router_intf_count];
                 device_index++;
                 #endregion
 
                 #region WIRED NODES
-                for (; device_index < U1 + U2 + U3 + N1 + N3 + N2; device_index++)
+                for (; device_index < smf_number + amf_number + upf_number + switch_number + router_number + wired_node_number; device_index++)
                 {
                     device[device_index].device.DEVICE_ID = device_index + 1;
                     device[device_index].device.DEVICE_NAME = "Wired_Node_" + Convert.ToString(device_index + 1);
@@ -507,7 +508,7 @@ namespace Scenario_Generator
                 #endregion
 
                 #region Router links
-                int router_index = U2 + U1 + U3 + N1;
+                int router_index = amf_number + smf_number + upf_number + switch_number;
                 device[router_index].pos_3d.X_OR_LON = center_x;
                 // The router's Y uses center_x on purpose, putting it at the same height as the
                 // wired nodes that alternate around center_x.
@@ -535,9 +536,9 @@ namespace Scenario_Generator
                 link[linkID].LINK_COLOR = wired_color;
 
                 link[linkID].link_device[0].DEVICE_ID = 1;
-                // The UPF's N6 interface is its third one, and U3 + U1 + U2 = 3 gives that
-                // interface ID under the default counts.
-                link[linkID].link_device[0].INTERFACE_ID = U3 + U1 + U2;
+                // The UPF's N6 interface is its third one, and upf_number + smf_number + amf_number
+                // = 3 gives that interface ID under the default counts.
+                link[linkID].link_device[0].INTERFACE_ID = upf_number + smf_number + amf_number;
                 link[linkID].link_device[0].NAME = "UPF_" + Convert.ToString(1);
                 link[linkID].link_device[1].DEVICE_ID = 7;
                 link[linkID].link_device[1].INTERFACE_ID = 1;
@@ -550,52 +551,52 @@ namespace Scenario_Generator
                 index++;
                 device[router_index].device.INTERFACE_COUNT = index;
 
-                device_index = U2 + U1 + U3 + N1 + N3;
-                int N2Left = N2;
+                device_index = amf_number + smf_number + upf_number + switch_number + router_number;
+                int wired_nodes_left = wired_node_number;
                 double x = center_x;
-                double y = 1;
-                // Wired nodes are spread evenly along X, at dist * k for k = 1..N2, and alternate
-                // above and below center_x on Y so neighbours do not overlap. For example, grid
-                // 1000 with N2 = 3 puts them at X 250, 500 and 750.
-                double dist = grid / (N2 + 1);
+                double node_number = 1;
+                // Wired nodes are spread evenly along X, at dist * k for k = 1..wired_node_number,
+                // and alternate above and below center_x on Y so neighbours do not overlap. For
+                // example, grid 1000 with wired_node_number = 3 puts them at X 250, 500 and 750.
+                double dist = grid / (wired_node_number + 1);
                 double offset = margin / 4;
-                while (N2Left != 0)
+                while (wired_nodes_left != 0)
                 {
-                    int dest_index = device[router_index].device.DEVICE_ID;
-                    int source_index = device[device_index].device.DEVICE_ID;
-                    index = device[source_index - 1].device.INTERFACE_COUNT;
-                    int index1 = device[dest_index - 1].device.INTERFACE_COUNT;
+                    int router_id = device[router_index].device.DEVICE_ID;
+                    int node_id = device[device_index].device.DEVICE_ID;
+                    index = device[node_id - 1].device.INTERFACE_COUNT;
+                    int router_intf = device[router_id - 1].device.INTERFACE_COUNT;
 
-                    device[dest_index - 1]._interface[index1].ID = index1 + 1;
-                    device[dest_index - 1]._interface[index1].DEFAULT_GATEWAY = "";
+                    device[router_id - 1]._interface[router_intf].ID = router_intf + 1;
+                    device[router_id - 1]._interface[router_intf].DEFAULT_GATEWAY = "";
                     // Each wired node gets its own subnet: ip_index advances once, the router port
                     // takes host 1, and the node takes host 2 with the router port as its gateway.
                     string router_ip = addNet.next_ip(ip_index += 1, 1);
-                    device[dest_index - 1]._interface[index1].IP_ADDRESS = router_ip;
-                    next_mac_addr = addNet.next_mac(device[dest_index - 1].device.DEVICE_ID, (device[dest_index - 1]._interface[index1].ID));
-                    device[dest_index - 1]._interface[index1].MAC_ADDRESS = next_mac_addr;
-                    device[dest_index - 1]._interface[index1].SUBNET_MASK = addNet.subnet_mask();
-                    device[dest_index - 1]._interface[index1].CONNECTED_TO = device[source_index - 1].device.DEVICE_NAME;
-                    device[dest_index - 1]._interface[index1].INTERFACE_TYPE = "ETHERNET";
-                    device[source_index - 1]._interface[index].ID = index + 1;
-                    device[source_index - 1]._interface[index].DEFAULT_GATEWAY = router_ip;
-                    device[source_index - 1]._interface[index].IP_ADDRESS = addNet.next_ip(ip_index, 2);
-                    next_mac_addr = addNet.next_mac(device[source_index - 1].device.DEVICE_ID, (device[source_index - 1]._interface[index].ID));
-                    device[source_index - 1]._interface[index].MAC_ADDRESS = next_mac_addr;
-                    device[source_index - 1]._interface[index].SUBNET_MASK = addNet.subnet_mask();
-                    device[source_index - 1]._interface[index].CONNECTED_TO = device[dest_index - 1].device.DEVICE_NAME;
-                    device[source_index - 1]._interface[index].INTERFACE_TYPE = "ETHERNET";
-                    device[source_index - 1].pos_3d.X_OR_LON = dist * y;
+                    device[router_id - 1]._interface[router_intf].IP_ADDRESS = router_ip;
+                    next_mac_addr = addNet.next_mac(device[router_id - 1].device.DEVICE_ID, (device[router_id - 1]._interface[router_intf].ID));
+                    device[router_id - 1]._interface[router_intf].MAC_ADDRESS = next_mac_addr;
+                    device[router_id - 1]._interface[router_intf].SUBNET_MASK = addNet.subnet_mask();
+                    device[router_id - 1]._interface[router_intf].CONNECTED_TO = device[node_id - 1].device.DEVICE_NAME;
+                    device[router_id - 1]._interface[router_intf].INTERFACE_TYPE = "ETHERNET";
+                    device[node_id - 1]._interface[index].ID = index + 1;
+                    device[node_id - 1]._interface[index].DEFAULT_GATEWAY = router_ip;
+                    device[node_id - 1]._interface[index].IP_ADDRESS = addNet.next_ip(ip_index, 2);
+                    next_mac_addr = addNet.next_mac(device[node_id - 1].device.DEVICE_ID, (device[node_id - 1]._interface[index].ID));
+                    device[node_id - 1]._interface[index].MAC_ADDRESS = next_mac_addr;
+                    device[node_id - 1]._interface[index].SUBNET_MASK = addNet.subnet_mask();
+                    device[node_id - 1]._interface[index].CONNECTED_TO = device[router_id - 1].device.DEVICE_NAME;
+                    device[node_id - 1]._interface[index].INTERFACE_TYPE = "ETHERNET";
+                    device[node_id - 1].pos_3d.X_OR_LON = dist * node_number;
 
-                    // y is the 1-based node counter, so even-numbered nodes are placed below
+                    // node_number is the 1-based node counter, so even-numbered nodes are placed below
                     // center_x + offset and odd-numbered nodes above center_x - offset.
-                    if (y % 2 == 0)
+                    if (node_number % 2 == 0)
                     {
-                        device[source_index - 1].pos_3d.Y_OR_LAT = offset + x;
+                        device[node_id - 1].pos_3d.Y_OR_LAT = offset + x;
                     }
                     else
                     {
-                        device[source_index - 1].pos_3d.Y_OR_LAT = x - offset;
+                        device[node_id - 1].pos_3d.Y_OR_LAT = x - offset;
                     }
 
                     link[linkID].link_device = new LINK_DEVICE[2];
@@ -607,20 +608,20 @@ namespace Scenario_Generator
 
                     link[linkID].LINK_WIDTH = wired_width;
                     link[linkID].LINK_COLOR = wired_color;
-                    link[linkID].link_device[0].DEVICE_ID = dest_index;
-                    link[linkID].link_device[0].INTERFACE_ID = index1 + 1;
-                    link[linkID].link_device[0].NAME = "Router_" + Convert.ToString(dest_index);
-                    link[linkID].link_device[1].DEVICE_ID = source_index;
+                    link[linkID].link_device[0].DEVICE_ID = router_id;
+                    link[linkID].link_device[0].INTERFACE_ID = router_intf + 1;
+                    link[linkID].link_device[0].NAME = "Router_" + Convert.ToString(router_id);
+                    link[linkID].link_device[1].DEVICE_ID = node_id;
                     link[linkID].link_device[1].INTERFACE_ID = index + 1;
-                    link[linkID].link_device[1].NAME = "Wired_Node_" + Convert.ToString(source_index);
-                    device[source_index - 1].device.INTERFACE_COUNT = index + 1;
-                    device[dest_index - 1].device.INTERFACE_COUNT = index1 + 1;
-                    y++;
+                    link[linkID].link_device[1].NAME = "Wired_Node_" + Convert.ToString(node_id);
+                    device[node_id - 1].device.INTERFACE_COUNT = index + 1;
+                    device[router_id - 1].device.INTERFACE_COUNT = router_intf + 1;
+                    node_number++;
                     linkID++;
                     device_index++;
-                    N2Left--;
+                    wired_nodes_left--;
 
-                    if (N2Left == 0)
+                    if (wired_nodes_left == 0)
                     {
                         break;
                     }
@@ -643,7 +644,7 @@ namespace Scenario_Generator
                 // k on gNB k.
                 Random gnbRandomXY = new Random((int)gNBRandomSeed);
                 Random ueRandomXY = new Random((int)UERandomSeed);
-                for (; device_index < N3 + N2 + N4 + U1 + U2 + U3 + N1; device_index++)
+                for (; device_index < router_number + wired_node_number + gnb_number + smf_number + amf_number + upf_number + switch_number; device_index++)
                 {
                     device[device_index].device.DEVICE_ID = device_index + 1;
                     device[device_index].device.DEVICE_NAME = "gNB_" + Convert.ToString(device_index + 1);
@@ -653,7 +654,7 @@ namespace Scenario_Generator
                     // Four interfaces per gNB: N3, N1_N2, XN and RAN. The size is written as the
                     // sum of the three core counts plus one, which equals 4 only while each core
                     // count stays 1.
-                    device[device_index]._interface = new INTERFACE[U3 + U1 + U2 + 1];
+                    device[device_index]._interface = new INTERFACE[upf_number + smf_number + amf_number + 1];
 
                     intf_index = 0;
 
@@ -662,10 +663,10 @@ namespace Scenario_Generator
                     device[device_index]._interface[intf_index].INTERFACE_TYPE = "5G_N3";
                     device[device_index]._interface[intf_index].CONNECTED_TO = "L2_Switch_4";
                     // The UPF-side switch reserves interface 0 for its UPF link, so gNB k takes
-                    // interface k + 1. switch_upf_intf_count = 1 + N4 leaves room for exactly
+                    // interface k + 1. switch_upf_intf_count = 1 + gnb_number leaves room for exactly
                     // this.
-                    device[U3 + U1 + U2]._interface[gnb_count + 1].CONNECTED_TO = device[device_index].device.DEVICE_NAME;
-                    device[device_index]._interface[intf_index].DEFAULT_GATEWAY = device[U3 + U1 + U2]._interface[gnb_count + 1].IP_ADDRESS;
+                    device[upf_number + smf_number + amf_number]._interface[gnb_count + 1].CONNECTED_TO = device[device_index].device.DEVICE_NAME;
+                    device[device_index]._interface[intf_index].DEFAULT_GATEWAY = device[upf_number + smf_number + amf_number]._interface[gnb_count + 1].IP_ADDRESS;
                     // Each gNB takes three consecutive 5G offsets (N3, N1_N2 and XN), and UEs
                     // continue the same counter afterwards. The addresses are therefore unique
                     // only while this order of increments is kept.
@@ -681,11 +682,11 @@ namespace Scenario_Generator
                     device[device_index]._interface[intf_index].ID = intf_index + 1;
                     device[device_index]._interface[intf_index].INTERFACE_TYPE = "5G_N1_N2";
                     device[device_index]._interface[intf_index].CONNECTED_TO = "L2_Switch_5";
-                    device[U3 + U1 + U2 + 1]._interface[gnb_count + 1].CONNECTED_TO = device[device_index].device.DEVICE_NAME;
-                    device[device_index]._interface[intf_index].DEFAULT_GATEWAY = device[U3 + U1 + U2 + 1]._interface[gnb_count + 1].IP_ADDRESS;
+                    device[upf_number + smf_number + amf_number + 1]._interface[gnb_count + 1].CONNECTED_TO = device[device_index].device.DEVICE_NAME;
+                    device[device_index]._interface[intf_index].DEFAULT_GATEWAY = device[upf_number + smf_number + amf_number + 1]._interface[gnb_count + 1].IP_ADDRESS;
                     ngap_gnbs[0] = addNet.next_ip_5g(0, ip_index_5g += 1);
                     device[device_index]._interface[intf_index].IP_ADDRESS = ngap_gnbs[0];
-                    device[U3 + U1].application.ngap_amf_gnb = ngap_gnbs[0];
+                    device[upf_number + smf_number].application.ngap_amf_gnb = ngap_gnbs[0];
                     next_mac_addr = addNet.next_mac(device[device_index].device.DEVICE_ID, device[device_index]._interface[intf_index].ID);
                     device[device_index]._interface[intf_index].MAC_ADDRESS = next_mac_addr;
                     device[device_index]._interface[intf_index].SUBNET_MASK = addNet.subnet_mask();
@@ -696,9 +697,9 @@ namespace Scenario_Generator
                     device[device_index]._interface[intf_index].INTERFACE_TYPE = "5G_XN";
                     device[device_index]._interface[intf_index].CONNECTED_TO = "L2_Switch_6";
                     // The gNB-only switch has no uplink, so gNB k uses interface k directly.
-                    // switch_gnb_intf_count = N4.
-                    device[U3 + U1 + U2 + 2]._interface[gnb_count].CONNECTED_TO = device[device_index].device.DEVICE_NAME;
-                    device[device_index]._interface[intf_index].DEFAULT_GATEWAY = device[U3 + U1 + U2 + 1]._interface[gnb_count].IP_ADDRESS;
+                    // switch_gnb_intf_count = gnb_number.
+                    device[upf_number + smf_number + amf_number + 2]._interface[gnb_count].CONNECTED_TO = device[device_index].device.DEVICE_NAME;
+                    device[device_index]._interface[intf_index].DEFAULT_GATEWAY = device[upf_number + smf_number + amf_number + 1]._interface[gnb_count].IP_ADDRESS;
                     device[device_index]._interface[intf_index].IP_ADDRESS = addNet.next_ip_5g(0, ip_index_5g += 1);
                     next_mac_addr = addNet.next_mac(device[device_index].device.DEVICE_ID, device[device_index]._interface[intf_index].ID);
                     device[device_index]._interface[intf_index].MAC_ADDRESS = next_mac_addr;
@@ -728,8 +729,8 @@ namespace Scenario_Generator
                     link[linkID].LINK_WIDTH = wired_width;
                     link[linkID].LINK_COLOR = wired_color;
                     link[linkID].link_device = new LINK_DEVICE[2];
-                    link[linkID].link_device[0].DEVICE_ID = U3 + U1 + U2 + 1;
-                    link[linkID].link_device[0].NAME = "L2_Switch_" + Convert.ToString(U3 + U1 + U2 + 1);
+                    link[linkID].link_device[0].DEVICE_ID = upf_number + smf_number + amf_number + 1;
+                    link[linkID].link_device[0].NAME = "L2_Switch_" + Convert.ToString(upf_number + smf_number + amf_number + 1);
                     // The first two switches number their ports from 1 (the uplink), so gNB k uses
                     // port k + 2. switch_gnb_second starts at 1 and counts gNBs.
                     link[linkID].link_device[0].INTERFACE_ID = switch_gnb_second + 1;
@@ -746,8 +747,8 @@ namespace Scenario_Generator
                     link[linkID].link_device = new LINK_DEVICE[2];
                     link[linkID].LINK_WIDTH = wired_width;
                     link[linkID].LINK_COLOR = wired_color;
-                    link[linkID].link_device[0].DEVICE_ID = U3 + U1 + U2 + 2;
-                    link[linkID].link_device[0].NAME = "L2_Switch_" + Convert.ToString(U3 + U1 + U2 + 2);
+                    link[linkID].link_device[0].DEVICE_ID = upf_number + smf_number + amf_number + 2;
+                    link[linkID].link_device[0].NAME = "L2_Switch_" + Convert.ToString(upf_number + smf_number + amf_number + 2);
                     link[linkID].link_device[0].INTERFACE_ID = switch_gnb_second + 1;
                     link[linkID].link_device[1].DEVICE_ID = device_index + 1;
                     link[linkID].link_device[1].NAME = "gNB_" + Convert.ToString(device_index + 1);
@@ -763,8 +764,8 @@ namespace Scenario_Generator
                     link[linkID].LINK_WIDTH = wired_width;
                     link[linkID].LINK_COLOR = wired_color;
                     link[linkID].link_device = new LINK_DEVICE[2];
-                    link[linkID].link_device[0].DEVICE_ID = U1 + U2 + U3 + N1;
-                    link[linkID].link_device[0].NAME = "L2_Switch_" + Convert.ToString(U1 + U2 + U3 + N1);
+                    link[linkID].link_device[0].DEVICE_ID = smf_number + amf_number + upf_number + switch_number;
+                    link[linkID].link_device[0].NAME = "L2_Switch_" + Convert.ToString(smf_number + amf_number + upf_number + switch_number);
                     // The third (gNB-only) switch has no uplink port, so gNB k uses port k + 1
                     // here, one less than on the other two switches.
                     link[linkID].link_device[0].INTERFACE_ID = switch_gnb_second;
@@ -783,10 +784,10 @@ namespace Scenario_Generator
                     link[linkID].LINK_WIDTH = wireless_width;
                     link[linkID].LINK_COLOR = wireless_color;
                     // Sized for the worst case: the gNB, the UE it claims in the first pass, and
-                    // all N5 - N4 UEs that no gNB claims. For example, N4 = 2 and N5 = 5 gives 5
-                    // slots. DEVICE_COUNT starts at 1 because only the gNB is set here; the UE
-                    // entries are filled later by the nearest-gNB passes.
-                    link[linkID].link_device = new LINK_DEVICE[N5 - N4 + 2];
+                    // all ue_number - gnb_number UEs that no gNB claims. For example, gnb_number =
+                    // 2 and ue_number = 5 gives 5 slots. DEVICE_COUNT starts at 1 because only the
+                    // gNB is set here; the UE entries are filled later by the nearest-gNB passes.
+                    link[linkID].link_device = new LINK_DEVICE[ue_number - gnb_number + 2];
                     link[linkID].link_device[0].DEVICE_ID = device_index + 1;
                     link[linkID].link_device[0].NAME = "gNB_" + Convert.ToString(device_index + 1);
                     link[linkID].link_device[0].INTERFACE_ID = link_intf + 1;
@@ -801,14 +802,14 @@ namespace Scenario_Generator
                 }
                 #endregion
 
-                int gnb_start = U3 + U1 + U2 + N1 + N3 + N2;
+                int gnb_start = upf_number + smf_number + amf_number + switch_number + router_number + wired_node_number;
 
                 #region Place gNBs
                 device_index = gnb_start;
                 if (gnb_placement == "Random")
                 {
                     device_index = gnb_start;
-                    for (; device_index < N3 + N2 + N4 + U1 + U2 + U3 + N1; device_index++)
+                    for (; device_index < router_number + wired_node_number + gnb_number + smf_number + amf_number + upf_number + switch_number; device_index++)
                     {
                         device[device_index].pos_3d.X_OR_LON = gnbRandomXY.Next(0, (int)grid);
                         device[device_index].pos_3d.Y_OR_LAT = gnbRandomXY.Next(0, (int)grid);
@@ -820,28 +821,28 @@ namespace Scenario_Generator
 
                 else if (gnb_placement == "Uniform")
                 {
-                    double x1 = gnb_first_x;
-                    double y1 = gnb_first_y;
-                    int gnb1 = gnb_start;
-                    // Lays gNBs out row by row on a ceil(sqrt(N4)) square. This fills exactly N4
-                    // slots only when N4 is a perfect square, which the Uniform count formula
-                    // always produces (n squared).
-                    for (int i = 0; i < Math.Sqrt(N4); i++)
+                    double gnb_x = gnb_first_x;
+                    double gnb_y = gnb_first_y;
+                    int gnb_index = gnb_start;
+                    // Lays gNBs out row by row on a ceil(sqrt(gnb_number)) square. This fills
+                    // exactly gnb_number slots only when gnb_number is a perfect square, which the
+                    // Uniform count formula always produces (n squared).
+                    for (int i = 0; i < Math.Sqrt(gnb_number); i++)
                     {
-                        for (int j = 0; j < Math.Sqrt(N4); j++)
+                        for (int j = 0; j < Math.Sqrt(gnb_number); j++)
                         {
-                            device[gnb1].pos_3d.X_OR_LON = x1;
-                            device[gnb1].pos_3d.Y_OR_LAT = y1;
-                            x1 = x1 + gnb_distance;
-                            gNB_pos[gnb1 - gnb_start] = device[gnb1].pos_3d;
-                            gnb1++;
+                            device[gnb_index].pos_3d.X_OR_LON = gnb_x;
+                            device[gnb_index].pos_3d.Y_OR_LAT = gnb_y;
+                            gnb_x = gnb_x + gnb_distance;
+                            gNB_pos[gnb_index - gnb_start] = device[gnb_index].pos_3d;
+                            gnb_index++;
                         }
-                        x1 = gnb_first_x;
-                        y1 = y1 + gnb_distance;
+                        gnb_x = gnb_first_x;
+                        gnb_y = gnb_y + gnb_distance;
                     }
                     // Leaves device_index at the first UE slot, the same place the Random branch
                     // ends.
-                    device_index = gnb_start + N4;
+                    device_index = gnb_start + gnb_number;
                 }
 
                 else if (gnb_placement == "File-based")
@@ -869,60 +870,60 @@ namespace Scenario_Generator
                 }
                 #endregion
 
-                int ue_start = gnb_start + N4;
+                int ue_start = gnb_start + gnb_number;
 
                 //DECIDE WHERE TO PLACE UE
                 #region Place UEs
-                int num_left = N5;
-                int num_ue;
+                int ues_left = ue_number;
+                int ue_device_id;
 
-                while (num_left != 0)
+                while (ues_left != 0)
                 {
                     // UE device IDs continue after every earlier device. The first UE gets ID
                     // ue_start + 1, and the total-count check stops the loop at the array end.
-                    num_ue = ue_id + N3 + N2 + N4 + U1 + U2 + U3 + N1;
-                    if (num_ue > total_device_count)
+                    ue_device_id = ue_id + router_number + wired_node_number + gnb_number + smf_number + amf_number + upf_number + switch_number;
+                    if (ue_device_id > total_device_count)
                     {
                         break;
                     }
 
-                    device[num_ue - 1].device.DEVICE_ID = num_ue;
-                    device[num_ue - 1].device.DEVICE_NAME = "UE_" +
-                        Convert.ToString(num_ue);
-                    device[num_ue - 1].device.DEVICE_TYPE = "LTE_NR_UE";
-                    device[num_ue - 1].device.DEVICE_IMAGE = UEImage;
-                    device[num_ue - 1].device.INTERFACE_COUNT = 0;
-                    device[num_ue - 1].device.WIRESHARK_OPTION = "Disable";
-                    device[num_ue - 1]._interface = new INTERFACE[1];
+                    device[ue_device_id - 1].device.DEVICE_ID = ue_device_id;
+                    device[ue_device_id - 1].device.DEVICE_NAME = "UE_" +
+                        Convert.ToString(ue_device_id);
+                    device[ue_device_id - 1].device.DEVICE_TYPE = "LTE_NR_UE";
+                    device[ue_device_id - 1].device.DEVICE_IMAGE = UEImage;
+                    device[ue_device_id - 1].device.INTERFACE_COUNT = 0;
+                    device[ue_device_id - 1].device.WIRESHARK_OPTION = "Disable";
+                    device[ue_device_id - 1]._interface = new INTERFACE[1];
 
                     if (ue_placement == "Random")
                     {
-                        device[num_ue - 1].pos_3d.X_OR_LON = ueRandomXY.Next(0, (int)grid);
-                        device[num_ue - 1].pos_3d.Y_OR_LAT = ueRandomXY.Next(0, (int)grid);
+                        device[ue_device_id - 1].pos_3d.X_OR_LON = ueRandomXY.Next(0, (int)grid);
+                        device[ue_device_id - 1].pos_3d.Y_OR_LAT = ueRandomXY.Next(0, (int)grid);
                         // Only Random placement sets positions inside this loop. Uniform and
                         // File-based placement set them afterwards, once every UE device exists.
-                        ue_pos[num_ue - ue_start - 1] = device[num_ue - 1].pos_3d;
+                        ue_pos[ue_device_id - ue_start - 1] = device[ue_device_id - 1].pos_3d;
                     }
-                    int intfId = device[num_ue - 1].device.INTERFACE_COUNT;
-                    device[num_ue - 1]._interface[intfId].ID = intfId + 1;
-                    device[num_ue - 1]._interface[intfId].IP_ADDRESS = addNet.next_ip_5g(0, ip_index_5g += 1);
+                    int intfId = device[ue_device_id - 1].device.INTERFACE_COUNT;
+                    device[ue_device_id - 1]._interface[intfId].ID = intfId + 1;
+                    device[ue_device_id - 1]._interface[intfId].IP_ADDRESS = addNet.next_ip_5g(0, ip_index_5g += 1);
 
-                    device[num_ue - 1]._interface[intfId].SUBNET_MASK = addNet.subnet_mask();
-                    next_mac_addr = addNet.next_mac(device[num_ue - 1].device.DEVICE_ID, device[num_ue - 1]._interface[intfId].ID);
-                    device[num_ue - 1]._interface[intfId].MAC_ADDRESS = next_mac_addr;
-                    device[num_ue - 1]._interface[intfId].CONNECTED_TO = "";
+                    device[ue_device_id - 1]._interface[intfId].SUBNET_MASK = addNet.subnet_mask();
+                    next_mac_addr = addNet.next_mac(device[ue_device_id - 1].device.DEVICE_ID, device[ue_device_id - 1]._interface[intfId].ID);
+                    device[ue_device_id - 1]._interface[intfId].MAC_ADDRESS = next_mac_addr;
+                    device[ue_device_id - 1]._interface[intfId].CONNECTED_TO = "";
                     // IMEI and mobile numbers are each derived from the previous value, so UEs get
                     // them in creation order, starting from the seed strings above.
                     next_ime_num = addNet.next_ime1_number(next_ime_num);
-                    device[num_ue - 1]._interface[intfId].IMEI_NUMBER = next_ime_num;
+                    device[ue_device_id - 1]._interface[intfId].IMEI_NUMBER = next_ime_num;
                     next_mob_num = addNet.next_mobile_number(next_mob_num);
-                    device[num_ue - 1]._interface[intfId].MOBILE_NUMBER = next_mob_num;
-                    device[num_ue - 1]._interface[intfId].INTERFACE_TYPE = "5G_RAN";
-                    device[num_ue - 1].device.INTERFACE_COUNT = 1;
+                    device[ue_device_id - 1]._interface[intfId].MOBILE_NUMBER = next_mob_num;
+                    device[ue_device_id - 1]._interface[intfId].INTERFACE_TYPE = "5G_RAN";
+                    device[ue_device_id - 1].device.INTERFACE_COUNT = 1;
                     ue_id++;
-                    num_left--;
+                    ues_left--;
 
-                    if (num_left == 0)
+                    if (ues_left == 0)
                     {
                         break;
                     }
@@ -960,9 +961,9 @@ namespace Scenario_Generator
 
                     // Uses the same square-grid fill as the gNB Uniform branch. The Uniform UE
                     // count formula always produces a perfect square.
-                    for (int i = 0; i < Math.Sqrt(N5); i++)
+                    for (int i = 0; i < Math.Sqrt(ue_number); i++)
                     {
-                        for (int j = 0; j < Math.Sqrt(N5); j++)
+                        for (int j = 0; j < Math.Sqrt(ue_number); j++)
                         {
                             device[ue].pos_3d.X_OR_LON = ue_x;
                             device[ue].pos_3d.Y_OR_LAT = ue_y;
@@ -973,14 +974,14 @@ namespace Scenario_Generator
                         ue_x = ue_first_x;
                         ue_y = ue_y + ue_distance;
                     }
-                    device_index = ue_start + N5;
+                    device_index = ue_start + ue_number;
                 }
                 #endregion
 
                 //CONNECT UEs
 
                 #region Link UEs TO nearest GNB
-                for (int gnb = 0; gnb < N4; gnb++)
+                for (int gnb = 0; gnb < gnb_number; gnb++)
                 {
                     // The starting distance is the grid diagonal plus one, which is more than any
                     // two in-grid points can be apart, so the first unclaimed UE always replaces
@@ -988,17 +989,17 @@ namespace Scenario_Generator
                     double min_dist = Math.Sqrt(Math.Pow(GridSize, 2) + Math.Pow(GridSize, 2)) + 1;
                     int nearest_ue = -1;
 
-                    for (int j = 0; j < N5; j++)
+                    for (int j = 0; j < ue_number; j++)
                     {
                         // UEs already claimed by an earlier gNB are marked with -1 on both axes
                         // and are skipped here.
                         if (ue_pos[j].X_OR_LON == -1 || ue_pos[j].Y_OR_LAT == -1)
                             continue;
-                        double temp = Math.Sqrt(Math.Pow(gNB_pos[gnb].X_OR_LON - ue_pos[j].X_OR_LON, 2) + Math.Pow(gNB_pos[gnb].Y_OR_LAT - ue_pos[j].Y_OR_LAT, 2));
+                        double distance = Math.Sqrt(Math.Pow(gNB_pos[gnb].X_OR_LON - ue_pos[j].X_OR_LON, 2) + Math.Pow(gNB_pos[gnb].Y_OR_LAT - ue_pos[j].Y_OR_LAT, 2));
 
-                        if (temp < min_dist)
+                        if (distance < min_dist)
                         {
-                            min_dist = temp;
+                            min_dist = distance;
                             nearest_ue = j;
                         }
                     }
@@ -1020,7 +1021,7 @@ namespace Scenario_Generator
                 // Second pass: every UE not claimed above joins the gNB nearest to it. It is
                 // appended at that link's current DEVICE_COUNT, so the entries for each link stay
                 // packed in order.
-                for (int i = 0; i < N5; i++)
+                for (int i = 0; i < ue_number; i++)
                 {
                     if (ue_pos[i].X_OR_LON == -1 && ue_pos[i].Y_OR_LAT == -1)
                     {
@@ -1032,19 +1033,19 @@ namespace Scenario_Generator
                     double min_dist = Math.Sqrt(Math.Pow(ue_pos[i].X_OR_LON - gNB_pos[0].X_OR_LON, 2) + Math.Pow(ue_pos[i].Y_OR_LAT - gNB_pos[0].Y_OR_LAT, 2));
                     int nearest_gnb = 0;
 
-                    for (int j = 0; j < N4; j++)
+                    for (int j = 0; j < gnb_number; j++)
                     {
-                        double temp = Math.Sqrt(Math.Pow(ue_pos[i].X_OR_LON - gNB_pos[j].X_OR_LON, 2) + Math.Pow(ue_pos[i].Y_OR_LAT - gNB_pos[j].Y_OR_LAT, 2));
-                        if (temp < min_dist)
+                        double distance = Math.Sqrt(Math.Pow(ue_pos[i].X_OR_LON - gNB_pos[j].X_OR_LON, 2) + Math.Pow(ue_pos[i].Y_OR_LAT - gNB_pos[j].Y_OR_LAT, 2));
+                        if (distance < min_dist)
                         {
-                            min_dist = temp;
+                            min_dist = distance;
                             nearest_gnb = j;
                         }
                     }
 
-                    // The highest slot reachable is 1 + (N5 - N4), which fits the N5 - N4 + 2
-                    // entries allocated for each GNB_UE link. That covers the gNB, the UE it
-                    // claimed, and at most every UE that no gNB claimed.
+                    // The highest slot reachable is 1 + (ue_number - gnb_number), which fits the
+                    // ue_number - gnb_number + 2 entries allocated for each GNB_UE link. That
+                    // covers the gNB, the UE it claimed, and at most every UE that no gNB claimed.
                     link[wireless_link + nearest_gnb * 4].link_device[link[wireless_link + nearest_gnb * 4].DEVICE_COUNT].DEVICE_ID = i + ue_start + 1;
                     link[wireless_link + nearest_gnb * 4].link_device[link[wireless_link + nearest_gnb * 4].DEVICE_COUNT].NAME = device[i + ue_start].device.DEVICE_NAME;
                     link[wireless_link + nearest_gnb * 4].link_device[link[wireless_link + nearest_gnb * 4].DEVICE_COUNT].INTERFACE_ID = 1;
@@ -1055,19 +1056,19 @@ namespace Scenario_Generator
                 //SAVE THE FILE THAT WILL BE USED TO SETUP THE SIMULATION
                 #region Save file
 
-                nsWriter.add_experimentInfo(xmldoc, path, netsim_type, simulator_version);
+                nsWriter.add_experimentInfo(root, experiment_name, netsim_type, simulator_version);
                 // The template is filled with the GUI canvas size (grid + 10%) rather than the raw
                 // grid size.
-                nsWriter.add_element_from_file_with_format(xmldoc, NS_HOME, "\\Gui_Info.txt", new string[]
+                nsWriter.add_element_from_file_with_format(root, NS_HOME, "\\Gui_Info.txt", new string[]
                         {
                             Convert.ToString(gui_grid)
                         });
                 // linkID is the number of links actually filled, which is why it is passed instead
                 // of the array length.
-                addNet.add_network(xmldoc, total_device_count, linkID, device, link, NS_HOME);
-                nsWriter.add_simulation_parameter(xmldoc, Sim_Time);
-                nsWriter.add_element_from_file(xmldoc, NS_HOME, "\\Protocol_Configuration.txt");
-                nsWriter.add_element_from_file(xmldoc, NS_HOME, "\\Statistics_Collection.txt");
+                addNet.add_network(root, total_device_count, linkID, device, link, NS_HOME);
+                nsWriter.add_simulation_parameter(root, Sim_Time);
+                nsWriter.add_element_from_file(root, NS_HOME, "\\Protocol_Configuration.txt");
+                nsWriter.add_element_from_file(root, NS_HOME, "\\Statistics_Collection.txt");
                 nsWriter.save_document(fPath + "\\Configuration.netsim");
                 #endregion
             }
