@@ -22,7 +22,7 @@ namespace Scenario_Generator
         public static string[] args = new string[4];
         
 
-        //Creating the XMLDocument to save the scenarioe information as
+        //Creating the XMLDocument to save the scenario information as
         //netsim configuration file.
         #region Save 
 
@@ -545,7 +545,7 @@ namespace Scenario_Generator
                 link[linkID].link_device[1].NAME = "Router_" + Convert.ToString(7);
                 // The UPF has two 5G interfaces plus one N6 interface, matching upf_intf_count =
                 // n6_intf_count + 2.
-                device[0].device.INTERFACE_COUNT = 3;
+                device[0].device.INTERFACE_COUNT = upf_intf_count;
 
                 linkID++;
                 index++;
@@ -553,7 +553,6 @@ namespace Scenario_Generator
 
                 device_index = amf_number + smf_number + upf_number + switch_number + router_number;
                 int wired_nodes_left = wired_node_number;
-                double x = center_x;
                 double node_number = 1;
                 // Wired nodes are spread evenly along X, at dist * k for k = 1..wired_node_number,
                 // and alternate above and below center_x on Y so neighbours do not overlap. For
@@ -592,11 +591,11 @@ namespace Scenario_Generator
                     // center_x + offset and odd-numbered nodes above center_x - offset.
                     if (node_number % 2 == 0)
                     {
-                        device[node_id - 1].pos_3d.Y_OR_LAT = offset + x;
+                        device[node_id - 1].pos_3d.Y_OR_LAT = offset + center_x;
                     }
                     else
                     {
-                        device[node_id - 1].pos_3d.Y_OR_LAT = x - offset;
+                        device[node_id - 1].pos_3d.Y_OR_LAT = center_x - offset;
                     }
 
                     link[linkID].link_device = new LINK_DEVICE[2];
@@ -1132,13 +1131,13 @@ namespace Scenario_Generator
         #endregion
         #region Property
         private string _gNBImage = "gNB.png";
-        private string _UEImage = ("UserEquipment.png");
-        private string _NodeImage = ("WiredNode.png");
-        private string _AmfImage = ("AMF.png");
-        private string _SmfImage = ("SMF.png");
-        private string _UpfImage = ("UPF.png");
-        private string _SwitchImage = ("L2Switch.png");
-        private string _RouterImage = ("InternalRouter.png");
+        private string _UEImage = "UserEquipment.png";
+        private string _NodeImage = "WiredNode.png";
+        private string _AmfImage = "AMF.png";
+        private string _SmfImage = "SMF.png";
+        private string _UpfImage = "UPF.png";
+        private string _SwitchImage = "L2Switch.png";
+        private string _RouterImage = "InternalRouter.png";
         private string _gNBProperty = "";
 
         private string _UEProperty = "";
