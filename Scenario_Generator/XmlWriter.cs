@@ -9,7 +9,7 @@ namespace Scenario_Generator
     /// from location + file as given, and their {0}, {1}… are filled with the values passed.
     /// Every add_* call works from the document of the node it is handed, so an instance that
     /// never opened a document can still add to one; only open_document and save_document use the
-    /// instance's own document. Part 003 uses this class too.
+    /// instance's own document. The application generator uses this class too.
     /// </summary>
     public class XmlWriter
     {
