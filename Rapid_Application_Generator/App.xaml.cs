@@ -17,7 +17,7 @@ namespace Rapid_Application_Generator
         /// </summary>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            MainWindow window1 = new MainWindow();
+            MainWindow window = new MainWindow();
             if (e.Args.Length == 2)
             {
                 if (File.Exists(e.Args[0] + @"\Configuration.netsim"))
@@ -33,8 +33,8 @@ namespace Rapid_Application_Generator
                 RapidApplicationModel.args[1] = e.Args[1];
                 // Reads the configuration only after both args slots are filled, since the model
                 // works from them.
-                window1.ReadConfig();
-                window1.Show();
+                window.ReadConfig();
+                window.Show();
             }
             else
             {

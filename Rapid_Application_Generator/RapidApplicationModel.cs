@@ -24,10 +24,10 @@ namespace Rapid_Application_Generator
         {
             Config_FilePath = args[0] + "\\Configuration.netsim";
             xmlDoc.Load(Config_FilePath);
-            XmlNode xmlNode = xmlDoc.SelectSingleNode("/ZENRAFEN_NETSIM");
-            XmlNode xmlNode1 = XmlWriter.open_document();
-            XmlWriter.remove_attribute(xmlNode1, "ZENRAFEN_NETSIM");
-            XmlWriter.addNode(xmlNode1, xmlNode);
+            XmlNode scenarioRoot = xmlDoc.SelectSingleNode("/ZENRAFEN_NETSIM");
+            XmlNode copyRoot = XmlWriter.open_document();
+            XmlWriter.remove_attribute(copyRoot, "ZENRAFEN_NETSIM");
+            XmlWriter.addNode(copyRoot, scenarioRoot);
             // The XPath attribute test is case-sensitive, so only devices with TYPE exactly "NODE"
             // count as servers.
             ServerCount = xmlDoc.SelectNodes("/ZENRAFEN_NETSIM/NETWORK_CONFIGURATION/DEVICE_CONFIGURATION/DEVICE[@TYPE='NODE']").Count;
@@ -75,110 +75,110 @@ namespace Rapid_Application_Generator
                 {
                     RapidApplication temp_App = new RapidApplication();
                     // Empty fields are dropped as CheckInputFile drops them, so the columns line up.
-                    string[] NodeData = line.Split(',').Where(x => x != "").ToArray();
-                    // Random endpoints are written back into NodeData as strings, so the
+                    string[] fields = line.Split(',').Where(x => x != "").ToArray();
+                    // Random endpoints are written back into fields as strings, so the
                     // Int32.Parse calls below handle chosen and random IDs the same way.
-                    if (Convert.ToDouble(NodeData[0]) == -1)
+                    if (Convert.ToDouble(fields[0]) == -1)
                     {
-                        if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
+                        if (fields[2].Split(" ")[0].ToUpper() == "DL")
                         {
                             // A source of -1 means "pick one at random". A DL flow starts at a
                             // server, so the source is drawn from the server ID range. Random.Next
                             // excludes its upper bound, so with First_ServerId 5 and ServerCount 3
                             // it yields 5, 6 or 7.
-                            NodeData[0] = rnd.Next(First_ServerId, First_ServerId + ServerCount).ToString();
+                            fields[0] = rnd.Next(First_ServerId, First_ServerId + ServerCount).ToString();
                         }
                         else
                         {
                             // Any type that does not start with "DL" is treated as uplink, so its
                             // random source is drawn from the UE ID range.
-                            NodeData[0] = rnd.Next(First_UEId, First_UEId + UECount).ToString();
+                            fields[0] = rnd.Next(First_UEId, First_UEId + UECount).ToString();
                         }
                     }
                     // The random pick assumes the device IDs of each type are contiguous and begin
                     // at the first matching DEVICE element found in the document.
-                    if (Convert.ToDouble(NodeData[1]) == -1)
+                    if (Convert.ToDouble(fields[1]) == -1)
                     {
-                        if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
+                        if (fields[2].Split(" ")[0].ToUpper() == "DL")
                         {
                             // A destination of -1 is filled the opposite way to the source: a DL
                             // flow ends at a UE, and any other flow ends at a server.
-                            NodeData[1] = rnd.Next(First_UEId, First_UEId + UECount).ToString();
+                            fields[1] = rnd.Next(First_UEId, First_UEId + UECount).ToString();
                         }
                         else
                         {
-                            NodeData[1] = rnd.Next(First_ServerId, First_ServerId + ServerCount).ToString();
+                            fields[1] = rnd.Next(First_ServerId, First_ServerId + ServerCount).ToString();
                         }
                     }
 
                     // Every type is matched in upper case, as CheckInputFile matches it. A row whose
                     // type matches none of the four leaves temp_App as an empty RapidApplication,
                     // but it is still added to ApplicationList and still takes an ID.
-                    if (NodeData[2].ToUpper() == "DL CONSTANT RATE" || NodeData[2].ToUpper() == "UL CONSTANT RATE")
+                    if (fields[2].ToUpper() == "DL CONSTANT RATE" || fields[2].ToUpper() == "UL CONSTANT RATE")
                     {
 
                         temp_App = new RapidApplication
                         {
-                            Application_Type = NodeData[2],
-                            Transport_Protocol = NodeData[3],
+                            Application_Type = fields[2],
+                            Transport_Protocol = fields[3],
                             ID = id + 1,
-                            SOURCE_ID = Int32.Parse(NodeData[0]),
-                            DESTINATION_ID = Int32.Parse(NodeData[1]),
-                            Packet_Size = Convert.ToDouble(NodeData[4]),
-                            Interarrival_time = Convert.ToDouble(NodeData[5])
+                            SOURCE_ID = Int32.Parse(fields[0]),
+                            DESTINATION_ID = Int32.Parse(fields[1]),
+                            Packet_Size = Convert.ToDouble(fields[4]),
+                            Interarrival_time = Convert.ToDouble(fields[5])
                         };
                         CBRApplications.Add(temp_App);
                         CBRCount += 1;
                     }
-                    else if (NodeData[2].ToUpper() == "DL VIDEO" || NodeData[2].ToUpper() == "UL VIDEO")
+                    else if (fields[2].ToUpper() == "DL VIDEO" || fields[2].ToUpper() == "UL VIDEO")
                     {
                         temp_App = new RapidApplication
                         {
-                            Application_Type = NodeData[2],
-                            Transport_Protocol = NodeData[3],
+                            Application_Type = fields[2],
+                            Transport_Protocol = fields[3],
                             ID = id + 1,
-                            SOURCE_ID = Int32.Parse(NodeData[0]),
-                            DESTINATION_ID = Int32.Parse(NodeData[1]),
-                            Model_Type = NodeData[4],
-                            Frame_per_sec = Convert.ToDouble(NodeData[5]),
-                            Pixel_per_frame = Convert.ToDouble(NodeData[6]),
-                            Mu = Convert.ToDouble(NodeData[7]),
-                            Sigma = Convert.ToDouble(NodeData[8])
+                            SOURCE_ID = Int32.Parse(fields[0]),
+                            DESTINATION_ID = Int32.Parse(fields[1]),
+                            Model_Type = fields[4],
+                            Frame_per_sec = Convert.ToDouble(fields[5]),
+                            Pixel_per_frame = Convert.ToDouble(fields[6]),
+                            Mu = Convert.ToDouble(fields[7]),
+                            Sigma = Convert.ToDouble(fields[8])
                         };
 
                         VideoApplications.Add(temp_App);
                         VideoCount += 1;
                     }
-                    else if (NodeData[2].ToUpper() == "DL VOICE" || NodeData[2].ToUpper() == "UL VOICE")
+                    else if (fields[2].ToUpper() == "DL VOICE" || fields[2].ToUpper() == "UL VOICE")
                     {
                         temp_App = new RapidApplication
                         {
-                            Application_Type = NodeData[2],
-                            Transport_Protocol = NodeData[3],
+                            Application_Type = fields[2],
+                            Transport_Protocol = fields[3],
                             ID = id + 1,
-                            SOURCE_ID = Int32.Parse(NodeData[0]),
-                            DESTINATION_ID = Int32.Parse(NodeData[1]),
-                            Codec = NodeData[4],
-                            Packet_Size = Convert.ToDouble(NodeData[5]),
-                            Interarrival_time = Convert.ToDouble(NodeData[6])
+                            SOURCE_ID = Int32.Parse(fields[0]),
+                            DESTINATION_ID = Int32.Parse(fields[1]),
+                            Codec = fields[4],
+                            Packet_Size = Convert.ToDouble(fields[5]),
+                            Interarrival_time = Convert.ToDouble(fields[6])
                         };
 
                         VoiceApplications.Add(temp_App);
                         VoiceCount += 1;
                     }
-                    else if (NodeData[2].ToUpper() == "DL BURSTY" || NodeData[2].ToUpper() == "UL BURSTY")
+                    else if (fields[2].ToUpper() == "DL BURSTY" || fields[2].ToUpper() == "UL BURSTY")
                     {
                         temp_App = new RapidApplication
                         {
-                            Application_Type = NodeData[2],
-                            Transport_Protocol = NodeData[3],
+                            Application_Type = fields[2],
+                            Transport_Protocol = fields[3],
                             ID = id + 1,
-                            SOURCE_ID = Int32.Parse(NodeData[0]),
-                            DESTINATION_ID = Int32.Parse(NodeData[1]),
-                            Packet_Size_Distribution = NodeData[4],
-                            Packet_Size = Convert.ToDouble(NodeData[5]),
-                            Interarrival_time_Distribution = NodeData[6],
-                            Interarrival_time = Convert.ToDouble(NodeData[7])
+                            SOURCE_ID = Int32.Parse(fields[0]),
+                            DESTINATION_ID = Int32.Parse(fields[1]),
+                            Packet_Size_Distribution = fields[4],
+                            Packet_Size = Convert.ToDouble(fields[5]),
+                            Interarrival_time_Distribution = fields[6],
+                            Interarrival_time = Convert.ToDouble(fields[7])
                         };
                         BurstyApplications.Add(temp_App);
                         BurstyCount += 1;
@@ -336,34 +336,34 @@ namespace Rapid_Application_Generator
             {
                 Application_Helper_Path = args[1] + "\\application_generator";
             }
-            var SourceNodes = ApplicationList.ToList();
+            var applications = ApplicationList.ToList();
             // Loops over count entries of ApplicationList. This relies on every added entry being
             // counted in count.
             for (int i = 0; i < count; i++)
             {
                 // Each type has its own template, which receives the arguments in a fixed order.
                 // Reordering these arguments changes the fields they fill in the written XML.
-                if (SourceNodes[i].Application_Type.ToUpper() == "DL CONSTANT RATE" || SourceNodes[i].Application_Type.ToUpper() == "UL CONSTANT RATE")
+                if (applications[i].Application_Type.ToUpper() == "DL CONSTANT RATE" || applications[i].Application_Type.ToUpper() == "UL CONSTANT RATE")
                 {
-                    SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_CBR";
-                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\CBRApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Packet_Size), Convert.ToString(SourceNodes[i].Interarrival_time));
+                    applications[i].Name = "App" + (applications[i].ID + Application_Count).ToString() + "_CBR";
+                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\CBRApplication.txt", Convert.ToString(applications[i].DESTINATION_ID), Convert.ToString(applications[i].ID + Application_Count), Convert.ToString(applications[i].Name), Convert.ToString(applications[i].SOURCE_ID), Convert.ToString(applications[i].Transport_Protocol), Convert.ToString(applications[i].Packet_Size), Convert.ToString(applications[i].Interarrival_time));
                 }
-                else if (SourceNodes[i].Application_Type.ToUpper() == "DL VIDEO" || SourceNodes[i].Application_Type.ToUpper() == "UL VIDEO")
+                else if (applications[i].Application_Type.ToUpper() == "DL VIDEO" || applications[i].Application_Type.ToUpper() == "UL VIDEO")
                 {
-                    SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_Video";
-                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\VideoApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Model_Type), Convert.ToString(SourceNodes[i].Frame_per_sec), Convert.ToString(SourceNodes[i].Pixel_per_frame), Convert.ToString(SourceNodes[i].Mu), Convert.ToString(SourceNodes[i].Sigma));
+                    applications[i].Name = "App" + (applications[i].ID + Application_Count).ToString() + "_Video";
+                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\VideoApplication.txt", Convert.ToString(applications[i].DESTINATION_ID), Convert.ToString(applications[i].ID + Application_Count), Convert.ToString(applications[i].Name), Convert.ToString(applications[i].SOURCE_ID), Convert.ToString(applications[i].Transport_Protocol), Convert.ToString(applications[i].Model_Type), Convert.ToString(applications[i].Frame_per_sec), Convert.ToString(applications[i].Pixel_per_frame), Convert.ToString(applications[i].Mu), Convert.ToString(applications[i].Sigma));
 
                 }
-                else if (SourceNodes[i].Application_Type.ToUpper() == "DL VOICE" || SourceNodes[i].Application_Type.ToUpper() == "UL VOICE")
+                else if (applications[i].Application_Type.ToUpper() == "DL VOICE" || applications[i].Application_Type.ToUpper() == "UL VOICE")
                 {
-                    SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_Voice";
-                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\VoiceApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Codec), Convert.ToString(SourceNodes[i].Packet_Size), Convert.ToString(SourceNodes[i].Interarrival_time));
+                    applications[i].Name = "App" + (applications[i].ID + Application_Count).ToString() + "_Voice";
+                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\VoiceApplication.txt", Convert.ToString(applications[i].DESTINATION_ID), Convert.ToString(applications[i].ID + Application_Count), Convert.ToString(applications[i].Name), Convert.ToString(applications[i].SOURCE_ID), Convert.ToString(applications[i].Transport_Protocol), Convert.ToString(applications[i].Codec), Convert.ToString(applications[i].Packet_Size), Convert.ToString(applications[i].Interarrival_time));
 
                 }
-                else if (SourceNodes[i].Application_Type.ToUpper() == "DL BURSTY" || SourceNodes[i].Application_Type.ToUpper() == "UL BURSTY")
+                else if (applications[i].Application_Type.ToUpper() == "DL BURSTY" || applications[i].Application_Type.ToUpper() == "UL BURSTY")
                 {
-                    SourceNodes[i].Name = "App" + (SourceNodes[i].ID + Application_Count).ToString() + "_Bursty";
-                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\BurstyApplication.txt", Convert.ToString(SourceNodes[i].DESTINATION_ID), Convert.ToString(SourceNodes[i].ID + Application_Count), Convert.ToString(SourceNodes[i].Name), Convert.ToString(SourceNodes[i].SOURCE_ID), Convert.ToString(SourceNodes[i].Transport_Protocol), Convert.ToString(SourceNodes[i].Packet_Size_Distribution), Convert.ToString(SourceNodes[i].Packet_Size), Convert.ToString(SourceNodes[i].Interarrival_time_Distribution), Convert.ToString(SourceNodes[i].Interarrival_time));
+                    applications[i].Name = "App" + (applications[i].ID + Application_Count).ToString() + "_Bursty";
+                    XmlWriter.add_element_from_file_with_format(xmlDoc, applicationConfiguration, Application_Helper_Path, "\\BurstyApplication.txt", Convert.ToString(applications[i].DESTINATION_ID), Convert.ToString(applications[i].ID + Application_Count), Convert.ToString(applications[i].Name), Convert.ToString(applications[i].SOURCE_ID), Convert.ToString(applications[i].Transport_Protocol), Convert.ToString(applications[i].Packet_Size_Distribution), Convert.ToString(applications[i].Packet_Size), Convert.ToString(applications[i].Interarrival_time_Distribution), Convert.ToString(applications[i].Interarrival_time));
                 }
             }
             // The save overwrites the configuration file read in ReadConfig.
@@ -782,7 +782,7 @@ namespace Rapid_Application_Generator
         }
         /// <summary>
         /// Checks every row of a batch file and collects all errors at once rather than stopping at
-        /// the first. t is the 1-based row number used in the messages.
+        /// the first. row is the 1-based row number used in the messages.
         /// </summary>
         public string CheckInputFile(string FileName)
         {
@@ -790,161 +790,161 @@ namespace Rapid_Application_Generator
 
             if (File.Exists(FileName))
             {
-                int t = 1;
+                int row = 1;
                 errorString = "";
                 try
                 {
                     foreach (string line in File.ReadLines(FileName))
                     {
 
-                        string[] NodeData = line.Split(',');
+                        string[] fields = line.Split(',');
                         // Empty fields are dropped, so doubled or trailing commas do not change
                         // the column count. They do shift the columns that follow, though.
-                        NodeData = NodeData.Where(x => x != "").ToArray();
+                        fields = fields.Where(x => x != "").ToArray();
                         // A blank row or one with fewer than three non-empty fields is reported as
                         // a row error, so the catch below is left to file read errors.
-                        if (NodeData.Length < 3)
+                        if (fields.Length < 3)
                         {
-                            errorString += "\nEntry row " + t + " is invalid, row should start with the columns [source id, destination id, application type] followed by the columns of its application type as input.";
+                            errorString += "\nEntry row " + row + " is invalid, row should start with the columns [source id, destination id, application type] followed by the columns of its application type as input.";
                         }
-                        else if (NodeData[2].ToUpper() == "DL CONSTANT RATE" || NodeData[2].ToUpper() == "UL CONSTANT RATE")
+                        else if (fields[2].ToUpper() == "DL CONSTANT RATE" || fields[2].ToUpper() == "UL CONSTANT RATE")
                         {
-                            if (NodeData.Length == 6)
+                            if (fields.Length == 6)
                             {
-                                errorString += CheckCommonFields(NodeData, t);
+                                errorString += CheckCommonFields(fields, row);
 
-                                if (CheckPacketSize(NodeData[4]).Length > 0)
+                                if (CheckPacketSize(fields[4]).Length > 0)
                                 {
 
-                                    errorString += "\nEntry row " + t + ", column 5 packet size is invalid, field accepts values between 2-1000000 bytes.";
+                                    errorString += "\nEntry row " + row + ", column 5 packet size is invalid, field accepts values between 2-1000000 bytes.";
                                 }
-                                if (CheckInterarrivalTime(NodeData[5]).Length > 0)
+                                if (CheckInterarrivalTime(fields[5]).Length > 0)
                                 {
 
-                                    errorString += "\nEntry row " + t + ", column 6 interarrival time is invalid, field accepts values between 0.1-100000000μs.";
+                                    errorString += "\nEntry row " + row + ", column 6 interarrival time is invalid, field accepts values between 0.1-100000000μs.";
                                 }
                             }
                             else
                             {
-                                errorString += "\nEntry row " + t + " of application type constant rate is invalid, row should have 6 columns as [source id, destination id, application type, transport protocol, packet size, interarrival time] as input.";
+                                errorString += "\nEntry row " + row + " of application type constant rate is invalid, row should have 6 columns as [source id, destination id, application type, transport protocol, packet size, interarrival time] as input.";
 
                             }
                         }
-                        else if (NodeData[2].ToUpper() == "DL VIDEO" || NodeData[2].ToUpper() == "UL VIDEO")
+                        else if (fields[2].ToUpper() == "DL VIDEO" || fields[2].ToUpper() == "UL VIDEO")
                         {
-                            if (NodeData.Length == 9)
+                            if (fields.Length == 9)
                             {
-                                errorString += CheckCommonFields(NodeData, t);
-                                if (!(NodeData[4] == "INDEPENDENT_GAUSSIAN"))
+                                errorString += CheckCommonFields(fields, row);
+                                if (!(fields[4] == "INDEPENDENT_GAUSSIAN"))
                                 {
-                                    errorString += "\nEntry row " + t + ", column 5 model type is invalid, field accepts value “INDEPENDENT_GAUSSIAN”.";
+                                    errorString += "\nEntry row " + row + ", column 5 model type is invalid, field accepts value “INDEPENDENT_GAUSSIAN”.";
                                 }
                                 // Frames per second must match one of these tokens exactly as
                                 // text, so "10.0" or " 10" is rejected.
                                 string Compared = "10 20 30 40 50 60 70 80 90 100";
-                                if (!isWordPresent(Compared, NodeData[5]))
+                                if (!isWordPresent(Compared, fields[5]))
                                 {
-                                    errorString += "\nEntry row " + t + ", column 6 frame per sec is invalid, field accepts values 10,20,30,40,50,60,70,80,90,100.";
+                                    errorString += "\nEntry row " + row + ", column 6 frame per sec is invalid, field accepts values 10,20,30,40,50,60,70,80,90,100.";
                                 }
-                                if (CheckPixel(NodeData[6]).Length > 0)
+                                if (CheckPixel(fields[6]).Length > 0)
                                 {
 
-                                    errorString += "\nEntry row " + t + ", column 7 pixel per frame is invalid, field accepts values between 10000 - 10000000.";
+                                    errorString += "\nEntry row " + row + ", column 7 pixel per frame is invalid, field accepts values between 10000 - 10000000.";
                                 }
-                                if (CheckMu(NodeData[7]).Length > 0)
+                                if (CheckMu(fields[7]).Length > 0)
                                 {
 
-                                    errorString += "\nEntry row " + t + ", column 8 Mu is invalid, field accepts values between 0.01-1.";
+                                    errorString += "\nEntry row " + row + ", column 8 Mu is invalid, field accepts values between 0.01-1.";
                                 }
-                                if (CheckSigma(NodeData[8]).Length > 0)
+                                if (CheckSigma(fields[8]).Length > 0)
                                 {
 
-                                    errorString += "\nEntry row " + t + ", column 9 sigma is invalid, field accepts values between 0.01-1.";
+                                    errorString += "\nEntry row " + row + ", column 9 sigma is invalid, field accepts values between 0.01-1.";
                                 }
                             }
                             else
                             {
-                                errorString += "\nEntry row " + t + " of application type video is invalid, row should have 9 columns [source id, destination id, application type, transport protocol, model type, frame per sec, pixel per frame, mu, sigma] as input.";
+                                errorString += "\nEntry row " + row + " of application type video is invalid, row should have 9 columns [source id, destination id, application type, transport protocol, model type, frame per sec, pixel per frame, mu, sigma] as input.";
                             }
                         }
-                        else if (NodeData[2].ToUpper() == "DL VOICE" || NodeData[2].ToUpper() == "UL VOICE")
+                        else if (fields[2].ToUpper() == "DL VOICE" || fields[2].ToUpper() == "UL VOICE")
                         {
-                            if (NodeData.Length == 7)
+                            if (fields.Length == 7)
                             {
-                                errorString += CheckCommonFields(NodeData, t);
+                                errorString += CheckCommonFields(fields, row);
                                 // The codec is matched as case-sensitive text against this list.
                                 string Compared = "G.711 G.729 G.723 GSM-FR GSM-EFR CELP MELP Custom";
 
-                                if (!isWordPresent(Compared, NodeData[4]))
+                                if (!isWordPresent(Compared, fields[4]))
                                 {
-                                    errorString += "\nEntry row " + t + ", column 5 codec is invalid, field accepts values G.711, G.729, G.723, GSM-FR, GSM-EFR, CELP, MELP and Custom.";
+                                    errorString += "\nEntry row " + row + ", column 5 codec is invalid, field accepts values G.711, G.729, G.723, GSM-FR, GSM-EFR, CELP, MELP and Custom.";
                                 }
 
-                                if (CheckPacketSize(NodeData[5]).Length > 0)
+                                if (CheckPacketSize(fields[5]).Length > 0)
                                 {
 
-                                    errorString += "\nEntry row " + t + ", column 6 packet size is invalid, field accepts values between 2-1000000 bytes.";
+                                    errorString += "\nEntry row " + row + ", column 6 packet size is invalid, field accepts values between 2-1000000 bytes.";
                                 }
                                 // Voice rows use a lower interarrival bound of 1 μs instead of the
                                 // 0.1 μs used by CheckInterarrivalTime.
-                                if (double.TryParse(NodeData[6], out _))
+                                if (double.TryParse(fields[6], out _))
                                 {
-                                    if (!(double.Parse(NodeData[6]) >= 1 && double.Parse(NodeData[6]) <= 100000000))
+                                    if (!(double.Parse(fields[6]) >= 1 && double.Parse(fields[6]) <= 100000000))
                                     {
-                                        errorString += "\nEntry row " + t + ", column 7 interarrival time is invalid, field accepts values between 1-100000000μs.";
+                                        errorString += "\nEntry row " + row + ", column 7 interarrival time is invalid, field accepts values between 1-100000000μs.";
                                     }
                                 }
                                 else
                                 {
-                                    errorString += "\nEntry row " + t + ", column 7 interarrival time is invalid, field accepts values between 1-100000000μs.";
+                                    errorString += "\nEntry row " + row + ", column 7 interarrival time is invalid, field accepts values between 1-100000000μs.";
                                 }
 
                             }
                             else
                             {
-                                errorString += "\nEntry row " + t + " of application type voice is invalid, row should have 7 columns [source id, destination id, application type, transport protocol, codec, packet size, interarrival time] as input.";
+                                errorString += "\nEntry row " + row + " of application type voice is invalid, row should have 7 columns [source id, destination id, application type, transport protocol, codec, packet size, interarrival time] as input.";
 
                             }
 
                         }
-                        else if (NodeData[2].ToUpper() == "DL BURSTY" || NodeData[2].ToUpper() == "UL BURSTY")
+                        else if (fields[2].ToUpper() == "DL BURSTY" || fields[2].ToUpper() == "UL BURSTY")
                         {
 
-                            if (NodeData.Length == 8)
+                            if (fields.Length == 8)
                             {
-                                errorString += CheckCommonFields(NodeData, t);
+                                errorString += CheckCommonFields(fields, row);
 
-                                if (!(NodeData[4].ToUpper() == "CONSTANT") && !(NodeData[4].ToUpper() == "EXPONENTIAL"))
+                                if (!(fields[4].ToUpper() == "CONSTANT") && !(fields[4].ToUpper() == "EXPONENTIAL"))
                                 {
-                                    errorString += "\nEntry row " + t + ", column 5 packet size distribution is invalid, field accepts value either “CONSTANT” or “EXPONENTIAL”.";
+                                    errorString += "\nEntry row " + row + ", column 5 packet size distribution is invalid, field accepts value either “CONSTANT” or “EXPONENTIAL”.";
                                 }
 
-                                if (CheckPacketSize(NodeData[5]).Length > 0)
+                                if (CheckPacketSize(fields[5]).Length > 0)
                                 {
-                                    errorString += "\nEntry row " + t + ", column 6 packet size is invalid, field accepts values between 2-1000000 bytes.";
+                                    errorString += "\nEntry row " + row + ", column 6 packet size is invalid, field accepts values between 2-1000000 bytes.";
                                 }
-                                if (!(NodeData[6].ToUpper() == "CONSTANT") && !(NodeData[6].ToUpper() == "EXPONENTIAL"))
+                                if (!(fields[6].ToUpper() == "CONSTANT") && !(fields[6].ToUpper() == "EXPONENTIAL"))
                                 {
-                                    errorString += "\nEntry row " + t + ", column 7 interarrival time distribution is invalid, field accepts value either “CONSTANT” or “EXPONENTIAL”.";
+                                    errorString += "\nEntry row " + row + ", column 7 interarrival time distribution is invalid, field accepts value either “CONSTANT” or “EXPONENTIAL”.";
                                 }
-                                if (CheckInterarrivalTime(NodeData[7]).Length > 0)
+                                if (CheckInterarrivalTime(fields[7]).Length > 0)
                                 {
-                                    errorString += "\nEntry row " + t + ", column 8 interarrival time is invalid, field accepts values between 0.1-100000000μs.";
+                                    errorString += "\nEntry row " + row + ", column 8 interarrival time is invalid, field accepts values between 0.1-100000000μs.";
                                 }
 
                             }
                             else
                             {
-                                errorString += "\nEntry row " + t + " of application type bursty is invalid, row should have 8 columns [source id, destination id, application type, transport protocol, packet distribution, packet size, interarrival time distribution, interarrival time] as input.";
+                                errorString += "\nEntry row " + row + " of application type bursty is invalid, row should have 8 columns [source id, destination id, application type, transport protocol, packet distribution, packet size, interarrival time distribution, interarrival time] as input.";
 
                             }
                         }
                         else
                         {
-                            errorString += "\nEntry row " + t + ", column 3 application type is not valid edit the entry as one of the (DL constant rate, UL constant rate, DL Video, UL Video, DL Voice, UL Voice, DL Bursty and UL Bursty) application types.";
+                            errorString += "\nEntry row " + row + ", column 3 application type is not valid edit the entry as one of the (DL constant rate, UL constant rate, DL Video, UL Video, DL Voice, UL Voice, DL Bursty and UL Bursty) application types.";
 
                         }
-                        t++;
+                        row++;
                     }
                 }
                 catch
@@ -955,7 +955,7 @@ namespace Rapid_Application_Generator
                 {
                     // With no errors, the number of rows becomes the application count. Setting it
                     // runs the total-limit check in ApplicationCount.
-                    ApplicationCount = t - 1;
+                    ApplicationCount = row - 1;
                 }
                 else
                 {
@@ -970,64 +970,64 @@ namespace Rapid_Application_Generator
         /// Checks the source, destination and transport columns shared by every row type. A value
         /// of -1 is always accepted as a request for a random device.
         /// </summary>
-        public string CheckCommonFields(string[] NodeData, int t)
+        public string CheckCommonFields(string[] fields, int row)
         {
             string errstr = "";
-            if (Int32.TryParse(NodeData[0], out _))
+            if (Int32.TryParse(fields[0], out _))
             {
 
-                if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
+                if (fields[2].Split(" ")[0].ToUpper() == "DL")
                 {
                     // The accepted range excludes First_ServerId + ServerCount. With
                     // First_ServerId 5 and ServerCount 3, IDs from 5 to 7 pass.
-                    if ((Int32.Parse(NodeData[0]) < First_ServerId || Int32.Parse(NodeData[0]) >= (First_ServerId + ServerCount)) && Int32.Parse(NodeData[0]) != -1)
+                    if ((Int32.Parse(fields[0]) < First_ServerId || Int32.Parse(fields[0]) >= (First_ServerId + ServerCount)) && Int32.Parse(fields[0]) != -1)
                     {
-                        errstr += "\nEntry row " + t + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any server id for DL application.";
+                        errstr += "\nEntry row " + row + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any server id for DL application.";
                     }
 
                 }
                 else
                 {
-                    if ((Int32.Parse(NodeData[0]) < First_UEId || Int32.Parse(NodeData[0]) >= (First_UEId + UECount)) && Int32.Parse(NodeData[0]) != -1)
+                    if ((Int32.Parse(fields[0]) < First_UEId || Int32.Parse(fields[0]) >= (First_UEId + UECount)) && Int32.Parse(fields[0]) != -1)
                     {
-                        errstr += "\nEntry row " + t + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any UE id for UL application.";
+                        errstr += "\nEntry row " + row + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any UE id for UL application.";
                     }
                 }
 
             }
             else
             {
-                errstr += "\nEntry row " + t + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any server id for DL application and UE id for UL application.";
+                errstr += "\nEntry row " + row + ", column 1 is not valid edit the entry value as - 1 to assign node randomly or input proper source id from the scenario as any server id for DL application and UE id for UL application.";
 
             }
-            if (Int32.TryParse(NodeData[1], out _))
+            if (Int32.TryParse(fields[1], out _))
             {
 
-                if (NodeData[2].Split(" ")[0].ToUpper() == "DL")
+                if (fields[2].Split(" ")[0].ToUpper() == "DL")
                 {
-                    if (Int32.Parse(NodeData[1]) != -1 && (Int32.Parse(NodeData[1]) < First_UEId || Int32.Parse(NodeData[1]) >= (First_UEId + UECount)))
+                    if (Int32.Parse(fields[1]) != -1 && (Int32.Parse(fields[1]) < First_UEId || Int32.Parse(fields[1]) >= (First_UEId + UECount)))
                     {
-                        errstr += "\nEntry row " + t + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any UE id for DL application.";
+                        errstr += "\nEntry row " + row + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any UE id for DL application.";
                     }
 
                 }
                 else
                 {
-                    if ((Int32.Parse(NodeData[1]) < First_ServerId || Int32.Parse(NodeData[1]) >= (First_ServerId + ServerCount)) && Int32.Parse(NodeData[1]) != -1)
+                    if ((Int32.Parse(fields[1]) < First_ServerId || Int32.Parse(fields[1]) >= (First_ServerId + ServerCount)) && Int32.Parse(fields[1]) != -1)
                     {
-                        errstr += "\nEntry row " + t + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any server id for UL application.";
+                        errstr += "\nEntry row " + row + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any server id for UL application.";
                     }
                 }
             }
             else
             {
-                errstr += "\nEntry row " + t + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any UE id for DL application and server id for UL application.";
+                errstr += "\nEntry row " + row + ",column 2 destination id is not valid edit the entry value as - 1 to assign node randomly or input proper destination id from the scenario as any UE id for DL application and server id for UL application.";
             }
             // The transport value is compared with case-sensitive text, so only upper-case UDP or
             // TCP passes.
-            if (!(NodeData[3] == "UDP" || NodeData[3] == "TCP"))
+            if (!(fields[3] == "UDP" || fields[3] == "TCP"))
             {
-                errstr += "\nEntry row " + t + ", column 4 transport protocol is invalid, field accepts value as either UDP or TCP.";
+                errstr += "\nEntry row " + row + ", column 4 transport protocol is invalid, field accepts value as either UDP or TCP.";
             }
             return errstr;
         }
