@@ -54,7 +54,6 @@ namespace Rapid_Application_Generator
 
         private void BrowseButton_Click(object sender, RoutedEventArgs e)
         {
-            Button btn = sender as Button;
             CommonOpenFileDialog ofd = new CommonOpenFileDialog();
             // The string literal holds two backslashes after the drive letter.
             ofd.InitialDirectory = "c:\\\\";
@@ -64,7 +63,7 @@ namespace Rapid_Application_Generator
             ofd.Filters.Add(new CommonFileDialogFilter(".csv File", "csv"));
             if (ofd.ShowDialog() == CommonFileDialogResult.Ok)
             {
-                string path = ofd.FileName.ToString();
+                string path = ofd.FileName;
                 string check = model.CheckInputFile(path);
                 // An empty string from CheckInputFile means the file was accepted; any other text
                 // is the error shown to the user.
@@ -90,7 +89,7 @@ namespace Rapid_Application_Generator
             ComboBox comboBox = (ComboBox)sender;
             // The eight combo items pair into four tabs (DL and UL of each type). Index 5, UL
             // Voice, selects tab 2.
-            double item = comboBox.SelectedIndex;
+            int item = comboBox.SelectedIndex;
             if (item == 0 || item == 1)
             {
                 model.ApplicationTypeSelectedTab = 0;
@@ -163,7 +162,7 @@ namespace Rapid_Application_Generator
         private void Codec_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox comboBox = (ComboBox)sender;
-            double item = comboBox.SelectedIndex;
+            int item = comboBox.SelectedIndex;
             VoiceIATTBCustom.Visibility = Visibility.Collapsed;
             VoicePacketSizeTBCustom.Visibility = Visibility.Collapsed;
             VoicePacketSizeTB.Visibility = Visibility.Visible;
@@ -244,7 +243,7 @@ namespace Rapid_Application_Generator
             ofd.Title = "Please select folder...";
             if (ofd.ShowDialog() == CommonFileDialogResult.Ok)
             {
-                string path = ofd.FileName.ToString();
+                string path = ofd.FileName;
                 // Holds one sample row for each traffic type. Each row has a different column
                 // layout, which matches the ExportToCSV rows.
                 string content = "-1,-1,DL Constant Rate,UDP,1460,20000\n-1,-1,UL Video,UDP,INDEPENDENT_GAUSSIAN,10,10000,0.52,0.23\n-1,-1,DL Voice,UDP,Custom,1460,10000\n-1,-1,DL Bursty,UDP,CONSTANT,1460,EXPONENTIAL,20000";
@@ -271,7 +270,7 @@ namespace Rapid_Application_Generator
                 ofd.Title = "Please select folder...";
                 if (ofd.ShowDialog() == CommonFileDialogResult.Ok)
                 {
-                    string path = ofd.FileName.ToString();
+                    string path = ofd.FileName;
                     string content = "";
                     // Loop bounds come from the grid item counts, but values are read from the
                     // model lists. This assumes each grid is bound to its list, as AddApplications

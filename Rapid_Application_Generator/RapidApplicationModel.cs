@@ -195,8 +195,6 @@ namespace Rapid_Application_Generator
             else
             {
                 id = count;
-
-                id = count;
                 // Creates ApplicationCount flows, numbered on from those already added. With count
                 // 4 and ApplicationCount 3, id runs 4, 5 and 6, and the flows get IDs 5, 6 and 7.
                 for (; id < ApplicationCount + count; id++)
@@ -711,7 +709,7 @@ namespace Rapid_Application_Generator
         {
             // The same message covers both text that is not a number and a number outside 2 to
             // 1000000.
-            if ((double.TryParse(Packetsize, out _)))
+            if (double.TryParse(Packetsize, out _))
             {
                 if (double.Parse(Packetsize) >= 2 && double.Parse(Packetsize) <= 1000000)
                 {
@@ -725,7 +723,7 @@ namespace Rapid_Application_Generator
 
         public string CheckInterarrivalTime(string IAT)
         {
-            if ((double.TryParse(IAT, out _)))
+            if (double.TryParse(IAT, out _))
             {
                 // The value is in microseconds. With the default of 20000, that is 50 packets per
                 // second.
@@ -741,7 +739,7 @@ namespace Rapid_Application_Generator
 
         public string CheckMu(string Mu)
         {
-            if ((double.TryParse(Mu, out _)))
+            if (double.TryParse(Mu, out _))
             {
                 if (double.Parse(Mu) >= 0.01 && double.Parse(Mu) <= 1)
                 {
@@ -754,7 +752,7 @@ namespace Rapid_Application_Generator
         }
         public string CheckSigma(string sigma)
         {
-            if ((double.TryParse(sigma, out _)))
+            if (double.TryParse(sigma, out _))
             {
                 if (double.Parse(sigma) >= 0.01 && double.Parse(sigma) <= 1)
                 {
@@ -768,7 +766,7 @@ namespace Rapid_Application_Generator
 
         public string CheckPixel(string pixel)
         {
-            if ((double.TryParse(pixel, out _)))
+            if (double.TryParse(pixel, out _))
             {
                 // The default of 10000 is the lowest value accepted.
                 if (double.Parse(pixel) >= 10000 && double.Parse(pixel) <= 10000000)
@@ -791,7 +789,6 @@ namespace Rapid_Application_Generator
             if (File.Exists(FileName))
             {
                 int row = 1;
-                errorString = "";
                 try
                 {
                     foreach (string line in File.ReadLines(FileName))
@@ -1045,7 +1042,7 @@ namespace Rapid_Application_Generator
         }
 
         /// <summary>
-        /// Checks for a whole token, case-sensitive and ordinal. A word that only partly matches
+        /// Checks for a whole token, case-sensitive. A word that only partly matches
         /// does not count.
         /// </summary>
         static private bool isWordPresent(string sentence, string word)
