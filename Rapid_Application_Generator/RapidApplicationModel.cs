@@ -54,9 +54,9 @@ namespace Rapid_Application_Generator
             int id = 0;
             // The scenario is read only on the first call. Later calls reuse the device counts and
             // the document already loaded.
-            if (header == false)
+            if (configRead == false)
             {
-                header = true;
+                configRead = true;
                 ReadConfig();
             }
             // Random endpoints need at least one server and one UE, so nothing is added when
@@ -372,7 +372,7 @@ namespace Rapid_Application_Generator
         public ObservableCollection<RapidApplication> VideoApplications = new ObservableCollection<RapidApplication>();
         public ObservableCollection<RapidApplication> VoiceApplications = new ObservableCollection<RapidApplication>();
         public ObservableCollection<RapidApplication> BurstyApplications = new ObservableCollection<RapidApplication>();
-        public bool header = false;
+        public bool configRead = false;
         public int count = 0;
         public int CBRCount = 0;
         public int VideoCount = 0;
