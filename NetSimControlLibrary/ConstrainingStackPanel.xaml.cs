@@ -116,10 +116,10 @@ namespace NetSimControlLibrary
         {
             double arrangeWidth = 0;
 
-            foreach (var child in this.InternalChildren)
+            foreach (UIElement child in this.InternalChildren)
             {
-                ((UIElement)child).Arrange(new Rect(arrangeWidth, 0, ((UIElement)child).DesiredSize.Width, finalSize.Height));
-                arrangeWidth += ((UIElement)child).DesiredSize.Width;
+                child.Arrange(new Rect(arrangeWidth, 0, child.DesiredSize.Width, finalSize.Height));
+                arrangeWidth += child.DesiredSize.Width;
             }
 
             return finalSize;

@@ -18,7 +18,7 @@ namespace NetSimControlLibrary
         /// <param name="args">Arguments of the file change event.</param>
         public DelayedEvent(FileSystemEventArgs args)
         {
-            // image that we notify every 60 seconds, that means that we got a second notification max 59 seconds
+            // imagine that we notify every 60 seconds, that means that we got a second notification max 59 seconds
             // after the first one. This flag is to detect it, and ignore such event.
             this.Delayed = false;
             this._args = args;
@@ -54,11 +54,11 @@ namespace NetSimControlLibrary
                 return false;
             }
 
-            // RenamedEventArgs derives from FileSystemEventArgs, so both casts can hold the same
-            // object. A rename fills both, while other changes leave the Renamed ones null.
-            FileSystemEventArgs fsArgs = this._args as FileSystemEventArgs;
+            // RenamedEventArgs derives from FileSystemEventArgs, so a rename cast holds the same
+            // object as its args. Other changes leave the Renamed ones null.
+            FileSystemEventArgs fsArgs = this._args;
             RenamedEventArgs rnArgs = this._args as RenamedEventArgs;
-            FileSystemEventArgs fsArgs2 = delayed._args as FileSystemEventArgs;
+            FileSystemEventArgs fsArgs2 = delayed._args;
             RenamedEventArgs rnArgs2 = delayed._args as RenamedEventArgs;
                         
             // && binds tighter than ||, so there are two separate matches. The first needs the
