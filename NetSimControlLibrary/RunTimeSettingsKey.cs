@@ -14,7 +14,7 @@ namespace NetSimControlLibrary
         /// Values differ from field names, for example ExperimentListPanel is "YourWork".
         /// </summary>
         public static readonly string NewSimulationTile = "MainTilePanel";
-        public static readonly string LeagacyTilePanel = "LegacyTilePanel";
+        public static readonly string LegacyTilePanel = "LegacyTilePanel";
         public static readonly string WorkspaceListPanel = "WorkspaceList";
         public static readonly string ExperimentListPanel = "YourWork";
     }

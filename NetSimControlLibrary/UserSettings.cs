@@ -13,13 +13,13 @@ namespace NetSimControlLibrary
         /// </summary>
         static Dictionary<string, string> userSettings = null;
 
-        private static bool LoadSettingFormApplicationPath()
+        private static bool LoadSettingFromApplicationPath()
         {
-            string baseDirectory = userSettings["BaseDirectory"] + "Settings.txt";
+            string settingsFilePath = userSettings["BaseDirectory"] + "Settings.txt";
 
-            if (File.Exists(baseDirectory))
+            if (File.Exists(settingsFilePath))
             {
-                string[] settingFile = File.ReadAllLines(baseDirectory);
+                string[] settingFile = File.ReadAllLines(settingsFilePath);
 
                 // Lines are trimmed first, so blank lines and indented comments are skipped.
                 foreach (string line in settingFile.Select(l => l.Trim()))
@@ -108,12 +108,12 @@ namespace NetSimControlLibrary
             };
 
             // 1. Load settings file from BaseDirectory
-            if (!LoadSettingFormApplicationPath())
+            if (!LoadSettingFromApplicationPath())
             {
                 return false;
             }
 
-            //2. Load user setting file form user directory
+            //2. Load user setting file from user directory
             LoadUserSettingsFromUserDirectory();
 
             return true;
@@ -170,7 +170,7 @@ namespace NetSimControlLibrary
                 return false;
         }
 
-        //overrite value if already existing key
+        //overwrite value if already existing key
         public static void Add(string key, string val, bool isReplace = true)
         {
             if (isReplace)

@@ -42,7 +42,7 @@ namespace HomeScreen
             // simulation.
             if (networkType == "Legacy")
             {
-                ((MainWindow)Application.Current.MainWindow).SetTabItem(MainWindowTabName.LeagacyTilePanel);
+                ((MainWindow)Application.Current.MainWindow).SetTabItem(MainWindowTabName.LegacyTilePanel);
             }
             else
             {
