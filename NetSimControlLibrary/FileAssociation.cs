@@ -15,7 +15,7 @@ namespace NetSimControlLibrary
         public enum AssocF
         {
             /// <summary>
-            /// Defualt.
+            /// Default.
             /// </summary>
             None = 0,
 
@@ -85,7 +85,7 @@ namespace NetSimControlLibrary
             Init_Fixed_ProgId = 0x800,
 
             /// <summary>
-            /// IsProcotol.
+            /// Is_Protocol.
             /// </summary>
             Is_Protocol = 0x1000,
 

@@ -11,7 +11,7 @@ namespace NetSimControlLibrary
         public static readonly string SolutionFileName = "NetSim.sln";
 
         /// <summary>
-        /// Constant for Sotring TilesList in LogMananger
+        /// Constant for storing TilesList in RunTimeSettings
         /// </summary>
         public static readonly string TilesListObj = "TilesListObj";
         /// <summary>

@@ -17,7 +17,7 @@ namespace NetSimControlLibrary
         private static Dictionary<string, object> RunTimeVars;
 
         /// <summary>
-        /// Save the values in logmanager with the corresponding key.
+        /// Save the values in RunTimeSettings with the corresponding key.
         /// If the key is already there it will remove the key and then add the new key
         /// </summary>
         /// <param name="key">defined values in RunTimeSettingsKey.cs</param>
@@ -81,8 +81,8 @@ namespace NetSimControlLibrary
         }
 
         /// <summary>
-        /// Prints the entire log manager key and values to a txt file
-        /// Note : Athis should not be used in final version which it will hang app on load since its in main thread. Only Debug purpose.
+        /// Prints the entire RunTimeSettings keys and values to a txt file
+        /// Note : this should not be used in final version which it will hang app on load since its in main thread. Only Debug purpose.
         /// </summary>
         public static void Print()
         {
