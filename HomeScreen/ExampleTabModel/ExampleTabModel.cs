@@ -240,11 +240,11 @@ namespace HomeScreen.ExampleTabModel
         {
             foreach (var br in branch.Branches)
             {
-                var fr = FindFirstLeafInBranch(branch: br);
-                if (fr != null)
+                var found = FindFirstLeafInBranch(branch: br);
+                if (found != null)
                 {
                     br.IsExpanded = true;
-                    return fr;
+                    return found;
                 }
             }
 
@@ -260,11 +260,11 @@ namespace HomeScreen.ExampleTabModel
         {
             foreach (var branch in tree)
             {
-                var b = FindFirstLeafInBranch(branch);
-                if (b != null)
+                var found = FindFirstLeafInBranch(branch);
+                if (found != null)
                 {
                     branch.IsExpanded = true;
-                    return b;
+                    return found;
                 }
                 else
                 {
@@ -301,16 +301,16 @@ namespace HomeScreen.ExampleTabModel
 
             Tree.Add(selectedBranch);
 
-            foreach (var th in nw.Elements("EXPERIMENTGROUP"))
-                ReadExperimentGroup(gr: th, parent: selectedBranch);
-            foreach (var th in nw.Elements("EXPERIMENT"))
-                ReadExperiment(exp: th, parent: selectedBranch);
+            foreach (var group in nw.Elements("EXPERIMENTGROUP"))
+                ReadExperimentGroup(gr: group, parent: selectedBranch);
+            foreach (var experiment in nw.Elements("EXPERIMENT"))
+                ReadExperiment(exp: experiment, parent: selectedBranch);
         }
 
         private void ReadExperimentGroup(XElement gr, Branch parent)
         {
             var helpFile = GetAttributeValue(element: gr, name: "HELPFILE", isThrowError: false);
-            var sub1 = new Branch
+            var group = new Branch
             {
                 Name = GetAttributeValue(element: gr, name: "NAME"),
                 HelpFilePath = helpFile,
@@ -318,14 +318,14 @@ namespace HomeScreen.ExampleTabModel
             };
 
             if (!helpFile.Equals(""))
-                sub1.isHelpFileExists = true;
+                group.isHelpFileExists = true;
 
-            parent.Branches.Add(sub1);
+            parent.Branches.Add(group);
 
-            foreach (var tsub in gr.Elements("EXPERIMENTGROUP"))
-                ReadExperimentGroup(gr: tsub, parent: sub1);
-            foreach (var tt in gr.Elements("EXPERIMENT"))
-                ReadExperiment(exp: tt, parent: sub1);
+            foreach (var subgroup in gr.Elements("EXPERIMENTGROUP"))
+                ReadExperimentGroup(gr: subgroup, parent: group);
+            foreach (var experiment in gr.Elements("EXPERIMENT"))
+                ReadExperiment(exp: experiment, parent: group);
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace HomeScreen.ExampleTabModel
         private void ReadExperiment(XElement exp, Branch parent)
         {
             var helpFile = GetAttributeValue(element: exp, name: "HELPFILE", isThrowError: false);
-            var sub2 = new Leaf
+            var experiment = new Leaf
             {
                 Name = GetAttributeValue(element: exp, name: "NAME"),
                 Description = GetElementValue(element: exp, name: "DESCRIPTION"),
@@ -371,32 +371,32 @@ namespace HomeScreen.ExampleTabModel
             };
 
             // Empty paths are left empty rather than resolved to the base directory itself.
-            if (sub2.ScenarioFileName != "")
+            if (experiment.ScenarioFileName != "")
             {
-                sub2.ScenarioFileName = UserSettings.Get("BaseDirectory") + sub2.ScenarioFileName;
-                sub2.ScenarioFileName = Path.GetFullPath(sub2.ScenarioFileName);
+                experiment.ScenarioFileName = UserSettings.Get("BaseDirectory") + experiment.ScenarioFileName;
+                experiment.ScenarioFileName = Path.GetFullPath(experiment.ScenarioFileName);
             }
-            if (sub2.ResultFileName != "")
+            if (experiment.ResultFileName != "")
             {
-                sub2.ResultFileName = UserSettings.Get("BaseDirectory") + sub2.ResultFileName;
-                sub2.ResultFileName = Path.GetFullPath(sub2.ResultFileName);
+                experiment.ResultFileName = UserSettings.Get("BaseDirectory") + experiment.ResultFileName;
+                experiment.ResultFileName = Path.GetFullPath(experiment.ResultFileName);
             }
 
             if (!helpFile.Equals(""))
-                sub2.isHelpFileExists = true;
+                experiment.isHelpFileExists = true;
 
-            parent.Leaves.Add(sub2);
-            foreach (var th in exp.Elements("SAMPLE"))
-                ReadSample(sam: th, parent: sub2);
+            parent.Leaves.Add(experiment);
+            foreach (var sample in exp.Elements("SAMPLE"))
+                ReadSample(sam: sample, parent: experiment);
         }
 
         private void ReadSample(XElement sam, Leaf parent)
         {
-            var sample_1 = new Sample();
-            sample_1.Name = GetAttributeValue(element: sam, name: "NAME");
-            sample_1.Description = GetElementValue(element: sam, name: "DESCRIPTION");
-            sample_1.SamplePath = GetAttributeValue(sam, "PATH");
-            parent.Samples.Add(sample_1);
+            var sample = new Sample();
+            sample.Name = GetAttributeValue(element: sam, name: "NAME");
+            sample.Description = GetElementValue(element: sam, name: "DESCRIPTION");
+            sample.SamplePath = GetAttributeValue(sam, "PATH");
+            parent.Samples.Add(sample);
         }
 
         /// <summary>
@@ -408,13 +408,13 @@ namespace HomeScreen.ExampleTabModel
             try
             {
                 //This reads the xml file
-                var sf = XDocument.Load(file);
+                var document = XDocument.Load(file);
 
-                Header = sf.Root.Attribute("Header") != null ? sf.Root.Attribute("Header").Value : "Give example header in xml file";
-                Footer = sf.Root.Attribute("Footer") != null ? sf.Root.Attribute("Footer").Value : "Give example footer in xml file";
+                Header = document.Root.Attribute("Header") != null ? document.Root.Attribute("Header").Value : "Give example header in xml file";
+                Footer = document.Root.Attribute("Footer") != null ? document.Root.Attribute("Footer").Value : "Give example footer in xml file";
                 //For all childs of root goes to read network
-                foreach (var th in sf.Root.Elements("NETWORK"))
-                    ReadNetwork(nw: th);
+                foreach (var network in document.Root.Elements("NETWORK"))
+                    ReadNetwork(nw: network);
             }
             catch (Exception exe)
             {
@@ -503,9 +503,9 @@ namespace HomeScreen.ExampleTabModel
             searchResult.IsSelected = true;
 
             //Search piece by piece in all branches of tree
-            foreach (var bran in Tree)
+            foreach (var branch in Tree)
             {
-                SearchInBranch(args, bran);
+                SearchInBranch(args, branch);
             }
         }
     }
