@@ -42,10 +42,10 @@ namespace HomeScreen
             else
             {
                 // get the full path from the uri original string
-                string test = Path.GetFullPath(e.Uri.OriginalString);
+                string fullPath = Path.GetFullPath(e.Uri.OriginalString);
                 try
                 {
-                    Process.Start(new ProcessStartInfo(test) { UseShellExecute = true });
+                    Process.Start(new ProcessStartInfo(fullPath) { UseShellExecute = true });
                 }
                 catch (Exception error)
                 {

@@ -39,8 +39,7 @@ namespace HomeScreen
                 {
                     // Sizes add up over all experiments. Experiments whose folder is missing
                     // contribute nothing.
-                    var fileSize = NetSimControlLibrary.Utility.ComputeAllFileSize(objExperiment.ExperimentPath, "Animation*");
-                    dataContext.AnimationFileSize += fileSize;
+                    dataContext.AnimationFileSize += NetSimControlLibrary.Utility.ComputeAllFileSize(objExperiment.ExperimentPath, "Animation*");
 
                     // Size counting lists the two trace file names exactly, while deletion uses
                     // the wider "*Trace.csv" pattern.

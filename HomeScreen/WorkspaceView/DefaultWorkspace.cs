@@ -12,7 +12,7 @@ namespace HomeScreen.WorkspaceView
     /// View model for the default workspace dialog; each Name or Path change revalidates and
     /// updates ErrorMsg, which drives ISOK.
     /// </summary>
-    public class DefaltWorkspace : INotifyPropertyChanged
+    public class DefaultWorkspace : INotifyPropertyChanged
     {
         private string _Name;
         private string _Path;

@@ -11,7 +11,7 @@ namespace HomeScreen.WorkspaceView
 {   
     public partial class DefaultWorkspaceCreationWindow 
     {
-        private readonly DefaltWorkspace defalt;
+        private readonly DefaultWorkspace defaultWorkspace;
         private readonly WorkspaceList workspaceList;
         public DefaultWorkspaceCreationWindow()
         {
@@ -19,25 +19,25 @@ namespace HomeScreen.WorkspaceView
             // for validation.
             workspaceList = (WorkspaceList)RunTimeSettings.Get(NetSimConstant.WorkspaceList);
             InitializeComponent();
-            defalt = new DefaltWorkspace
+            defaultWorkspace = new DefaultWorkspace
             {
                 Workspace = workspaceList,
                 Path = UserSettings.Get("DefaultWorkspacePath"),
                 ErrorMsg = "Please enter workspace name."
             };
-            DataContext = defalt;
+            DataContext = defaultWorkspace;
         }
 
         private void CreateButton_Click(object sender, RoutedEventArgs e)
         {
             // The create call gets a path that ends with a separator, e.g. "C:\ws" becomes
             // "C:\ws\".
-            if (!defalt.Path.EndsWith(System.IO.Path.DirectorySeparatorChar))
+            if (!defaultWorkspace.Path.EndsWith(System.IO.Path.DirectorySeparatorChar))
             {
-                defalt.Path += System.IO.Path.DirectorySeparatorChar;
+                defaultWorkspace.Path += System.IO.Path.DirectorySeparatorChar;
             }
            
-            workspaceList.CreateWorkspace(defalt.Path,defalt.Name, "Default Workspace","Default");
+            workspaceList.CreateWorkspace(defaultWorkspace.Path,defaultWorkspace.Name, "Default Workspace","Default");
             DialogResult = true;
         }
 
@@ -45,18 +45,18 @@ namespace HomeScreen.WorkspaceView
         {
             CommonOpenFileDialog dialog = new CommonOpenFileDialog
             {
-                DefaultDirectory = defalt.Path,
+                DefaultDirectory = defaultWorkspace.Path,
                 IsFolderPicker = true
             };
             CommonFileDialogResult result = dialog.ShowDialog();
             if (result == CommonFileDialogResult.Ok)
             {
-                defalt.Path = dialog.FileName;
+                defaultWorkspace.Path = dialog.FileName;
                 // Runs after setting Path so this permission message replaces the one from Path
                 // validation and keeps Create disabled.
-                if (!Utility.HasWritePermission(defalt.Path))
+                if (!Utility.HasWritePermission(defaultWorkspace.Path))
                 {
-                    defalt.ErrorMsg = defalt.Path + ": You do not have permission to save in this directory.";
+                    defaultWorkspace.ErrorMsg = defaultWorkspace.Path + ": You do not have permission to save in this directory.";
                 }
             }
         }
