@@ -33,17 +33,17 @@ namespace HomeScreen
                 if(CurrentPicturePath != null && File.Exists(CurrentPicturePath))
                 {
                     
-                    BitmapImage b = new BitmapImage();
+                    BitmapImage bitmap = new BitmapImage();
                     using var stream = File.OpenRead(CurrentPicturePath);
-                    b.BeginInit();
+                    bitmap.BeginInit();
                     // OnLoad reads the whole image during EndInit, which is why the stream can be
                     // closed right after without losing the picture.
-                    b.CacheOption = BitmapCacheOption.OnLoad;
-                    b.StreamSource = stream;
-                    b.EndInit();
+                    bitmap.CacheOption = BitmapCacheOption.OnLoad;
+                    bitmap.StreamSource = stream;
+                    bitmap.EndInit();
                     stream.Close();
                     stream.Dispose();
-                    ExpandedImage.Source = b;
+                    ExpandedImage.Source = bitmap;
                     
                 }
 

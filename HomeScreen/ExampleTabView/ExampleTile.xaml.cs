@@ -50,11 +50,11 @@ namespace HomeScreen.ExampleTabView
 
         private void Click_Click(object sender, RoutedEventArgs e)
         {
-            var bt = (sender as Button);
-            string path = ((bt as FrameworkElement).Tag as string);
+            var bt = sender as Button;
+            string path = bt.Tag as string;
             // Tag holds a path relative to the base directory, so the two strings are joined
             // before normalising.
-            path = (NetSimControlLibrary.UserSettings.Get("BaseDirectory") + path);
+            path = NetSimControlLibrary.UserSettings.Get("BaseDirectory") + path;
             path = Path.GetFullPath(path);
             // FindJavaNwType appends the file name without a separator, so the trailing separator
             // is required here.

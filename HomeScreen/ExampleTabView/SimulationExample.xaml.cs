@@ -62,7 +62,7 @@ namespace HomeScreen.ExampleTabView
         {
             var bt = sender as Button;
             // The tag is a path relative to the base directory, as on the example tiles.
-            ExternalProcess.OpenPdf(Path.GetFullPath(UserSettings.Get(UserSettingsKey.BaseDirectoryKey) + (bt as FrameworkElement).Tag));
+            ExternalProcess.OpenPdf(Path.GetFullPath(UserSettings.Get(UserSettingsKey.BaseDirectoryKey) + bt.Tag));
         }
 
         private void SearchTextBox_OnSearch(object sender, RoutedEventArgs e)
@@ -89,7 +89,7 @@ namespace HomeScreen.ExampleTabView
             }
         }
 
-        private void ExpImgInfo_MouseEnter1(object sender, MouseEventArgs e)
+        private void ExpResultImgInfo_MouseEnter(object sender, MouseEventArgs e)
         {
             var leaf = Model.SelectedLeaf;
 
