@@ -168,8 +168,7 @@ namespace HomeScreen
             doc.Load(path + "\\Configuration.netsim");
             // Reads the NUMBER text under EXPERIMENT_INFORMATION. If that node is missing,
             // InnerText is read from null and throws.
-            String version = doc.SelectSingleNode("descendant::EXPERIMENT_INFORMATION/NUMBER").InnerText;
-            return version;
+            return doc.SelectSingleNode("descendant::EXPERIMENT_INFORMATION/NUMBER").InnerText;
         }
         private void OpenFolder(NetSimWorkSpaceLibrary.ExperimentInfo info)
         {
@@ -205,7 +204,7 @@ namespace HomeScreen
         {
             // Each cut starts a new cut list, so items from an earlier cut are dropped.
             ExperimentList.ClearCutList();
-            foreach (ExperimentInfo info in (System.Collections.IList)ExpListView.SelectedItems)
+            foreach (ExperimentInfo info in ExpListView.SelectedItems)
             {
                 ExperimentList.AddToCutList(info);
             }
@@ -278,7 +277,7 @@ namespace HomeScreen
                 return;
             }
             ExperimentInfo info = ExpListView.SelectedItem as ExperimentInfo;
-            NetSimControlLibrary.ExternalProcess.OpenFolder((info.ExperimentPath));
+            NetSimControlLibrary.ExternalProcess.OpenFolder(info.ExperimentPath);
         }
 
         private void OpenWorkspaceLocation_Click(object sender, RoutedEventArgs e)

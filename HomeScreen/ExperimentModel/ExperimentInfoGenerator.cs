@@ -17,17 +17,17 @@ namespace HomeScreen.ExperimentModel
         /// False when the index is missing or no EXPERIMENT has this NAME; First throws on no
         /// match, so that is mapped to null.
         /// </summary>
-        private static bool IsCurrentEntriesExits(string path, string name)
+        private static bool IsCurrentEntryExists(string path, string name)
         {
-            string XMLDir = path + Path.DirectorySeparatorChar + NetSimConstant.ExperimentInfoFileName;
+            string xmlFile = path + Path.DirectorySeparatorChar + NetSimConstant.ExperimentInfoFileName;
 
-            if (!File.Exists(XMLDir))
+            if (!File.Exists(xmlFile))
             {
                 return false;
             }
             else
             {
-                var document = XDocument.Load(XMLDir);
+                var document = XDocument.Load(xmlFile);
                 XElement experiment;
                 try
                 {
@@ -157,9 +157,7 @@ namespace HomeScreen.ExperimentModel
             // Each folder becomes an entry; folders without Configuration.netsim are also
             // descended into recursively.
             foreach (var (directory, name) in Directory.GetDirectories(workspacePath)
-                .Cast<string>()
-                .Select(directory => new { directory, name = Path.GetFileName(directory) })
-                .Select(c => (c.directory, c.name)))
+                .Select(directory => (directory, Path.GetFileName(directory))))
 
             {
                 if (!new[] { "src", "bin", "bin_x64", "bin_x86", "Icons" }.Contains(name, StringComparer.CurrentCultureIgnoreCase))
@@ -168,7 +166,7 @@ namespace HomeScreen.ExperimentModel
 
                     if (File.Exists(dir + "Configuration.netsim"))
                     {
-                        if (!IsCurrentEntriesExits(workspacePath, name))
+                        if (!IsCurrentEntryExists(workspacePath, name))
                         {
                             NewEntries(workspacePath, name);
                         }
@@ -186,11 +184,11 @@ namespace HomeScreen.ExperimentModel
                     }
                     else
                     {
-                        if (!IsCurrentEntriesExits(workspacePath, name))
+                        if (!IsCurrentEntryExists(workspacePath, name))
                         {
                             NewEntries(workspacePath, name);
                         }
-                        //--Recurrsion
+                        //--Recursion
                         Generate(dir, workspaceName);
                     }
                 }

@@ -93,7 +93,7 @@ namespace HomeScreen.ExperimentModel
 
             // Case-insensitive compare: "ACAD" or "Acad" also count as the academic edition, and a
             // missing setting counts as not academic.
-            IsNotAcad = String.Compare((string)NetSimControlLibrary.UserSettings.Get(NetSimControlLibrary.UserSettingsKey.VersionTypeKey), "acad", true) != 0;
+            IsNotAcad = String.Compare(NetSimControlLibrary.UserSettings.Get(NetSimControlLibrary.UserSettingsKey.VersionTypeKey), "acad", true) != 0;
         }
 
         /// <summary>
@@ -133,17 +133,17 @@ namespace HomeScreen.ExperimentModel
             {
                 // Example: workspace "W" and folder "W/a/b" give segments "a","b" and entries W ->
                 // W/a -> W/a/b.
-                var sep = Path.GetRelativePath(workspacePath, folderPath).Split(Path.DirectorySeparatorChar, StringSplitOptions.RemoveEmptyEntries);
-                if (sep.Length != 0)
+                var segments = Path.GetRelativePath(workspacePath, folderPath).Split(Path.DirectorySeparatorChar, StringSplitOptions.RemoveEmptyEntries);
+                if (segments.Length != 0)
                 {
                     var i = 0;
-                    foreach (var s in sep)
+                    foreach (var s in segments)
                     {
                         i++;
-                        accPath += ($"{Path.DirectorySeparatorChar}{s}");
+                        accPath += $"{Path.DirectorySeparatorChar}{s}";
                         // IsTextVisible is false only for the last segment, so the final
                         // breadcrumb entry differs from the ones before it.
-                        info = new NavigateInfo() { Content = s, NavigatePath = accPath, IsTextVisible = sep.Length != i };
+                        info = new NavigateInfo() { Content = s, NavigatePath = accPath, IsTextVisible = segments.Length != i };
                         navi.Add(info);
                     }
                 }
