@@ -118,7 +118,7 @@ namespace HomeScreen.ExperimentModel
             leaf.ConfigurationSize = totalsize - leaf.AnimationSize - leaf.MetricsSize - leaf.PcapSize
                                         - leaf.PlotSize - leaf.LogSize - leaf.TraceSize;
         }
-        private long CalCulateSrcFolderSize()
+        private long CalculateSrcFolderSize()
         {
             long size = 0;
             if(IsSrcIncluded)
@@ -224,7 +224,7 @@ namespace HomeScreen.ExperimentModel
             // total and never in subfolder totals.
             if(branch == Root)
             {
-                size += CalCulateSrcFolderSize();
+                size += CalculateSrcFolderSize();
             }
             branch.SelectedSizeStr = Utility.GetFileSizeInString(size);
             return size;
@@ -265,8 +265,7 @@ namespace HomeScreen.ExperimentModel
                 return enumerable;
             }
 
-            IEnumerable temp = Enumerable.Repeat(data, 1);
-            return temp;
+            return Enumerable.Repeat(data, 1);
         }
         /// <summary>
         /// Only a drop onto empty space is accepted. A drop onto an existing item shows the insert
@@ -531,9 +530,9 @@ namespace HomeScreen.ExperimentModel
                 var fileInfos = GenerateExportedFile(leaf);
                 infolist = infolist.Concat(fileInfos).ToList();
             }
-            foreach (Branch branch2 in branch.Branches)
+            foreach (Branch sub_branch in branch.Branches)
             {
-                var infos = GenerateExportedFileList(branch2);
+                var infos = GenerateExportedFileList(sub_branch);
                 infolist = infolist.Concat(infos).ToList();
             }
             // Source folders are added only once, at the root call, so nested branches do not add
@@ -608,7 +607,7 @@ namespace HomeScreen.ExperimentModel
             {
                 compressedPath = Directory.GetParent(compressedPath).FullName;
             }
-            compressedPath += Path.DirectorySeparatorChar + ExportFileName + ".netsimexp"; ;
+            compressedPath += Path.DirectorySeparatorChar + ExportFileName + ".netsimexp";
 
             // The staging folder is compressed with its contents at the archive root, then
             // deleted. If compression throws, the staging folder stays behind, and a later
