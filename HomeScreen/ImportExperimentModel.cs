@@ -363,8 +363,8 @@ namespace HomeScreen
         {
             // Both lists come from shared runtime settings, so this model must be created after
             // they are registered there.
-            Workspace = (WorkspaceList)RunTimeSettings.Get("WorkspaceListObject");
-            experimentList = (ExperimentList)RunTimeSettings.Get("CurrentExperimentListObj");
+            Workspace = (WorkspaceList)RunTimeSettings.Get(NetSimConstant.WorkspaceList);
+            experimentList = (ExperimentList)RunTimeSettings.Get(NetSimConstant.ExperimentList);
             ErrorMessage = "Browse for NetSim experiment file. Either *.netsimexp or *.netsim";
             IsSrcImport = false;
             IsSrcImportVisible = Visibility.Collapsed;

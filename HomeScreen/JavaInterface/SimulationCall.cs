@@ -78,8 +78,7 @@ namespace HomeScreen.JavaInterface
                 Write_Simulation_file(javaNwType, configFilePath);
 
                 using Process p = new Process();
-                string pathJava = string.Format("NetSimSimulation.exe");
-                p.StartInfo.FileName = pathJava;
+                p.StartInfo.FileName = "NetSimSimulation.exe";
                 p.StartInfo.ArgumentList.Add(UserSettings.Get("VersionType").ToUpper());
                 p.StartInfo.ArgumentList.Add(javaNwType);
                 p.StartInfo.ArgumentList.Add("DetailLog=1");
@@ -127,8 +126,7 @@ namespace HomeScreen.JavaInterface
             try
             {
                 using Process p = new Process();
-                string pathJava = string.Format("Config_File_Converter.exe");
-                p.StartInfo.FileName = pathJava;
+                p.StartInfo.FileName = "Config_File_Converter.exe";
                 p.StartInfo.ArgumentList.Add(outputPath);
                 p.StartInfo.ArgumentList.Add(versionType);
                 p.StartInfo.ArgumentList.Add(versionNumber);
