@@ -85,11 +85,11 @@ namespace HomeScreen
             try
             {
                 var doc = XDocument.Load(UserSettings.Get("AppDataPath") + "WorkspaceList.xml");
-                var wrkspqList = from c in doc.Root.Descendants("WORKSPACE")
+                var workspaceElements = from c in doc.Root.Descendants("WORKSPACE")
                     select c;
                 // A duplicate needs both NAME and PATH to match; the same name at another path
                 // passes.
-                foreach (XElement el in wrkspqList)
+                foreach (XElement el in workspaceElements)
                     if (el.Elements("NAME").First().Value == WorkspaceName && el.Elements("PATH").First().Value == WorkspacePath)
                     {
                         Errormsg = "Selected workspace already exists in the \"List of Workspaces\"";

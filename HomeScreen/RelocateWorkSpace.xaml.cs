@@ -35,8 +35,8 @@ namespace HomeScreen
                 relocate.WorkspacePath = dialog.FileName;
                 // The last path segment becomes the name, e.g. "D:\work\LabA" gives "LabA";
                 // validation runs after both are set because it compares them.
-                var arraystring = relocate.WorkspacePath.Split("\\");
-                relocate.WorkspaceName = arraystring[arraystring.Length - 1];
+                var pathSegments = relocate.WorkspacePath.Split("\\");
+                relocate.WorkspaceName = pathSegments[pathSegments.Length - 1];
                 relocate.ValidateWorkspaceDirectory();
             }
             

@@ -7,7 +7,7 @@ namespace HomeScreen
     public partial class TilePanel
     {
         TilesList Model;
-        public Visibility BackButtonVisbility { get; set; }
+        public Visibility BackButtonVisibility { get; set; }
         public TilePanel()
         {
             InitializeComponent();
@@ -26,7 +26,7 @@ namespace HomeScreen
             {
                 WsName.Text = workspace;
             }
-            BackButton.Visibility = BackButtonVisbility;
+            BackButton.Visibility = BackButtonVisibility;
             string panelType = Tag as string;
 
             // Uses the shared tile list held in runtime settings and refreshes its licence flags

@@ -57,7 +57,7 @@ namespace HomeScreen
             // and that aborts the rest of the load.
             TilesData data = new TilesData()
             {
-                ComponentId =int.Parse((element.Attribute("ComponentId").Value)),
+                ComponentId =int.Parse(element.Attribute("ComponentId").Value),
                 ComponentNumber = element.Attribute("ComponentNumber").Value,
                 NetworkName = element.Attribute("NetworkName").Value,
                 IsEnabled = element.Attribute("IsEnabled").Value == "true",
