@@ -32,8 +32,8 @@ namespace HomeScreen
         /// </summary>
         public static void CallDefaultWorkspaceCreation()
         {
-            var flag = false;
-            while (!flag)
+            var created = false;
+            while (!created)
             {
                 DefaultWorkspaceCreationWindow defaultworkspace = new DefaultWorkspaceCreationWindow
                 {
@@ -41,7 +41,7 @@ namespace HomeScreen
                 };
                 // ShowDialog returns bool?; the closing handler of that window turns null into
                 // false, so this cast does not meet a null.
-                flag = (bool)defaultworkspace.ShowDialog();
+                created = (bool)defaultworkspace.ShowDialog();
                 
             }
             

@@ -19,9 +19,9 @@ namespace HomeScreen.WorkspaceView
         /// The initial message keeps OK disabled until a name is typed, since ISOK is false while a
         /// message is set.
         /// </summary>
-        public NewWorkspace(WorkspaceList wok)
+        public NewWorkspace(WorkspaceList workspaces)
         {
-            workspaceList = wok;
+            workspaceList = workspaces;
             InitializeComponent();
             create = new Create
             {
