@@ -9,7 +9,7 @@ namespace NetSimWorkSpaceLibrary
         private string _ExperimentName;
         private string _ExperimentSizeStr;
         private string _ImageSource;
-        private string desCription;
+        private string description;
 
         public ExperimentList MyParent { get; set; }
 
@@ -74,10 +74,10 @@ namespace NetSimWorkSpaceLibrary
 
         public string Description
         {
-            get { return desCription; }
+            get { return description; }
             set
             {
-                desCription = value;
+                description = value;
                 // The file path is a plain concatenation, so ExperimentPath must already end with
                 // a directory separator or the file lands beside the folder under a joined name.
                 // The write happens before listeners are notified, so a failed write throws and no

@@ -122,7 +122,7 @@ namespace NetSimWorkSpaceLibrary
             {
                 this.description = value;
                 if (this.MyParentList != null)
-                this.MyParentList.WorkspaceXmlObj.UpdateWorkspaceDescritionInXml(this.WorkspaceName, value);
+                this.MyParentList.WorkspaceXmlObj.UpdateWorkspaceDescriptionInXml(this.WorkspaceName, value);
             }
         }
     }

@@ -132,7 +132,7 @@ namespace NetSimWorkSpaceLibrary
             return true;
         }
 
-        private WorkspaceInfo FindFirstValidWorkspaace()
+        private WorkspaceInfo FindFirstValidWorkspace()
         {
             foreach (var info in WorkspaceInfos)
             {
@@ -206,7 +206,7 @@ namespace NetSimWorkSpaceLibrary
                 // validation, falls back to the first valid workspace.
                 if (info == null || !info.IsWorkspaceValid)
                 {
-                    var firstValid = FindFirstValidWorkspaace();
+                    var firstValid = FindFirstValidWorkspace();
                     if (firstValid != null)
                     {
                         MessageBox.Show(Application.Current.MainWindow, "Current workspace is not valid due to possible folder delete/rename/move." + Environment.NewLine + "Setting " + firstValid.WorkspaceName + " as current workspace", "NetSim-Workspace error", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -416,14 +416,14 @@ namespace NetSimWorkSpaceLibrary
             var err = ValidateWorkspaceCreation(path, name);
             if (err == "Success")
             {
-                var agrList = new List<object>
+                var argList = new List<object>
                 {
                     path,
                     name,
                     description,
                     type
                 };
-                Window obj = new NetSimProgress(CreateNewWorkspace, agrList)
+                Window obj = new NetSimProgress(CreateNewWorkspace, argList)
                 {
                    Owner = Application.Current.MainWindow
                 };
@@ -484,7 +484,7 @@ namespace NetSimWorkSpaceLibrary
             }
             else if(currentWorkspaceName == null)
             {
-                info = FindFirstValidWorkspaace();
+                info = FindFirstValidWorkspace();
                 if(info != null && info.IsWorkspaceValid)
                 {
                     SetCurrentWorkspace(info,worker);
@@ -642,7 +642,7 @@ namespace NetSimWorkSpaceLibrary
                     Directory.Delete(newpath + "bin_x86", true);
                 worker.ReportProgress(10, "Copying binaries and source code from NetSim installation directory.");
 
-                    CreateWorkspaceFolderAndCopyFile(newpath,UserSettings.Get("BaseDirectory"), null);
+                CreateWorkspaceFolderAndCopyFile(newpath,UserSettings.Get("BaseDirectory"), null);
             }
             worker.ReportProgress(50, "Updating workspace information.");
             var element = new XElement("WORKSPACE");
@@ -700,7 +700,7 @@ namespace NetSimWorkSpaceLibrary
                 path = path + Path.DirectorySeparatorChar.ToString();
             // This searches subfolders as well, so every experiment info file in the tree is
             // removed.
-            foreach (var file in Directory.GetFiles(path, "ExperimentInfo.xml", SearchOption.AllDirectories))
+            foreach (var file in Directory.GetFiles(path, NetSimConstant.ExperimentInfoFileName, SearchOption.AllDirectories))
             {
                 try
                 {

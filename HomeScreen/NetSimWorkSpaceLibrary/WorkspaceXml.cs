@@ -129,7 +129,7 @@ namespace NetSimWorkSpaceLibrary
         /// </summary>
         /// <param name="name">the workspace Name</param>
         /// <param name="Description">the new description</param>
-        internal void UpdateWorkspaceDescritionInXml(string name, string Description)
+        internal void UpdateWorkspaceDescriptionInXml(string name, string Description)
         {
             XDocument doc = XDocument.Load(path + fileName);
             var elements = (from el in doc.Descendants(
