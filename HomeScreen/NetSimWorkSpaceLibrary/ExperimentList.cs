@@ -98,10 +98,9 @@ namespace NetSimWorkSpaceLibrary
             ExperimentInfos.Clear();
             Keys.Clear();
             CurrentExperimentPath = currentExperimentPath;
-            string tmp = WorkspacePath;
             Keys.Add(".");
             ObservableCollection<ExperimentInfo> temp = new ObservableCollection<ExperimentInfo>();
-            ReadExperimentInfo(tmp, temp, CurrentWorkspaceName);
+            ReadExperimentInfo(WorkspacePath, temp, CurrentWorkspaceName);
             ExperimentInfos.Add(".", temp);
             // CurrentExperimentInfos is a copy that the view may filter.
             // FullCurrentExperimentInfos is the stored collection itself, so additions and
@@ -141,10 +140,9 @@ namespace NetSimWorkSpaceLibrary
                 long size = dirInfo.EnumerateFiles("*", SearchOption.AllDirectories).Sum(file => file.Length);
                 // Decimal units are used. 1,500,000 bytes shows as "1.5 MB", and anything up to
                 // 1000 bytes, including 0, shows as "1 KB".
-                string CurrentSize = size > (1000 * 1000 * 1000) ? (size / 1e+9).ToString("0.##") + " GB" :
-                 size > (1000 * 1000) ? (size / 1e+6).ToString("0.##") + " MB" : size > 1000 ? (size / 1000.0).ToString("0.##") + " KB" : "1 KB";
                 info.ExperimentSize = size;
-                info.ExperimentSizeStr = CurrentSize;
+                info.ExperimentSizeStr = size > (1000 * 1000 * 1000) ? (size / 1e+9).ToString("0.##") + " GB" :
+                 size > (1000 * 1000) ? (size / 1e+6).ToString("0.##") + " MB" : size > 1000 ? (size / 1000.0).ToString("0.##") + " KB" : "1 KB";
             }
             else
             {
@@ -173,7 +171,7 @@ namespace NetSimWorkSpaceLibrary
             try
             {
                 XDocument xml = XDocument.Load(path + NetSimConstant.ExperimentInfoFileName);
-                var experiments = xml.Root.Descendants("EXPERIMENT").Select(c => c);
+                var experiments = xml.Root.Descendants("EXPERIMENT");
                 foreach (var exp in experiments)
                 {
                     ExperimentInfo info = new ExperimentInfo
@@ -203,9 +201,9 @@ namespace NetSimWorkSpaceLibrary
                             // takes the network type, so it is not walked as a folder.
                             UpdatePropertyInXml(info.ExperimentName, "NETWORK", xmlNetworkType, path);
                             info.NetworkType = xmlNetworkType;
-                            if (File.Exists(path + info.ExperimentName + "\\ExperimentInfo.xml"))
+                            if (File.Exists(path + info.ExperimentName + "\\" + NetSimConstant.ExperimentInfoFileName))
                             {
-                                File.Delete(path + info.ExperimentName + "\\ExperimentInfo.xml");
+                                File.Delete(path + info.ExperimentName + "\\" + NetSimConstant.ExperimentInfoFileName);
                             }
                         }
                         else
@@ -220,12 +218,12 @@ namespace NetSimWorkSpaceLibrary
                     info.Description = File.Exists(info.ExperimentPath + "Description.txt") ?
                         File.ReadAllText(info.ExperimentPath + "Description.txt") : "";
                     // KEYWORDS and HELP_FILE are optional and default to an empty string.
-                    var k = exp.Descendants("KEYWORDS").Count() != 0 ?
+                    var keywords = exp.Descendants("KEYWORDS").Count() != 0 ?
                         exp.Descendants("KEYWORDS").First() : null;
-                    info.Keywords = k != null ? k.Value : "";
-                    var h = exp.Descendants("HELP_FILE").Count() != 0 ?
+                    info.Keywords = keywords != null ? keywords.Value : "";
+                    var helpFile = exp.Descendants("HELP_FILE").Count() != 0 ?
                         exp.Descendants("HELP_FILE").First() : null;
-                    info.HelpFile = h != null ? h.Value : "";
+                    info.HelpFile = helpFile != null ? helpFile.Value : "";
                     // OldExperimentName holds the name on disk, and renames compare against it.
                     info.OldExperimentName = info.ExperimentName;
                     info.IsSelected = false;
@@ -580,8 +578,7 @@ namespace NetSimWorkSpaceLibrary
                 return (System.Collections.IEnumerable)data;
             }
 
-            var enumerable = Enumerable.Repeat(data, 1);
-            return enumerable;
+            return Enumerable.Repeat(data, 1);
         }
         private bool IsExperimentInfoInList(List<ExperimentInfo> list, ExperimentInfo info)
         {
@@ -679,7 +676,7 @@ namespace NetSimWorkSpaceLibrary
         /// <param name="insertPosition"></param>
         private void ReorderList(List<ExperimentInfo> list, ExperimentInfo info, RelativeInsertPosition insertPosition)
         {
-            foreach (var info1 in list)
+            foreach (var dragged in list)
             {
                 // Below the target, or centre-and-below, counts as inserting after. The target
                 // then advances to the item just placed, so several dragged items keep their drag
@@ -687,22 +684,22 @@ namespace NetSimWorkSpaceLibrary
                 if (insertPosition == RelativeInsertPosition.AfterTargetItem ||
                     insertPosition == (RelativeInsertPosition.AfterTargetItem | RelativeInsertPosition.TargetItemCenter)) //below
                 {
-                    XmlMoveExperimentBelow(info, info1);
-                    CurrentExperimentInfos.Remove(info1);
+                    XmlMoveExperimentBelow(info, dragged);
+                    CurrentExperimentInfos.Remove(dragged);
                     int index = CurrentExperimentInfos.IndexOf(info);
-                    CurrentExperimentInfos.Insert(index + 1, info1);
-                    FullCurrentExperimentInfos.Remove(info1);
-                    FullCurrentExperimentInfos.Insert(FullCurrentExperimentInfos.IndexOf(info) + 1, info1);
-                    info = info1;
+                    CurrentExperimentInfos.Insert(index + 1, dragged);
+                    FullCurrentExperimentInfos.Remove(dragged);
+                    FullCurrentExperimentInfos.Insert(FullCurrentExperimentInfos.IndexOf(info) + 1, dragged);
+                    info = dragged;
                 }
                 else //top
                 {
-                    XmlMoveExperimentAbove(info, info1);
-                    CurrentExperimentInfos.Remove(info1);
+                    XmlMoveExperimentAbove(info, dragged);
+                    CurrentExperimentInfos.Remove(dragged);
                     int index = CurrentExperimentInfos.IndexOf(info);
-                    CurrentExperimentInfos.Insert(index, info1);
-                    FullCurrentExperimentInfos.Remove(info1);
-                    FullCurrentExperimentInfos.Insert(FullCurrentExperimentInfos.IndexOf(info), info1);
+                    CurrentExperimentInfos.Insert(index, dragged);
+                    FullCurrentExperimentInfos.Remove(dragged);
+                    FullCurrentExperimentInfos.Insert(FullCurrentExperimentInfos.IndexOf(info), dragged);
                 }
             }
         }
@@ -761,12 +758,12 @@ namespace NetSimWorkSpaceLibrary
                 Directory.GetParent(path).FullName : path;
             path += Path.DirectorySeparatorChar;
             XDocument RemoveDoc = XDocument.Load(path + NetSimConstant.ExperimentInfoFileName);
-            var ele = RemoveDoc.Root.Elements("EXPERIMENT").Where(x => x.Element("NAME").Value == info.ExperimentName).First();
-            ele.Remove();
+            var element = RemoveDoc.Root.Elements("EXPERIMENT").Where(x => x.Element("NAME").Value == info.ExperimentName).First();
+            element.Remove();
             RemoveDoc.Save(path + NetSimConstant.ExperimentInfoFileName);
             XDocument AddDoc = XDocument.Load(folderPath + NetSimConstant.ExperimentInfoFileName);
             // The removed element is re-added unchanged at the end of the destination index.
-            AddDoc.Root.Add(ele);
+            AddDoc.Root.Add(element);
             AddDoc.Save(folderPath + NetSimConstant.ExperimentInfoFileName);
         }
         private void MoveToFolder(List<ExperimentInfo> list, string folderPath)
@@ -962,9 +959,9 @@ namespace NetSimWorkSpaceLibrary
             // One confirmation covers the whole list.
             if (MessageBox.Show("Are you sure you want to delete?", "NetSim", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
-                foreach (var l in experiments)
+                foreach (var experiment in experiments)
                 {
-                    DeleteExperiment(l, false);
+                    DeleteExperiment(experiment, false);
                 }
             }
         }
@@ -1156,9 +1153,9 @@ namespace NetSimWorkSpaceLibrary
                 }
                 // The copied-in root index is removed so it is regenerated from the copied
                 // folders.
-                if (File.Exists(WorkspacePath + "ExperimentInfo.xml"))
+                if (File.Exists(WorkspacePath + NetSimConstant.ExperimentInfoFileName))
                 {
-                    File.Delete(WorkspacePath + "ExperimentInfo.xml");
+                    File.Delete(WorkspacePath + NetSimConstant.ExperimentInfoFileName);
                 }
                 worker.ReportProgress(20, "Extracting all the experiments to the workspace folder. This may take a while");
                 Utility.CopyFilesRecursively(expFileName, WorkspacePath, worker);
@@ -1199,9 +1196,9 @@ namespace NetSimWorkSpaceLibrary
                 Utility.CopyFilesRecursively(expFileName, WorkspacePath, worker);
                 // The imported root index is dropped so the regenerated one reflects the merged
                 // workspace.
-                if (File.Exists(WorkspacePath + "ExperimentInfo.xml"))
+                if (File.Exists(WorkspacePath + NetSimConstant.ExperimentInfoFileName))
                 {
-                    File.Delete(WorkspacePath + "ExperimentInfo.xml");
+                    File.Delete(WorkspacePath + NetSimConstant.ExperimentInfoFileName);
                 }
                 if (Directory.Exists(WorkspacePath + "src"))
                 {
@@ -1239,9 +1236,9 @@ namespace NetSimWorkSpaceLibrary
         public void ResetBinary()
         {
             // The work runs on the progress dialog's worker. ShowDialog blocks until it finishes.
-            var tmp = new NetSimProgress(ResetBinaryWorker);
-            tmp.Owner = Application.Current.MainWindow;
-            tmp.ShowDialog();
+            var progress = new NetSimProgress(ResetBinaryWorker);
+            progress.Owner = Application.Current.MainWindow;
+            progress.ShowDialog();
         }
 
         private void ResetBinaryWorker(object sender, DoWorkEventArgs e)
@@ -1285,9 +1282,9 @@ namespace NetSimWorkSpaceLibrary
         /// </summary>
         public void ResetCode()
         {
-            var tmp = new NetSimProgress(ResetCodeWorker);
-            tmp.Owner = Application.Current.MainWindow;
-            tmp.ShowDialog();
+            var progress = new NetSimProgress(ResetCodeWorker);
+            progress.Owner = Application.Current.MainWindow;
+            progress.ShowDialog();
         }
 
         private void ResetCodeWorker(object sender, DoWorkEventArgs e)
